@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StageMain : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+}
