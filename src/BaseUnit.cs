@@ -823,7 +823,7 @@ public class BaseUnit : MonoBehaviour
 		fsm.OnKnockback(dir, dis, power);
 	}
 
-	public virtual DamageParam GetDamageParam(BaseUnit target, bool isSkill, bool isTrue)
+	public virtual DamageParam GetDamageParam(BaseUnit target, bool isSkill, bool isTrue = false)
 	{
 		DamageParam param = new DamageParam();
 		param.isCritical = Random.Range(0f, 100f) < criChance;

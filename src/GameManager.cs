@@ -267,7 +267,7 @@ public class GameManager {
     /// <summary>
     /// BGM 재생
     /// </summary>
-    public static void PlayBGM(string key, bool fade)
+    public static void PlayBGM(string key, bool fade = false)
     {
         if(string.IsNullOrEmpty(key))  {
             return;

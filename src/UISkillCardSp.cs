@@ -32,7 +32,7 @@ public class UISkillCardSp : MonoBehaviour {
         spIcon.spriteName = row.m_Icon;
     }
 
-    public void ResetAnimation(float delay)
+    public void ResetAnimation(float delay = 1)
     {
         goBack.transform.position = Vector3.zero;
         var t1 = TweenPosition.Begin(goBack, 0.3f, transform.position, true);
