@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine: Debug. Log goes to standard output, errors to standard error.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class Debug
+	{
+		public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
+		public static void LogWarning(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
+		public static void LogError(object message) { Console.Error.WriteLine(message == null ? "Null" : message.ToString()); }
+		public static void LogException(Exception exception) { Console.Error.WriteLine(exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace); }
+		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+	}
+}

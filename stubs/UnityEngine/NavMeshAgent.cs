@@ -1,0 +1,66 @@
+// Stand-in for the Unity engine: NavMeshAgent (in namespace UnityEngine, as Unity 5.4 had it). It moves its transform
+// straight toward the destination at its speed each frame while not stopped; there are no obstacles.
+namespace UnityEngine
+{
+	public sealed class NavMeshAgent : Behaviour
+	{
+		public float speed = 3.5f;
+		public float acceleration = 8f;
+		public float angularSpeed = 120f;
+		public float radius = 0.5f;
+		public float stoppingDistance;
+		Vector3 destination_;
+		bool hasPath_;
+		bool stopped;
+		Vector3 velocity_;
+
+		public bool isOnNavMesh { get { return true; } }
+		public bool hasPath { get { return hasPath_; } }
+		public Vector3 destination { get { return destination_; } set { SetDestination(value); } }
+		public Vector3 velocity { get { return velocity_; } set { velocity_ = value; } }
+		public float remainingDistance { get { return hasPath_ ? Vector3.Distance(transform.position, destination_) : 0f; } }
+
+		public bool SetDestination(Vector3 target)
+		{
+			destination_ = target;
+			hasPath_ = true;
+			return true;
+		}
+
+		public void Stop()
+		{
+			stopped = true;
+			velocity_ = Vector3.zero;
+		}
+
+		public void Resume() { stopped = false; }
+
+		public bool Warp(Vector3 newPosition)
+		{
+			transform.position = newPosition;
+			hasPath_ = false;
+			velocity_ = Vector3.zero;
+			return true;
+		}
+
+		internal override void EngineTick()
+		{
+			if (!enabled || stopped || !hasPath_) return;
+			Transform t = transform;
+			Vector3 to = destination_ - t.position;
+			float step = speed * Time.deltaTime;
+			float dist = to.magnitude;
+			if (dist <= stoppingDistance || dist <= 1E-04f)
+			{
+				hasPath_ = false;
+				velocity_ = Vector3.zero;
+				return;
+			}
+			velocity_ = to / dist * speed;
+			Vector3 flat = new Vector3(to.x, 0f, to.z);
+			if (flat != Vector3.zero)
+				t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);
+			t.position = dist <= step ? destination_ : t.position + to / dist * step;
+		}
+	}
+}
