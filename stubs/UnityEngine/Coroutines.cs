@@ -46,7 +46,7 @@ namespace UnityEngine
 				if (!more)
 				{
 					c.stack.Pop();
-					if (c.stack.Count == 0) { c.done = true; return; }
+					if (c.stack.Count == 0) { Finish(c); return; }
 					continue;
 				}
 				object cur = top.Current;
@@ -89,6 +89,14 @@ namespace UnityEngine
 				}
 				return;
 			}
+		}
+
+		// A coroutine that waits for this one goes on at once, as in Unity.
+		static void Finish(Coroutine c)
+		{
+			c.done = true;
+			foreach (Coroutine w in running.ToArray())
+				if (!w.done && w.wait == Coroutine.Wait.Routine && ReferenceEquals(w.waitRoutine, c)) Step(w);
 		}
 
 		internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine)
