@@ -1,0 +1,2 @@
+// The game's own namespace TorroMex.Data: SDKManager imports it; no type that the code uses lives in it.
+namespace TorroMex.Data { }
