@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal readonly Transform transform_;
 		internal bool activeSelf_ = true;
 		internal SceneData scene;
-		// A blank stand-in for a missing prefab or art: GetComponent adds what it is asked for.
+		// A blank stand-in for a missing prefab or art: GetComponent adds what it is asked for (Placeholders.Takes).
 		internal bool placeholder;
 
 		public GameObject() : this("New Game Object") { }
@@ -71,8 +71,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-				return Placeholders.AddAsked(this, type);
+			if (placeholder && Placeholders.Takes(this, type)) return Placeholders.AddAsked(this, type);
 			return null;
 		}
 

@@ -66,6 +66,18 @@ namespace UnityEngine
 			ancestors.RemoveAt(ancestors.Count - 1);
 		}
 
+		// A placeholder takes the component it is asked for, except that one which already carries a game component does
+		// not take another, unrelated game component: that is the code probing what an object is (a unit asked whether
+		// it is a VoxelMesh), not asking a prefab for its contents.
+		internal static bool Takes(GameObject go, Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return false;
+			if (type.Assembly == typeof(Object).Assembly) return true;
+			foreach (Component c in go.components)
+				if (!c.destroyed && c.GetType().Assembly != typeof(Object).Assembly) return false;
+			return true;
+		}
+
 		// GetComponent on a placeholder: the component is added, and its fields filled, before its Awake.
 		internal static Component AddAsked(GameObject go, Type type)
 		{
