@@ -1,0 +1,6 @@
+/// <summary>
+/// What a panel is shown with.
+/// </summary>
+public class PanelParam
+{
+}
