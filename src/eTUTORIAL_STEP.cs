@@ -1,0 +1,5 @@
+// The step of the tutorial.
+public enum eTUTORIAL_STEP
+{
+	DIALOGUE,
+}
