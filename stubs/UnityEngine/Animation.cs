@@ -19,11 +19,9 @@ namespace UnityEngine
 	public sealed class AnimationState
 	{
 		internal AnimationClip clip_;
-		public string name { get; internal set; }
+		internal string name;
+		internal float time;
 		public float speed = 1f;
-		public float time;
-		public float length { get { return clip_.length; } }
-		public AnimationClip clip { get { return clip_; } }
 	}
 
 	public sealed class Animation : Behaviour
@@ -49,10 +47,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing != null; } }
 
-		public bool IsPlaying(string name) { return playing != null && playing.name == name; }
-
-		public bool Play() { return playing != null && Play(playing.name); }
-
 		public bool Play(string animation)
 		{
 			playing = this[animation];
@@ -70,7 +64,7 @@ namespace UnityEngine
 		{
 			if (playing == null || !enabled) return;
 			playing.time += Time.deltaTime * playing.speed;
-			if (playing.speed > 0f && playing.time >= playing.length) playing = null;
+			if (playing.speed > 0f && playing.time >= playing.clip_.length) playing = null;
 		}
 	}
 }

@@ -32,14 +32,6 @@ namespace UnityEngine
 			Array.Sort(keys_, (a, b) => a.time.CompareTo(b.time));
 		}
 
-		public Keyframe[] keys { get { return (Keyframe[])keys_.Clone(); } }
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
 		public float Evaluate(float time)
 		{
 			if (keys_.Length == 0) return 0f;

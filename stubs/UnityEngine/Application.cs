@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; }
 
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }

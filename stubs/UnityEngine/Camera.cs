@@ -6,17 +6,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float orthographicSize = 5f;
-		public bool orthographic;
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (Object o in Lifecycle.FindActive(typeof(Camera)))
-					if (((Camera)o).enabled) return (Camera)o;
-				return null;
-			}
-		}
 
 		float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 		const BindingFlags DeclaredInstance = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject;
@@ -31,7 +31,6 @@ namespace UnityEngine
 			foreach (KeyValuePair<object, object> kv in map)
 				if (kv.Key is Component && !(kv.Key is Transform)) CopyFields((Component)kv.Key, (Component)kv.Value, map);
 			root.name_ = src.name_ + "(Clone)";
-			if (parent != null) root.transform_.SetParent(parent, worldSpace);
 			if (position.HasValue)
 			{
 				root.transform_.position = position.Value;

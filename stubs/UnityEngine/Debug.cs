@@ -6,10 +6,7 @@ namespace UnityEngine
 	public sealed class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Console.Error.WriteLine(message == null ? "Null" : message.ToString()); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine(exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 	}
 }

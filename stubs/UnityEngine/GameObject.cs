@@ -23,11 +23,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, Scenes.NewRootScene()) { }
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		internal GameObject(string name, SceneData scene)
 		{
 			name_ = name;
@@ -58,8 +53,6 @@ namespace UnityEngine
 			activeSelf_ = value;
 			Lifecycle.Refresh(this);
 		}
-
-		public static GameObject Find(string name) { return EngineLoop.Find(name); }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -119,10 +112,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

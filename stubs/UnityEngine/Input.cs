@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && fingerDown; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && fingerDown && !fingerWasDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !fingerDown && fingerWasDown; }
-		public static int touchCount { get { return fingerDown ? 1 : 0; } }
 
 		// Called by EngineLoop at the start of each frame.
 		internal static void NextFrame()

@@ -8,17 +8,13 @@ namespace UnityEngine
 		public float acceleration = 8f;
 		public float angularSpeed = 120f;
 		public float radius = 0.5f;
-		public float stoppingDistance;
 		Vector3 destination_;
 		bool hasPath_;
 		bool stopped;
 		Vector3 velocity_;
 
 		public bool isOnNavMesh { get { return true; } }
-		public bool hasPath { get { return hasPath_; } }
-		public Vector3 destination { get { return destination_; } set { SetDestination(value); } }
 		public Vector3 velocity { get { return velocity_; } set { velocity_ = value; } }
-		public float remainingDistance { get { return hasPath_ ? Vector3.Distance(transform.position, destination_) : 0f; } }
 
 		public bool SetDestination(Vector3 target)
 		{
@@ -50,7 +46,7 @@ namespace UnityEngine
 			Vector3 to = destination_ - t.position;
 			float step = speed * Time.deltaTime;
 			float dist = to.magnitude;
-			if (dist <= stoppingDistance || dist <= 1E-04f)
+			if (dist <= 1E-04f)
 			{
 				hasPath_ = false;
 				velocity_ = Vector3.zero;

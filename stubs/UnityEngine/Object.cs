@@ -13,8 +13,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return name_; } set { name_ = value; } }
 
-		public int GetInstanceID() { return instanceId; }
-
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public static bool operator ==(Object a, Object b)
@@ -60,23 +58,14 @@ namespace UnityEngine
 			if (go != null) Scenes.MoveToDontDestroy(go.transform.root.gameObject);
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
+		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Cloner.Instantiate(original, null, false, position, rotation);
+			return Cloner.Instantiate(original, position, rotation);
 		}
 
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, null); }
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, false, null, null); }
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false, null, null); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
@@ -93,9 +82,5 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(Lifecycle.FindActive(type)).ToArray();
-		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: ParticleSystem. No particles; it keeps whether it plays and its time.
+// Stand-in for the Unity engine: ParticleSystem. No particles; it keeps its time, which runs once it plays.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
@@ -6,10 +6,8 @@ namespace UnityEngine
 		bool playing;
 
 		public float time { get; set; }
-		public bool isPlaying { get { return playing; } }
 
 		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
 		public void Clear() { time = 0f; }
 
 		internal override void EngineTick()

@@ -27,16 +27,11 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v; return store.strings.TryGetValue(key, out v) ? v : defaultValue; }
 
-		public static void SetInt(string key, int value) { DeleteKey(key); store.ints[key] = value; }
-		public static void SetFloat(string key, float value) { DeleteKey(key); store.floats[key] = value; }
-		public static void SetString(string key, string value) { DeleteKey(key); store.strings[key] = value; }
+		public static void SetInt(string key, int value) { Remove(key); store.ints[key] = value; }
+		public static void SetFloat(string key, float value) { Remove(key); store.floats[key] = value; }
+		public static void SetString(string key, string value) { Remove(key); store.strings[key] = value; }
 
-		public static bool HasKey(string key)
-		{
-			return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
+		static void Remove(string key)
 		{
 			store.ints.Remove(key);
 			store.floats.Remove(key);

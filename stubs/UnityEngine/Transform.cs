@@ -17,7 +17,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPosition_; } set { localPosition_ = value; } }
 		public Quaternion localRotation { get { return localRotation_; } set { localRotation_ = value; } }
 		public Vector3 localScale { get { return localScale_; } set { localScale_ = value; } }
-		public Vector3 localEulerAngles { get { return localRotation_.eulerAngles; } set { localRotation_ = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -30,8 +29,6 @@ namespace UnityEngine
 			get { return parent_ == null ? localRotation_ : parent_.rotation * localRotation_; }
 			set { localRotation_ = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
 		}
-
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale { get { return parent_ == null ? localScale_ : Vector3.Scale(parent_.lossyScale, localScale_); } }
 
@@ -54,9 +51,6 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
 		public void Rotate(Vector3 eulerAngles) { localRotation_ = localRotation_ * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 		public void Rotate(Vector3 axis, float angle) { localRotation_ = localRotation_ * Quaternion.AngleAxis(angle, axis); }
@@ -66,8 +60,6 @@ namespace UnityEngine
 			Vector3 d = worldPosition - position;
 			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
 		}
-
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public Transform parent { get { return parent_; } set { SetParent(value, true); } }
 
@@ -109,25 +101,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
-
-		public int GetSiblingIndex() { return parent_ == null ? 0 : parent_.children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parent_ == null) return;
-			parent_.children.Remove(this);
-			parent_.children.Insert(Mathf.Clamp(index, 0, parent_.children.Count), this);
-		}
-
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parent_)
-				if (ReferenceEquals(t, p)) return true;
-			return false;
-		}
 
 		// A child by name, or a path of names separated by '/'.
 		public Transform Find(string name)

@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
 		internal SceneData data;
 
 		public string name { get { return data == null ? null : data.name; } }
-		public bool isLoaded { get { return data != null && data.loaded; } }
 	}
 
 	public class SceneManager
