@@ -1,0 +1,40 @@
+using UnityEngine;
+
+// An item dropped by a monster. The hero picks it up by coming near (anywhere with the ABSORB buff):
+// it goes to the account at once and counts in the battle's gains.
+public class InGameItem : MonoBehaviour
+{
+	public const float PICKUP_RANGE = 30f;
+
+	public eITEM_INDEX itemType;
+
+	public int count;
+
+	void Update()
+	{
+		BaseUnit player = BattleManager.player;
+		if (null == player || false == player.isAlive)
+		{
+			return;
+		}
+
+		if (false == BattleManager.HaveBuff(eIN_GAME_BUFF.ABSORB) && Vector3.Distance(player.position, transform.position) > PICKUP_RANGE)
+		{
+			return;
+		}
+
+		GameManager.AddMaterial(itemType, count);
+
+		if (itemType == eITEM_INDEX.COIN)
+		{
+			BattleManager.GainCoin(count);
+		}
+		else if (itemType == BattleManager.stageDropMaterial)
+		{
+			BattleManager.GainMaterial(count);
+		}
+
+		GameManager.PlayFX("fx_get_item");
+		Destroy(gameObject);
+	}
+}

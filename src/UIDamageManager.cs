@@ -1,0 +1,40 @@
+using UnityEngine;
+
+// Floating numbers over the battle (damage, heal, shield): a label placed on the UI over a world point, gone after a second.
+public class UIDamageManager : MonoBehaviour
+{
+	private static UIDamageManager instance;
+
+	public GameObject prefabText;
+
+	public float lifeTime = 1f;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	public static void Show(Vector3 pos, string text, Color color)
+	{
+		if (null == instance)
+		{
+			return;
+		}
+
+		GameObject go = Instantiate(instance.prefabText) as GameObject;
+		go.transform.parent = instance.transform;
+
+		if (null != GameCamera.uiCamera && null != UICamera.mainCamera)
+		{
+			Vector3 tp = GameCamera.uiCamera.WorldToScreenPoint(pos);
+			tp.z = 0f;
+			go.transform.position = UICamera.mainCamera.ScreenToWorldPoint(tp);
+		}
+
+		UILabel label = go.GetComponent<UILabel>();
+		label.text = text;
+		label.color = color;
+
+		Destroy(go, instance.lifeTime);
+	}
+}
