@@ -104,8 +104,8 @@ public class GameController : MonoBehaviour
 
 		if (mGesture == eGESTURE.CHARGE && distance > DEAD_ZONE * size)
 		{
-			mUnit.OnChargeEnd(Aim(dir));
 			mGesture = eGESTURE.MOVE;
+			mUnit.OnChargeEnd(Aim(dir));
 			mUnit.OnMoveStart();
 			mUnit.OnAttackStart();
 		}
@@ -131,7 +131,10 @@ public class GameController : MonoBehaviour
 
 	private void Release()
 	{
-		if (mGesture == eGESTURE.CHARGE)
+		eGESTURE gesture = mGesture;
+		mGesture = eGESTURE.NONE;
+
+		if (gesture == eGESTURE.CHARGE)
 		{
 			bool tap = mUnit.chargeLevel == 0;
 			mUnit.OnChargeEnd(Aim(mUnit.forward));
@@ -142,13 +145,11 @@ public class GameController : MonoBehaviour
 				mTapAttack = true;
 			}
 		}
-		else if (mGesture == eGESTURE.MOVE)
+		else if (gesture == eGESTURE.MOVE)
 		{
 			mUnit.OnMoveEnd();
 			mUnit.OnAttackEnd(mUnit.forward);
 		}
-
-		mGesture = eGESTURE.NONE;
 	}
 
 	// The way to face: turns the hero to the nearest monster in reach (and gives no way of its own), or dir.
