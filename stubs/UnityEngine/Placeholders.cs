@@ -22,13 +22,20 @@ namespace UnityEngine
 
 		// Each empty serialized field of the game's (a Component, GameObject, or array or List of them) gets a blank child
 		// named after the field, carrying that type; its components are filled in turn, except for a type that is already
-		// being filled further up.
+		// being filled further up. A field of a [Serializable] class of the game's is never null, as Unity creates it; its
+		// own fields are filled the same way under a blank child named after the field.
 		internal static void Fill(Component c, List<Type> ancestors)
 		{
 			if (c.filled || c is Transform) return;
 			c.filled = true;
 			ancestors.Add(c.GetType());
-			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			FillFields(c, c.transform, ancestors);
+			ancestors.RemoveAt(ancestors.Count - 1);
+		}
+
+		static void FillFields(object target, Transform parent, List<Type> ancestors)
+		{
+			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(DeclaredInstance))
 				{
@@ -37,33 +44,60 @@ namespace UnityEngine
 					int kind = 0;
 					if (ft.IsArray) { elem = ft.GetElementType(); kind = 1; }
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { elem = ft.GetGenericArguments()[0]; kind = 2; }
+					object cur = f.GetValue(target);
+					if (IsGameSerializable(elem))
+					{
+						if (ancestors.Contains(elem)) continue;
+						ancestors.Add(elem);
+						if (kind == 0 && cur == null) f.SetValue(target, cur = Activator.CreateInstance(elem));
+						else if (cur == null) f.SetValue(target, cur = kind == 1 ? Array.CreateInstance(elem, 0) : Activator.CreateInstance(ft));
+						IList items = kind == 0 ? new[] { cur } : (IList)cur;
+						for (int i = 0; i < items.Count; i++)
+						{
+							Transform holder = parent.Find(f.Name);
+							if (holder == null) holder = Blank(f.Name, parent).transform;
+							if (kind != 0) holder = Blank(i.ToString(), holder).transform;
+							FillFields(items[i], holder, ancestors);
+						}
+						ancestors.RemoveAt(ancestors.Count - 1);
+						continue;
+					}
 					if (elem != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(elem) || elem.IsAbstract)) continue;
-					object cur = f.GetValue(c);
 					bool empty = kind == 0 ? Object.IsNull(cur as Object) : kind == 1 ? cur == null || ((Array)cur).Length == 0 : cur == null || ((IList)cur).Count == 0;
 					if (!empty || ancestors.Exists(a => elem.IsAssignableFrom(a))) continue;
 
-					GameObject child = new GameObject(f.Name);
-					child.placeholder = true;
-					child.transform.SetParent(c.transform, false);
+					GameObject child = Blank(f.Name, parent);
 					Object value = elem == typeof(GameObject) ? child : (Object)Lifecycle.AddComponent(child, elem);
 					if (Object.IsNull(value)) continue;
 					foreach (Component cc in child.components.ToArray()) Fill(cc, ancestors);
-					if (kind == 0) f.SetValue(c, value);
+					if (kind == 0) f.SetValue(target, value);
 					else if (kind == 1)
 					{
 						Array a = Array.CreateInstance(elem, 1);
 						a.SetValue(value, 0);
-						f.SetValue(c, a);
+						f.SetValue(target, a);
 					}
 					else
 					{
 						IList list = (IList)(cur ?? Activator.CreateInstance(ft));
 						list.Add(value);
-						f.SetValue(c, list);
+						f.SetValue(target, list);
 					}
 				}
 			}
-			ancestors.RemoveAt(ancestors.Count - 1);
+		}
+
+		static bool IsGameSerializable(Type t)
+		{
+			return t.IsClass && t.IsSerializable && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly && !t.Assembly.GlobalAssemblyCache && t.Assembly != typeof(string).Assembly;
+		}
+
+		static GameObject Blank(string name, Transform parent)
+		{
+			GameObject child = new GameObject(name);
+			child.placeholder = true;
+			child.transform.SetParent(parent, false);
+			return child;
 		}
 
 		// A placeholder takes the component it is asked for, except that one which already carries a game component does

@@ -1,0 +1,95 @@
+// The device's part of the start: turns input lines into taps, keys, the finger, opened push notifications and
+// waiting, and prints the screen (the active objects with their labels' texts and sprites' names).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using OneSignalPush;
+using UnityEngine;
+
+public class Device
+{
+	readonly TextWriter output;
+	Vector3 finger;
+
+	public Device(TextWriter output) { this.output = output; }
+
+	public void Command(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return;
+		string rest = line.Trim().Substring(words[0].Length).Trim();
+		switch (words[0])
+		{
+		case "tap":
+			GameObject go = EngineLoop.Find(rest);
+			if (go == null) output.WriteLine("no active object " + rest);
+			else UICamera.Notify(go, "OnClick", null);
+			EngineLoop.Frame();
+			break;
+		case "key":
+			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+			EngineLoop.Run(2 * EngineLoop.FrameTime);
+			break;
+		case "touch":
+		case "drag":
+			finger = new Vector3(Number(words[1]), Number(words[2]), 0);
+			Input.SetFinger(finger, true);
+			EngineLoop.Frame();
+			break;
+		case "release":
+			Input.SetFinger(finger, false);
+			EngineLoop.Frame();
+			break;
+		case "push":
+			var data = new Dictionary<string, object>();
+			for (int i = 1; i < words.Length; ++i)
+			{
+				int eq = words[i].IndexOf('=');
+				if (eq > 0) data[words[i].Substring(0, eq)] = words[i].Substring(eq + 1);
+			}
+			OneSignal.OpenNotification(data);
+			EngineLoop.Frame();
+			break;
+		case "wait":
+			EngineLoop.Run(Number(rest));
+			break;
+		case "screen":
+			foreach (string shown in Screen())
+				output.WriteLine(shown);
+			break;
+		case "quit":
+			Application.Quit();
+			break;
+		default:
+			output.WriteLine("commands: tap <path>, key <KeyCode>, touch x y, drag x y, release, push k=v ..., wait <seconds>, screen, quit");
+			break;
+		}
+	}
+
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	// What the renderer would show: each active object with a label's text, a sprite's name or a tap handler.
+	public static List<string> Screen()
+	{
+		var lines = new List<string>();
+		foreach (GameObject root in EngineLoop.Roots())
+			Collect(root, lines);
+		return lines;
+	}
+
+	static void Collect(GameObject go, List<string> lines)
+	{
+		if (!go.activeSelf) return;
+		string shown = "";
+		foreach (UILabel label in go.GetComponents<UILabel>())
+			if (label.enabled && !string.IsNullOrEmpty(label.text)) shown += " \"" + label.text.Replace("\n", "\\n") + "\"";
+		foreach (UISprite sprite in go.GetComponents<UISprite>())
+			if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) shown += " [" + sprite.spriteName + "]";
+		foreach (UIEventListener listener in go.GetComponents<UIEventListener>())
+			if (listener.onClick != null) shown += " (tap)";
+		if (shown.Length > 0) lines.Add(EngineLoop.PathOf(go) + shown);
+		foreach (Transform child in go.transform)
+			Collect(child.gameObject, lines);
+	}
+}

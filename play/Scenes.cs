@@ -1,0 +1,64 @@
+// The start's registration of what each scene holds (scenes are not written): the root objects, their components,
+// and the few values the code reads from scene objects.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	public const string FIRST = "InitScene";
+
+	public static void Register()
+	{
+		EngineLoop.RegisterScene(FIRST, () => {
+			Root<InitScene>();
+			Root<SDKManager>();
+			Root<AchievementSystem>();
+		});
+		EngineLoop.RegisterScene(GameManager.SCENE_TITLE, () => {
+			Root<TitleScene>();
+			UIRoot();
+		});
+		EngineLoop.RegisterScene(GameManager.SCENE_OPENING, () => {
+			Root<OpeningScene>();
+			UIRoot();
+			var player = Root<UIScreenPlayer>();
+			for (int i = 0; i < 2; ++i)
+			{
+				var cut = Child<UIScreenTweener>(player.transform, "Cut" + i);
+				cut.orderIndex = i;
+				var fade = cut.gameObject.AddComponent<TweenAlpha>();
+				fade.duration = 3f;
+				Child<UILabel>(cut.transform, "txtLabel0");
+				Child<UILabel>(cut.transform, "txtLabel1");
+			}
+		});
+		RegisterGarrison();
+		RegisterBattle();
+		EngineLoop.RegisterScene(GameManager.SCENE_SOUND, () => {
+			Root<SoundTestScene>();
+			UIRoot();
+		});
+	}
+
+	// A root object named after its component.
+	static T Root<T>() where T : Component
+	{
+		return new GameObject(typeof(T).Name).AddComponent<T>();
+	}
+
+	static T Child<T>(Transform parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return go.AddComponent<T>();
+	}
+
+	// NGUI's root: the camera that UICamera.mainCamera answers.
+	static void UIRoot()
+	{
+		var root = new GameObject("UICamera");
+		root.AddComponent<Camera>();
+		root.AddComponent<UICamera>();
+	}
+}
