@@ -1,0 +1,63 @@
+// Test helper: starts the game the way the start does (play's scenes, scene 0, a save folder of its own) and drives
+// it with the start's device commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameRun : IDisposable
+{
+	public readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public readonly StringWriter output = new StringWriter();
+	readonly Device device;
+
+	public GameRun()
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_PATH", saveFolder);
+		Scenes.Register();
+		device = new Device(output);
+	}
+
+	// Starts (or restarts) the program from scene 0, keeping the saved game.
+	public GameRun Start()
+	{
+		EngineLoop.Start(Scenes.FIRST);
+		return this;
+	}
+
+	public GameRun Do(params string[] commands)
+	{
+		foreach (string c in commands)
+			device.Command(c);
+		return this;
+	}
+
+	public List<string> Screen() { return Device.Screen(); }
+
+	// The line of the screen for the object whose path ends with path.
+	public string Shown(string path)
+	{
+		return Screen().FirstOrDefault(l => ("/" + l).Contains("/" + path + " "));
+	}
+
+	public T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	// Title, first run's opening skipped by a saved setting, then the garrison with its main panel.
+	public GameRun ToGarrison()
+	{
+		PlayerPrefs.SetInt("SHOW_OPENNING", 0);
+		Start().Do("wait 3", "tap btnStart", "wait 6");
+		Assert.NotNull(Find<PanelMain>());
+		return this;
+	}
+
+	public void Dispose()
+	{
+		Assert.Empty(EngineLoop.exceptions);
+		if (Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
+	}
+}
