@@ -35,11 +35,27 @@ public static partial class Scenes
 		});
 		RegisterGarrison();
 		RegisterBattle();
+		RegisterBuildings();
+		RegisterShops();
+		RegisterHeroes();
+		RegisterGarrisonPopups();
+		RegisterBattlePrefabs();
+		RegisterBattleModes();
+		RegisterStartup();
 		EngineLoop.RegisterScene(GameManager.SCENE_SOUND, () => {
 			Root<SoundTestScene>();
 			UIRoot();
 		});
 	}
+
+	// Prefab contents and scene values that each part of the game needs, one file a part (play/Prefabs*.cs).
+	static partial void RegisterBuildings();
+	static partial void RegisterShops();
+	static partial void RegisterHeroes();
+	static partial void RegisterGarrisonPopups();
+	static partial void RegisterBattlePrefabs();
+	static partial void RegisterBattleModes();
+	static partial void RegisterStartup();
 
 	// A root object named after its component.
 	static T Root<T>() where T : Component
