@@ -1,0 +1,59 @@
+// Prefab contents of the shops (weapon and armour shop, colosseum medal shop, paid popup): the medal shop's slots,
+// and the groups that the code shows and hides holding the objects placed in them, so hiding a group hides them.
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	const int MEDAL_SHOP_SLOTS = 6;
+
+	static partial void RegisterShops()
+	{
+		EngineLoop.RegisterPrefab("PopupWeaponShop", go => {
+			var shop = go.GetComponent<PopupWeaponShop>();
+			Nest(shop, "goSelectOn", "iconSelect", "txtSelectStat", "txtSelectRank", "txtSelectRankName", "txtSelectRankValue", "txtPrice", "spIconPrice", "spCharacterIcon", "txtCharacterName");
+			Nest(shop, "goSelectOff", "txtSelectItem");
+			Nest(shop, "goEquipOn", "iconEquip", "txtEquipStat", "txtEquipRank", "txtEquipRankName", "txtEquipRankValue");
+			Nest(shop, "goEquipOff", "txtEquipEmpty");
+			Nest(shop, "btnRefresh", "txtRefreshPrice", "txtCashRefresh");
+			Nest(shop, "btnRefresh_Free", "txtFreeRefresh");
+		});
+		EngineLoop.RegisterPrefab("PopupColosseumShop", go => {
+			var shop = go.GetComponent<PopupColosseumShop>();
+			Nest(shop, "btnRefresh", "txtRefreshPrice", "txtCashRefresh");
+			Nest(shop, "btnRefresh_Free", "txtFreeRefresh");
+			for (int i = 0; i < MEDAL_SHOP_SLOTS; ++i)
+			{
+				var item = Child<UIMedalListItem>(go.transform, "UIMedalListItem" + i.ToString("d2"));
+				Nest(item, "goProduct", "txtItemName", "txtPrice", "spIcon");
+				shop.mItemList.Add(item);
+			}
+		});
+		EngineLoop.RegisterPrefab("PopupPaid", go => {
+			var paid = go.GetComponent<PopupPaid>();
+			Nest(paid, "goHaveReturn", "txtReturnMessage", "txtPrice");
+			Nest(paid, "goNotReturn", "txtNotReturnMessage");
+		});
+	}
+
+	// Puts the objects of the named fields under the object of the group field, each a child named after its field
+	// carrying the field's type.
+	static void Nest(Component c, string group, params string[] fields)
+	{
+		Transform g = Field(c, group).transform;
+		foreach (string f in fields)
+			Field(c, f).transform.SetParent(g, false);
+	}
+
+	// The object of a field of c: made (a child of c named after the field, carrying its type) if it is still empty.
+	static GameObject Field(Component c, string name)
+	{
+		FieldInfo f = c.GetType().GetField(name);
+		var value = f.GetValue(c) as Object;
+		if (value != null) return value is GameObject ? (GameObject)value : ((Component)value).gameObject;
+		var go = new GameObject(name);
+		go.transform.SetParent(c.transform, false);
+		f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
+		return go;
+	}
+}
