@@ -205,9 +205,14 @@ namespace UnityEngine
 			if (i >= 0) list.RemoveAt(i);
 		}
 
-		// Forgets every object without calling anything (EngineLoop.Start).
+		// Ends the run as Unity ends the application (OnDisable, then OnDestroy, on every live behaviour, so the game's
+		// static events keep no handler of it), then forgets every object (EngineLoop.Start).
 		internal static void ResetWorld()
 		{
+			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour && !c.destroyed) Deactivate((MonoBehaviour)c);
+			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && !c.destroyed) Call((MonoBehaviour)c, "OnDestroy");
 			foreach (GameObject go in objects)
 			{
 				go.destroyed = true;
