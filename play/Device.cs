@@ -22,7 +22,7 @@ public class Device
 		switch (words[0])
 		{
 		case "tap":
-			GameObject go = EngineLoop.Find(rest);
+			GameObject go = Pick(rest);
 			if (go == null) output.WriteLine("no active object " + rest);
 			else UICamera.Notify(go, "OnClick", null);
 			EngineLoop.Frame();
@@ -62,9 +62,30 @@ public class Device
 			Application.Quit();
 			break;
 		default:
-			output.WriteLine("commands: tap <path>, key <KeyCode>, touch x y, drag x y, release, push k=v ..., wait <seconds>, screen, quit");
+			output.WriteLine("commands: tap <path> [#n], key <KeyCode>, touch x y, drag x y, release, push k=v ..., wait <seconds>, screen, quit");
 			break;
 		}
+	}
+
+	// "<path> #n": the n-th (from 0) of the active objects whose path ends with <path>, in screen order, where several
+	// are alike (the camp's slots, the items of a list).
+	static GameObject Pick(string path)
+	{
+		int mark = path.LastIndexOf(" #"), n;
+		if (mark < 0 || !int.TryParse(path.Substring(mark + 2), out n)) return EngineLoop.Find(path);
+		var found = new List<GameObject>();
+		foreach (GameObject root in EngineLoop.Roots())
+			Matches(root, path.Substring(0, mark), found);
+		return n < found.Count ? found[n] : null;
+	}
+
+	static void Matches(GameObject go, string path, List<GameObject> found)
+	{
+		if (!go.activeSelf) return;
+		string p = EngineLoop.PathOf(go);
+		if (p == path || p.EndsWith("/" + path)) found.Add(go);
+		foreach (Transform child in go.transform)
+			Matches(child.gameObject, path, found);
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
