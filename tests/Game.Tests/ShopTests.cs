@@ -7,8 +7,8 @@ using Xunit;
 // A new save has the armour shop on slot 0 and the weapon shop on slot 1; the colosseum is seeded on slot 2.
 public class ShopTests
 {
-	const string WeaponShop = "tap UIBuildInfo(Clone)/btnActions#2", Colosseum = "UIBuildInfo(Clone)/btnColosseumEnter#3", MedalShop = "tap UIBuildInfo(Clone)/btnActions#3";
-	const string CashItem = "tap prefabItem(Clone)/btnBG#", CashBuy = "tap PopupCashShop(Clone)/btnBuy";
+	const string WeaponShop = "tap UIBuildInfo(Clone)/btnActions #1", Colosseum = "UIBuildInfo(Clone)/btnColosseumEnter #2", MedalShop = "tap UIBuildInfo(Clone)/btnActions #2";
+	const string CashItem = "tap prefabItem(Clone)/btnBG #", CashBuy = "tap PopupCashShop(Clone)/btnBuy";
 
 	// The garrison of a save that seed sets up (on this run's own save folder) before the start.
 	static GameRun Garrison(Action seed = null)
@@ -103,17 +103,17 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => Money(cash: 100)))
 		{
-			run.Do("tap PanelMain(Clone)/btnCash", "wait 1", CashItem + "3", CashBuy, "wait 1");
+			run.Do("tap PanelMain(Clone)/btnCash", "wait 1", CashItem + "2", CashBuy, "wait 1");
 			Assert.Equal(100, GameManager.ACCOUNT.totalCash);
 			Assert.Equal(0, GameManager.GetPaymentCount(3));
 			Assert.True(GameManager.isFreeModeAds);
 
-			run.Do(CashItem + "5", CashBuy, "tap PopupMessageBoxYN(Clone)/btnOK", "wait 1");
+			run.Do(CashItem + "4", CashBuy, "tap PopupMessageBoxYN(Clone)/btnOK", "wait 1");
 			Assert.Equal(0, GameManager.ACCOUNT.totalCash);
 			Assert.Equal(20000, GameManager.ACCOUNT.totalCoin);
 			Assert.Contains("100 gems for 20000 gold", run.Shown("PopupMessageBox(Clone)/txtMessage"));
 
-			run.Do("tap PopupMessageBox(Clone)/btnOK", CashItem + "2", CashBuy, "wait 1");
+			run.Do("tap PopupMessageBox(Clone)/btnOK", CashItem + "1", CashBuy, "wait 1");
 			Assert.NotNull(run.Find<PopupPackageBuy>());
 		}
 	}
@@ -126,7 +126,7 @@ public class ShopTests
 		{
 			using (var run = Garrison())
 			{
-				run.Do("tap PanelMain(Clone)/btnCash", "wait 1", CashItem + "2", CashBuy, "tap PopupPackageBuy(Clone)/btnBuy", "wait 1");
+				run.Do("tap PanelMain(Clone)/btnCash", "wait 1", CashItem + "1", CashBuy, "tap PopupPackageBuy(Clone)/btnBuy", "wait 1");
 				Assert.Equal(100, GameManager.ACCOUNT.totalCash);
 				Assert.Equal(eCHARACTER_STATE.UNLOCK, GameManager.CHARACTER.GetCharacterState("7"));
 				Assert.Equal(1, GameManager.GetPaymentCount(2));
