@@ -1,5 +1,6 @@
-// Prefab contents of the shops (weapon and armour shop, colosseum medal shop, paid popup): the medal shop's slots,
-// and the groups that the code shows and hides holding the objects placed in them, so hiding a group hides them.
+// Prefab contents of the shops (weapon and armour shop and its list item, colosseum medal shop, paid popup): the medal
+// shop's slots, and the groups that the code shows and hides holding the objects placed in them, so hiding a group
+// hides them.
 using System.Reflection;
 using UnityEngine;
 
@@ -17,6 +18,13 @@ public static partial class Scenes
 			Nest(shop, "goEquipOff", "txtEquipEmpty");
 			Nest(shop, "btnRefresh", "txtRefreshPrice", "txtCashRefresh");
 			Nest(shop, "btnRefresh_Free", "txtFreeRefresh");
+			shop.prefabItem = (GameObject)Resources.Load("Prefabs/UI/UIWeaponListItem");
+		});
+		EngineLoop.RegisterPrefab("UIWeaponListItem", go => {
+			var item = go.GetComponent<UIWeaponListItem>();
+			Nest(item, "goProduct", "txtPrice", "spIconPrice");
+			Nest(item, "goItemIcon", "spIcon");
+			Nest(item, "goMyItem", "spCharacterIcon");
 		});
 		EngineLoop.RegisterPrefab("PopupColosseumShop", go => {
 			var shop = go.GetComponent<PopupColosseumShop>();
