@@ -18,6 +18,7 @@ public class GameRun : IDisposable
 	public GameRun()
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_PATH", saveFolder);
+		PlayerPrefs.DeleteAll();
 		Scenes.Register();
 		device = new Device(output);
 	}
@@ -46,10 +47,12 @@ public class GameRun : IDisposable
 
 	public T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
-	// Title, first run's opening skipped by a saved setting, then the garrison with its main panel.
+	// Title, first run's opening skipped by a saved setting, then the garrison with its main panel. Values set before
+	// it are saved with the setting, as a seeded save.
 	public GameRun ToGarrison()
 	{
 		PlayerPrefs.SetInt("SHOW_OPENNING", 0);
+		PlayerPrefs.Save();
 		Start().Do("wait 3", "tap btnStart", "wait 6");
 		Assert.NotNull(Find<PanelMain>());
 		return this;
