@@ -90,7 +90,8 @@ public class Device
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	// What the renderer would show: each active object with a label's text, a sprite's name or a tap handler.
+	// What the renderer would show: each active object with a label's text, a sprite's name, a toggle's state or a tap
+	// handler.
 	public static List<string> Screen()
 	{
 		var lines = new List<string>();
@@ -107,6 +108,8 @@ public class Device
 			if (label.enabled && !string.IsNullOrEmpty(label.text)) shown += " \"" + label.text.Replace("\n", "\\n") + "\"";
 		foreach (UISprite sprite in go.GetComponents<UISprite>())
 			if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) shown += " [" + sprite.spriteName + "]";
+		foreach (UIToggle toggle in go.GetComponents<UIToggle>())
+			shown += toggle.value ? " <on>" : " <off>";
 		foreach (UIEventListener listener in go.GetComponents<UIEventListener>())
 			if (listener.onClick != null) shown += " (tap)";
 		if (shown.Length > 0) lines.Add(EngineLoop.PathOf(go) + shown);
