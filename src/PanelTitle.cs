@@ -48,6 +48,10 @@ public class PanelTitle : PanelBase
 				}
 			}
 			break;
+		default:
+			if (GameManager.ACCESS_TERMS_GLOBAL == false)
+				PopupManager.ActivePopup<PopupAccessTermsGlobal>(PopupBase.EMPTY);
+			break;
 		}
 	}
 
