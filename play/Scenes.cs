@@ -43,7 +43,17 @@ public static partial class Scenes
 		RegisterBattleModes();
 		RegisterStartup();
 		EngineLoop.RegisterScene(GameManager.SCENE_SOUND, () => {
-			Root<SoundTestScene>();
+			// The interface that F9 hides holds the hero list and the buttons; a list item is a button with its label.
+			var sound = Root<SoundTestScene>();
+			sound.goMainUI = new GameObject("goMainUI");
+			Transform ui = sound.goMainUI.transform;
+			ui.SetParent(sound.transform, false);
+			sound.grCharacter = Child<UIGrid>(ui, "grCharacter");
+			sound.btnAttack = Child<UIButton>(ui, "btnAttack");
+			sound.btnSkill = Child<UIButton>(ui, "btnSkill");
+			sound.btnExit = Child<UIButton>(ui, "btnExit");
+			sound.prefabCharacterListItem = Child<UIButton>(sound.transform, "prefabCharacterListItem").gameObject;
+			sound.prefabCharacterListItem.AddComponent<UILabel>();
 			UIRoot();
 		});
 	}

@@ -110,6 +110,7 @@ public class SoundTestScene : MonoBehaviour
         }
 
         s.OnAttackStart();
+        s.OnAttack(s.forward);
     }
 
     void PlaySkill()
