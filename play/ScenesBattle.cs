@@ -45,5 +45,6 @@ public static partial class Scenes
 			wave.areaList.Add(area);
 		}
 		Root<Apocalypse>();
+		Root<CaptureCamera>();
 	}
 }
