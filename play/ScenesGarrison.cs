@@ -8,8 +8,14 @@ public static partial class Scenes
 		EngineLoop.RegisterScene(GameManager.SCENE_GARRISON, () => {
 			var garrison = Root<GarrisonScene>();
 			garrison.prefabBuildInfo = (GameObject)Resources.Load("Prefabs/UI/UIBuildInfo");
-			Root<UIMaterialManager>();
-			Root<UIBuildInfoHideAll>();
+			// Reward flights end at the HUD's counters, in MaterialToIndex's order: coin, cash, materials 202..205.
+			var flights = Root<UIMaterialManager>();
+			flights.trMaterial = new Transform[6];
+			for (int i = 0; i < flights.trMaterial.Length; ++i)
+				flights.trMaterial[i] = SlotGroup(flights.transform, "trMaterial" + i).transform;
+			flights.dropSpeedCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			// The background: a tap on it hides the slots' menus.
+			Root<UIBuildInfoHideAll>().gameObject.AddComponent<UIWidget>();
 			UIRoot();
 		});
 		EngineLoop.RegisterScene(GameManager.SCENE_CAMP, () => {
