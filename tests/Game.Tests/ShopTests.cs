@@ -7,7 +7,10 @@ using Xunit;
 // A new save has the armour shop on slot 0 and the weapon shop on slot 1; the colosseum is seeded on slot 2.
 public class ShopTests
 {
-	const string WeaponShop = "tap UIBuildInfo(Clone)/btnActions #1", Colosseum = "UIBuildInfo(Clone)/btnColosseumEnter #2", MedalShop = "tap UIBuildInfo(Clone)/btnActions #2";
+	// A slot's shop and entry buttons sit in the menu that its label opens.
+	static readonly string[] WeaponShop = { "tap UIBuildInfo(Clone)/btnMenu #1", "tap menuStore/btnActions" },
+		Colosseum = { "tap UIBuildInfo(Clone)/btnMenu #2", "tap menuColosseum/btnColosseumEnter" },
+		MedalShop = { "tap UIBuildInfo(Clone)/btnMenu #2", "tap menuColosseum/btnActions" };
 	const string CashItem = "tap prefabItem(Clone)/btnBG #", CashBuy = "tap PopupCashShop(Clone)/btnBuy";
 
 	// The garrison of a save that seed sets up (on this run's own save folder) before the start.
@@ -51,7 +54,7 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => Money(coin: 1000)))
 		{
-			run.Do(WeaponShop, "wait 1");
+			run.Do(WeaponShop).Do("wait 1");
 			Assert.Contains("Weapon Shop", run.Shown("PopupWeaponShop(Clone)/txtTitle"));
 			var item = HeroCoinItem(run);
 			run.Do("tap " + item.name + "/btnBG", "tap PopupWeaponShop(Clone)/btnBuy", "wait 1");
@@ -68,7 +71,7 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => { ColosseumOnSlot2(); Money(medal: 7); }))
 		{
-			run.Do("tap " + Colosseum, "wait 1");
+			run.Do(Colosseum).Do("wait 1");
 			Assert.Contains("\"7\"", run.Shown("PopupColosseumEnter(Clone)/txtMedal"));
 			Assert.Contains("\"-1\"", run.Shown("PopupColosseumEnter(Clone)/txtEnergyCost"));
 			Assert.Contains("Monster Lv.1", run.Shown("PopupColosseumEnter(Clone)/txtMonsterLevel"));
@@ -85,7 +88,7 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => { ColosseumOnSlot2(); Money(medal: 100); }))
 		{
-			run.Do(MedalShop, "wait 1");
+			run.Do(MedalShop).Do("wait 1");
 			var item = run.Find<PopupColosseumShop>().mItemList[1];
 			var got = (eITEM_INDEX)item.dataRow.m_ItemIndex;
 			int had = GameManager.GetMaterial(got);
@@ -160,7 +163,7 @@ public class ShopTests
 		{
 			var worn = new DataItem(103, 100); // the first hero's weapon, dearer than any in a level 1 shop
 			DataItem.SetItem(worn);
-			run.Do(WeaponShop, "wait 1");
+			run.Do(WeaponShop).Do("wait 1");
 			var item = HeroCoinItem(run);
 			run.Do("tap " + item.name + "/btnBG", "tap PopupWeaponShop(Clone)/btnBuy", "wait 1");
 			Assert.Contains("weaker", run.Shown("PopupMessageBoxYN(Clone)/txtMessage"));
@@ -179,10 +182,10 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => { Money(coin: 1000); EncryptedPlayerPrefs.SetInt("BUILD_WAVE_1", 5); }))
 		{
-			run.Do(WeaponShop, "wait 1");
+			run.Do(WeaponShop).Do("wait 1");
 			string item = HeroCoinItem(run).name, stock = ShopStock(run);
 			run.Do("tap " + item + "/btnBG", "tap PopupWeaponShop(Clone)/btnBuy", "wait 1", "tap PopupPaid(Clone)/btnClose",
-				"tap PopupWeaponShop(Clone)/btnClose", "wait 1", WeaponShop, "wait 1");
+				"tap PopupWeaponShop(Clone)/btnClose", "wait 1").Do(WeaponShop).Do("wait 1");
 			Assert.Equal(stock, ShopStock(run));
 			Assert.True(run.Find<PopupWeaponShop>().transform.Find("girdList/" + item).GetComponent<UIWeaponListItem>().goSoldOut.activeSelf);
 			Assert.Null(run.Shown("PopupWeaponShop(Clone)/btnRefresh"));
@@ -201,7 +204,7 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => Money(cash: 4)))
 		{
-			run.Do(WeaponShop, "wait 1");
+			run.Do(WeaponShop).Do("wait 1");
 			string stock = ShopStock(run);
 			run.Do("tap UIWeaponListItem00/btnBG", "tap PopupWeaponShop(Clone)/btnBuy", "wait 1");
 			Assert.False(run.Find<PopupWeaponShop>().btnBuy.isEnabled);
@@ -221,7 +224,7 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => { ColosseumOnSlot2(); Money(medal: 30); }))
 		{
-			run.Do(MedalShop, "wait 1");
+			run.Do(MedalShop).Do("wait 1");
 			var special = run.Find<PopupColosseumShop>().mItemList[0];
 			var got = (eITEM_INDEX)special.dataRow.m_ItemIndex;
 			int had = GameManager.GetMaterial(got);
@@ -244,7 +247,7 @@ public class ShopTests
 	{
 		using (var run = Garrison(() => { ColosseumOnSlot2(); GameManager.energyTime = DateTime.Now; }))
 		{
-			run.Do("tap " + Colosseum, "wait 1", "tap PopupColosseumEnter(Clone)/btnStart", "wait 1");
+			run.Do(Colosseum).Do("wait 1", "tap PopupColosseumEnter(Clone)/btnStart", "wait 1");
 			Assert.NotNull(run.Find<PopupADEnergyCharge>());
 			Assert.Equal(GameManager.SCENE_GARRISON, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		}
