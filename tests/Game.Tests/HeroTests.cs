@@ -15,19 +15,14 @@ public class HeroTests
 		return line == null ? null : line.Substring(line.IndexOf('"')).Trim('"');
 	}
 
-	// A run from the start to the garrison on a save of its own (no opening); after it the upgrade counts, which the game
-	// keeps in a static that outlives a test's save, are cleared.
+	// A run from the start to the garrison; after it the upgrade counts, which the game keeps in a static that outlives
+	// a test's save, are cleared.
 	static void InGarrison(System.Action<GameRun> play)
 	{
 		try
 		{
-			using (var run = new GameRun())
-			{
-				PlayerPrefs.DeleteAll();
-				PlayerPrefs.SetInt("SHOW_OPENNING", 0);
-				PlayerPrefs.Save();
-				play(run.ToGarrison());
-			}
+			using (var run = new GameRun().ToGarrison())
+				play(run);
 		}
 		finally
 		{
