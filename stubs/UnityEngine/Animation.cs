@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip and QueueMode. Every clip exists and is
-// blank (1 s at 30 frames a second); the playing clip counts as playing until its length over its speed has passed.
+// Stand-in for the Unity engine: Animation, AnimationState, AnimationClip, AnimationEvent and QueueMode. Every clip exists
+// and is blank (1 s at 30 frames a second); the playing clip counts as playing until its length over its speed has passed,
+// and its events are sent to the object (SendMessage) as its time passes theirs.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,12 +12,24 @@ namespace UnityEngine
 		PlayNow = 2,
 	}
 
-	public sealed class AnimationClip : Object
+	public sealed class AnimationEvent
 	{
-		public float length { get { return 1f; } }
-		public float frameRate { get { return 30f; } }
+		public string functionName;
+		public float time;
 	}
 
+	public sealed class AnimationClip : Object
+	{
+		internal List<AnimationEvent> events = new List<AnimationEvent>();
+
+		public float length { get { return 1f; } }
+		public float frameRate { get { return 30f; } }
+
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	// Serializable so that a clone of an Animation keeps its own copy of each state (and the clips they share).
+	[Serializable]
 	public sealed class AnimationState
 	{
 		internal AnimationClip clip_;
@@ -26,21 +40,23 @@ namespace UnityEngine
 
 	public sealed class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		List<AnimationState> states = new List<AnimationState>();
 		AnimationState playing;
 
 		public AnimationState this[string name]
 		{
 			get
 			{
-				AnimationState s;
-				if (!states.TryGetValue(name, out s))
-				{
-					s = new AnimationState { name = name, clip_ = new AnimationClip { name = name } };
-					states[name] = s;
-				}
-				return s;
+				AnimationState s = states.Find(a => a.name == name);
+				if (s == null) AddClip(new AnimationClip { name = name }, name);
+				return s ?? states[states.Count - 1];
 			}
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			states.RemoveAll(a => a.name == newName);
+			states.Add(new AnimationState { name = newName, clip_ = clip });
 		}
 
 		public AnimationClip GetClip(string name) { return this[name].clip_; }
@@ -62,9 +78,13 @@ namespace UnityEngine
 
 		internal override void EngineTick()
 		{
-			if (playing == null || !enabled) return;
-			playing.time += Time.deltaTime * playing.speed;
-			if (playing.speed > 0f && playing.time >= playing.clip_.length) playing = null;
+			AnimationState s = playing;
+			if (s == null || !enabled) return;
+			float from = s.time;
+			s.time += Time.deltaTime * s.speed;
+			if (s.speed > 0f && s.time >= s.clip_.length) playing = null;
+			foreach (AnimationEvent e in s.clip_.events.ToArray())
+				if (e.time >= from && e.time < s.time && !destroyed) gameObject.SendMessage(e.functionName, null, SendMessageOptions.RequireReceiver);
 		}
 	}
 }
