@@ -126,7 +126,8 @@ namespace UnityEngine
 			if (depth < 7 && vt.IsDefined(typeof(SerializableAttribute), false) && vt.Assembly != typeof(object).Assembly
 				&& !vt.FullName.StartsWith("System."))
 			{
-				object n = memberwiseClone.Invoke(v, null);
+				// A new instance, as Unity makes it: fields it does not serialize keep their initial values.
+				object n = Activator.CreateInstance(vt, true);
 				for (Type t = vt; t != null && t != typeof(object); t = t.BaseType) CopyDeclared(t, v, n, map, depth + 1);
 				result = n;
 				return true;

@@ -49,7 +49,7 @@ namespace UnityEngine
 					{
 						if (ancestors.Contains(elem)) continue;
 						ancestors.Add(elem);
-						if (kind == 0 && cur == null) f.SetValue(target, cur = Activator.CreateInstance(elem));
+						if (kind == 0 && cur == null) f.SetValue(target, cur = Activator.CreateInstance(elem, true));
 						else if (cur == null) f.SetValue(target, cur = kind == 1 ? Array.CreateInstance(elem, 0) : Activator.CreateInstance(ft));
 						IList items = kind == 0 ? new[] { cur } : (IList)cur;
 						for (int i = 0; i < items.Count; i++)
