@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// An item dropped by a monster. The hero picks it up by coming near (anywhere with the ABSORB buff):
-// it goes to the account at once and counts in the battle's gains.
+// An item dropped by a monster. The hero picks it up by coming near (anywhere with the ABSORB buff, and
+// once the stage is cleared): it goes to the account at once and counts in the battle's gains.
 public class InGameItem : MonoBehaviour
 {
 	public const float PICKUP_RANGE = 30f;
@@ -18,7 +18,7 @@ public class InGameItem : MonoBehaviour
 			return;
 		}
 
-		if (false == BattleManager.HaveBuff(eIN_GAME_BUFF.ABSORB) && Vector3.Distance(player.position, transform.position) > PICKUP_RANGE)
+		if (false == BattleManager.HaveBuff(eIN_GAME_BUFF.ABSORB) && BattleManager.gameState != eGAME_STATE.CLEAR && Vector3.Distance(player.position, transform.position) > PICKUP_RANGE)
 		{
 			return;
 		}
