@@ -29,6 +29,8 @@ public static partial class Scenes
 	static void StageMap()
 	{
 		var wave = Root<WaveRoot>();
+		// The ground is a little above 0, below which bullets end.
+		wave.transform.position = new Vector3(0f, 1f, 0f);
 		wave.trSpawnPoint = new GameObject("SpawnPoint").transform;
 		wave.trSpawnPoint.SetParent(wave.transform, false);
 		var areas = new[] {
@@ -44,7 +46,9 @@ public static partial class Scenes
 			area.transform.localPosition = a.pos;
 			wave.areaList.Add(area);
 		}
-		Root<Apocalypse>();
+		var apocalypse = Root<Apocalypse>();
+		Point(apocalypse.gameObject, "p_shot01", new Vector3(0f, 10f, 0f));
+		apocalypse.bulletMain = Shots("BulletApocalypse");
 		Root<CaptureCamera>();
 	}
 }

@@ -1,0 +1,91 @@
+// The battle's prefab contents: each hero's body, shot points, attack clips with the events that fire its shots, and
+// bullets; the bullets' trigger boxes, speed and range; the monsters' bodies.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void RegisterBattlePrefabs()
+	{
+		Hero("UnitLancelot", "BulletLancelotN", "BulletLancelotS");
+		Hero("UnitMordred", "BulletMordredN", "BulletMordredS");
+		Hero("UnitGuinevere", "BulletGuinevereN", "BulletGuinevereS");
+		Hero("UnitGawain", "BulletGawainN", "BulletGawainN", "OnAnimationAttack2");
+		Hero("UnitVivien", "BulletRicochet", "BulletRicochet");
+		Hero("UnitMorgan", "BulletMorgan", "BulletMorgan");
+		foreach (string name in new[] { "BulletLancelotN", "BulletMordredN", "BulletGuinevereN", "BulletGawainN", "BulletRicochet", "BulletMorgan" })
+			Bullet(name, 200f, 1f, 0, 0f);
+		foreach (string name in new[] { "BulletLancelotS", "BulletMordredS", "BulletGuinevereS" })
+			Bullet(name, 200f, 1f, 3, 30f);
+		// Fired by the Apocalypse from 300 away, across the hero.
+		Bullet("BulletApocalypse", 300f, 2f, 0, 0f);
+		foreach (string name in new[] { "UnitMonster", "UnitGolem", "UnitBoss" })
+			EngineLoop.RegisterPrefab(name, go => Body(go, name == "UnitBoss" ? 2f : 1f));
+	}
+
+	// The clips whose events fire the hero's normal shot: OnAnimationAttack (and Gawain's second muzzle).
+	static readonly string[] attackClips = { "B_idle_attack", "Run_attack01", "Run_attack02" };
+
+	static void Hero(string name, string normal, string skill, string secondEvent = null)
+	{
+		EngineLoop.RegisterPrefab(name, go => {
+			Body(go, 1f);
+			Point(go, "p_shot01", new Vector3(-2f, 10f, 8f));
+			Point(go, "p_shot02", new Vector3(2f, 10f, 8f));
+			Point(go, "ef_point01", new Vector3(0f, 10f, 8f));
+			Point(go, "skill_point", new Vector3(0f, 0f, 30f));
+			var animation = go.AddComponent<Animation>();
+			foreach (string clipName in attackClips)
+			{
+				var clip = new AnimationClip { name = clipName };
+				clip.AddEvent(new AnimationEvent { functionName = "OnAnimationAttack", time = 0.2f });
+				if (secondEvent != null) clip.AddEvent(new AnimationEvent { functionName = secondEvent, time = 0.4f });
+				animation.AddClip(clip, clipName);
+			}
+			var hero = go.GetComponent<UnitPlayer>();
+			hero.bulletNormal = Shots(normal);
+			hero.bulletPower = Shots(normal);
+			hero.bulletSkill = Shots(skill);
+			var morgan = hero as UnitMorgan;
+			if (morgan != null)
+			{
+				morgan.texCircles = new Texture[4];
+				for (int i = 0; i < 4; ++i) morgan.texCircles[i] = Resources.Load<Texture>("Texture/circle_" + i);
+			}
+		});
+	}
+
+	static BaseUnit.BulletInfo Shots(string bullet)
+	{
+		return new BaseUnit.BulletInfo { prefab = (GameObject)Resources.Load("Prefabs/Bullet/" + bullet) };
+	}
+
+	static void Bullet(string name, float speed, float lifeTime, int penetrate, float knockback)
+	{
+		EngineLoop.RegisterPrefab(name, go => {
+			var bullet = go.GetComponent<BaseBullet>();
+			bullet.speed = speed;
+			bullet.lifeTime = lifeTime;
+			bullet.penetrate = penetrate;
+			bullet.knockback = knockback;
+			var box = go.GetComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(6f, 6f, 6f);
+		});
+	}
+
+	// A unit's box (10 wide, 20 high, times size) standing on the ground, and the point where hits show.
+	static void Body(GameObject go, float size)
+	{
+		var box = go.GetComponent<BoxCollider>();
+		box.center = new Vector3(0f, 10f, 0f) * size;
+		box.size = new Vector3(10f, 20f, 10f) * size;
+		Point(go, "damage_point", box.center);
+	}
+
+	static void Point(GameObject go, string name, Vector3 at)
+	{
+		var point = new GameObject(name);
+		point.transform.SetParent(go.transform, false);
+		point.transform.localPosition = at;
+	}
+}
