@@ -1,0 +1,188 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The battle from its loading to its result (jobs B1, B2, B4, B6, B7, B8, B11, B12), from the garrison.
+public class BattleTests
+{
+	// A saved game past the opening with the tutorials' popups turned off, started and in the garrison.
+	static GameRun Garrison()
+	{
+		var run = new GameRun();
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("SHOW_OPENNING", 0);
+		PlayerPrefs.SetInt("GARRISON_TUTORIAL", 1);
+		PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1);
+		PlayerPrefs.Save();
+		run.Start().Do("wait 3", "tap btnStart", "wait 6");
+		return run;
+	}
+
+	// The first stage chosen in the garrison, loaded, and its alarm closed.
+	static GameRun Battle()
+	{
+		return Garrison().Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1");
+	}
+
+	static UnitPlayer Hero { get { return (UnitPlayer)BattleManager.player; } }
+
+	// About a second of play as a player would: pick a level-up card, walk to a dropped item once the wave is
+	// down, or stand and shoot (the finger dragged out and back, so the hero keeps still and aims by itself).
+	static void Step(GameRun run)
+	{
+		if (PopupLevelUpNor.instance.isShow) { run.Do("tap PopupLevelUpNor/listCard/spSelect", "wait 3"); return; }
+		if (PopupLevelUpSp.instance.isShow) { run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 3"); return; }
+		Vector3 at = Hero.position;
+		InGameItem item = Object.FindObjectsOfType<InGameItem>().OrderBy(i => Vector3.Distance(i.transform.position, at)).FirstOrDefault();
+		if (UnitMonster.referenceCount == 0 && item != null)
+		{
+			Vector3 d = (item.transform.position - at).normalized * 100f;
+			run.Do("touch 640 360", string.Format(CultureInfo.InvariantCulture, "drag {0} {1}", 640 + d.x, 360 + d.z), "wait 0.3", "release");
+			return;
+		}
+		run.Do("touch 640 360", "drag 680 360", "drag 640 360", "wait 1", "release");
+	}
+
+	// Plays until the condition holds (at most some game minutes), or only waits (the hero left to the monsters).
+	static void PlayUntil(GameRun run, System.Func<bool> done, bool fight = true)
+	{
+		for (int i = 0; i < 150 && !done(); i++)
+			if (fight) Step(run);
+			else run.Do("wait 1");
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void B1_TheStageChosenInTheGarrisonLoadsItsMapAndTheHeroAtTheSpawnPoint()
+	{
+		using (var run = Garrison())
+		{
+			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
+			Assert.Equal(101, BattleManager.SELECT_STAGE);
+			Assert.Equal("02_BattleScene", SceneManager.GetActiveScene().name);
+			Assert.NotNull(EngineLoop.Find("WaveRoot/AREA_01"));
+			Assert.Equal("UnitLancelot(Clone)", Hero.name);
+			Assert.Equal(BattleManager.waveRoot.trSpawnPoint.position, Hero.position);
+			Assert.Equal(Hero.maxHP, Hero.hp);
+			Assert.Equal(7, GameManager.GetEnergy());
+			Assert.NotNull(run.Find<PanelBattle>());
+		}
+	}
+
+	[Fact]
+	public void B2_TheStageAlarmTellsTheWavesAndTheTimeAndItsStartBeginsThePlay()
+	{
+		using (var run = Garrison())
+		{
+			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
+			Assert.Contains("\"Clear 2 waves within 5:00!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
+			run.Do("wait 5");
+			Assert.Equal(eGAME_STATE.READY, BattleManager.gameState);
+			run.Do("tap PopupStageAlarm(Clone)/btnStart", "wait 1");
+			Assert.Null(run.Shown("PopupStageAlarm(Clone)/txtMessage"));
+			Assert.Equal(eGAME_STATE.PALYING, BattleManager.gameState);
+		}
+	}
+
+	[Fact]
+	public void B4_EachWaveSpawnsItsMonstersAtItsArea()
+	{
+		using (var run = Battle())
+		{
+			// Wave 1 of stage 101: two goblins and an orc of level 1 at AREA_01.
+			Vector3 area = EngineLoop.Find("WaveRoot/AREA_01").transform.position;
+			Assert.Equal(new[] { "101", "101", "102" }, UnitMonster.mMonsterList.Select(m => m.dataRow.m_UniqueIndex).OrderBy(s => s));
+			Assert.All(UnitMonster.mMonsterList, m => Assert.Equal(1, m.GetLevel(eLEVEL_TYPE.ATTACK)));
+			Assert.Equal(1, BattleManager.wave);
+			PlayUntil(run, () => BattleManager.wave == 2);
+			// Wave 2 waits for the field to be empty, then brings three goblins.
+			run.Do("wait 1");
+			Assert.Equal(3, UnitMonster.referenceCount);
+			Assert.All(UnitMonster.mMonsterList.Where(m => m.isAlive), m => Assert.Equal("101", m.dataRow.m_UniqueIndex));
+		}
+	}
+
+	[Fact]
+	public void B6_TheHeroRunsWhereTheFingerDragsAndAHeldFingerChargesAShot()
+	{
+		using (var run = Battle())
+		{
+			Vector3 start = Hero.position;
+			run.Do("touch 640 360", "drag 640 460", "wait 1", "release");
+			Assert.True(Hero.position.z > start.z + 50f);
+			run.Do("touch 640 360", "wait 2");
+			Assert.Equal(3, Hero.chargeLevel);
+			run.Do("release", "wait 0.1");
+			// Lancelot's full charge: a fan of five skill bullets.
+			Assert.Equal(5, Object.FindObjectsOfType<BulletLancelotS>().Length);
+		}
+	}
+
+	[Fact]
+	public void B7_BulletsWoundMonstersAndMonstersStrikeTheHerosShieldFirst()
+	{
+		using (var run = Battle())
+		{
+			UnitMonster orc = UnitMonster.mMonsterList.First(m => m.dataRow.m_UniqueIndex == "102");
+			int orcHp = orc.hp;
+			float shield = Hero.shield;
+			PlayUntil(run, () => orc.hp < orcHp && Hero.shield < shield);
+			Assert.Equal(Hero.maxHP, Hero.hp);
+		}
+	}
+
+	[Fact]
+	public void B8_KillsGivePointsExpAndDropsThatTheHeroPicksUp()
+	{
+		using (var run = Battle())
+		{
+			PlayUntil(run, () => BattleManager.monsterkill >= 3 && BattleManager.gainCoin > 0);
+			// Wave 1: two goblins (10 points each) and an orc (20), the orc dropping 10 coins.
+			Assert.Equal(40, (int)BattleManager.point);
+			Assert.True(BattleManager.exp > 0 || BattleManager.level > 0);
+			Assert.Equal(10, (int)BattleManager.gainCoin);
+			Assert.Equal(10, GameManager.ACCOUNT.totalCoin);
+		}
+	}
+
+	[Fact]
+	public void B11_ACleardStageEndsInItsResultAndItsRewardsShowInTheGarrison()
+	{
+		using (var run = Battle())
+		{
+			PlayUntil(run, () => run.Find<PopupResult>() != null);
+			run.Do("wait 8");
+			Assert.Contains("\"2 / 2\"", run.Shown("PopupResult(Clone)/txtClearWave"));
+			Assert.Contains("\"6\"", run.Shown("PopupResult(Clone)/txtMonsterKill"));
+			Assert.True(GameManager.STAGE.IsClearStage(101));
+			run.Do("tap PopupResult(Clone)/btnExit", "wait 6");
+			Assert.Contains("\"25\"", run.Shown("PanelMain(Clone)/txtCoin"));
+			// Account exp: 50 for the clear and 20 for the waves past the first, of 100 for level 2.
+			Assert.Contains("\"70 %\"", run.Shown("PanelMain(Clone)/txtExpPer"));
+		}
+	}
+
+	[Fact]
+	public void B12_AHeroKilledIsOfferedARevivalAndThenEndsInDefeat()
+	{
+		using (var run = Battle())
+		{
+			Hero.shield = 0;
+			Hero.hp = 1;
+			PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/btnContinueCoin") != null, false);
+			run.Do("tap PopupGameOver(Clone)/btnContinueCoin", "wait 1");
+			Assert.Equal(Hero.maxHP / 2, Hero.hp);
+			Assert.True(Hero.fsm.HaveCondition(eCONDITION.ANGEL_WING));
+			Assert.Equal(eGAME_STATE.PALYING, BattleManager.gameState);
+			run.Do("wait 10");
+			Hero.shield = 0;
+			Hero.hp = 1;
+			PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null, false);
+			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");
+			Assert.Contains("\"1/3\"", run.Shown("PopupResult(Clone)/txtDefeated"));
+			Assert.Equal(eSTAGE_STATE.DEFEAT, GameManager.STAGE.GetStageState(101));
+		}
+	}
+}
