@@ -11,13 +11,9 @@ public class BattleTests
 	static GameRun Garrison()
 	{
 		var run = new GameRun();
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("SHOW_OPENNING", 0);
 		PlayerPrefs.SetInt("GARRISON_TUTORIAL", 1);
 		PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1);
-		PlayerPrefs.Save();
-		run.Start().Do("wait 3", "tap btnStart", "wait 6");
-		return run;
+		return run.ToGarrison();
 	}
 
 	// The first stage chosen in the garrison, loaded, and its alarm closed.
