@@ -53,6 +53,29 @@ public class StartupTests
 		}
 	}
 
+	// S3's first-play support: a new account gets the two shops built on slots 0 and 1 where they are empty; a slot in
+	// use keeps its building, and an account with experience gets none.
+	[Fact]
+	public void AFirstPlayGetsTheTwoShopsOnEmptySlotsOnly()
+	{
+		using (var run = new GameRun())
+		{
+			GameManager.BUILD.SetType(1, eBUILD_TYPE.GOLD_BANK);
+			PlayerPrefs.Save();
+			run.Start().Do("wait 1");
+			Assert.Equal(eBUILD_TYPE.ARMOR_SHOP, GameManager.BUILD.GetType(0));
+			Assert.Equal(eBUILD_STATE.COMPLETE, GameManager.BUILD.GetState(0));
+			Assert.Equal(eBUILD_TYPE.GOLD_BANK, GameManager.BUILD.GetType(1));
+		}
+		using (var run = new GameRun())
+		{
+			GameManager.ACCOUNT.accountExp = 5;
+			PlayerPrefs.Save();
+			run.Start().Do("wait 1");
+			Assert.Equal(eBUILD_TYPE.NONE, GameManager.BUILD.GetType(0));
+		}
+	}
+
 	// S4: the first start button leads to the opening, the start button of a later run to the garrison.
 	[Fact]
 	public void TheStartButtonShowsTheOpeningOnceThenGoesToTheGarrison()
@@ -100,7 +123,7 @@ public class StartupTests
 		}
 		using (var run = new GameRun())
 		{
-			PlayerPrefs.SetInt("ACCOUNT_LEVEL", 2);
+			GameManager.ACCOUNT.accountLevel = 2;
 			PlayerPrefs.Save();
 			run.Start().Do("wait 3", "tap btnStart", "wait 1", "key Escape", "wait 6");
 			Assert.Equal(GameManager.SCENE_GARRISON, Scene());
