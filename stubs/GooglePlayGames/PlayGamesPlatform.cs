@@ -10,7 +10,10 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        static readonly PlayGamesPlatform sInstance = new PlayGamesPlatform();
+        static PlayGamesPlatform sInstance = new PlayGamesPlatform();
+
+        // Stand-in only: a new start of the program is signed out, with the empty memory of a new process.
+        internal static void Reset() { sInstance = new PlayGamesPlatform(); }
 
         readonly PlayGamesLocalUser mLocalUser = new PlayGamesLocalUser();
         readonly Dictionary<string, long> mScores = new Dictionary<string, long>();

@@ -1,5 +1,6 @@
 // Stand-in for the OneSignal SDK's OneSignal class: it keeps tags, the subscription and the opened-notification handler; a notification arrives only when the start opens one (OpenNotification).
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 // In namespace OneSignalPush, which the game imports (an empty namespace would not reach another assembly).
@@ -38,9 +39,20 @@ namespace OneSignalPush
         static NotificationOpened sOpened;
         static readonly List<OSNotificationOpenedResult> sWaiting = new List<OSNotificationOpenedResult>();
 
-        // What the service keeps for this device: the tags sent, and whether it is subscribed (readable by the start and tests).
+        // What the service keeps for this device: the tags sent, and whether it is subscribed (readable by the start and tests);
+        // the subscription is kept on the device (a file in the save folder) across starts of the program, as the SDK keeps it.
         public static readonly Dictionary<string, string> tags = new Dictionary<string, string>();
-        public static bool subscribed { get; private set; } = true;
+        public static bool subscribed { get { return !File.Exists(Unsubscribed); } }
+
+        static string Unsubscribed { get { return Path.Combine(Application.persistentDataPath, "OneSignal_unsubscribed"); } }
+
+        // Stand-in only: a new start of the program has sent no tags and has no handler yet.
+        internal static void Reset()
+        {
+            tags.Clear();
+            sOpened = null;
+            sWaiting.Clear();
+        }
 
         public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
         {
@@ -54,7 +66,12 @@ namespace OneSignalPush
 
         public static void SetSubscription(bool enable)
         {
-            subscribed = enable;
+            if (enable) File.Delete(Unsubscribed);
+            else
+            {
+                Directory.CreateDirectory(Application.persistentDataPath);
+                File.WriteAllText(Unsubscribed, "");
+            }
         }
 
         // No push service is reached here: the device gets a local id and no push token.

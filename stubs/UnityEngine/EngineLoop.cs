@@ -27,7 +27,8 @@ namespace UnityEngine
 		// Contents of the prefab placeholder named name (the last part of its path), run on it when it is created.
 		public static void RegisterPrefab(string name, Action<GameObject> build) { Placeholders.prefabBuilders[name] = build; }
 
-		// Resets the whole world (objects, scenes, time, input, frame count, saved values reloaded) and loads firstScene.
+		// Resets the whole world (objects, scenes, time, input, frame count, saved values reloaded, the SDK stand-ins' sign-in
+		// and push session) and loads firstScene.
 		public static void Start(string firstScene)
 		{
 			Lifecycle.ResetWorld();
@@ -43,6 +44,8 @@ namespace UnityEngine
 			quit = false;
 			inFrame = false;
 			PlayerPrefs.Load();
+			GooglePlayGames.PlayGamesPlatform.Reset();
+			OneSignalPush.OneSignal.Reset();
 			Scenes.Request(firstScene, LoadSceneMode.Single, false);
 		}
 
