@@ -1,5 +1,5 @@
 // The device's part of the start: turns input lines into taps, keys, the finger, opened push notifications and
-// waiting, and prints the screen (the active objects with their labels' texts and sprites' names).
+// waiting, and prints the screen (the active objects with their labels' texts, sprites' names and text fields' input).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -51,6 +51,11 @@ public class Device
 			OneSignal.OpenNotification(data);
 			EngineLoop.Frame();
 			break;
+		case "type":
+			if (UIInput.selection == null) output.WriteLine("no text field selected: tap one first");
+			else UIInput.selection.value += rest;
+			EngineLoop.Frame();
+			break;
 		case "wait":
 			EngineLoop.Run(Number(rest));
 			break;
@@ -62,7 +67,7 @@ public class Device
 			Application.Quit();
 			break;
 		default:
-			output.WriteLine("commands: tap <path> [#n], key <KeyCode>, touch x y, drag x y, release, push k=v ..., wait <seconds>, screen, quit");
+			output.WriteLine("commands: tap <path> [#n], key <KeyCode>, touch x y, drag x y, release, push k=v ..., type <text>, wait <seconds>, screen, quit");
 			break;
 		}
 	}
@@ -106,6 +111,8 @@ public class Device
 		string shown = "";
 		foreach (UILabel label in go.GetComponents<UILabel>())
 			if (label.enabled && !string.IsNullOrEmpty(label.text)) shown += " \"" + label.text.Replace("\n", "\\n") + "\"";
+		foreach (UIInput input in go.GetComponents<UIInput>())
+			shown += " (input \"" + input.value + "\")";
 		foreach (UISprite sprite in go.GetComponents<UISprite>())
 			if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) shown += " [" + sprite.spriteName + "]";
 		foreach (UIToggle toggle in go.GetComponents<UIToggle>())
