@@ -12,8 +12,8 @@ public static partial class Scenes
 	{
 		EngineLoop.RegisterScene(FIRST, () => {
 			Root<InitScene>();
-			Root<SDKManager>();
-			Root<AchievementSystem>();
+			// On the SDK's object, which outlives the scene, so that it reports a sign-in and the slots in the garrison too.
+			Root<SDKManager>().gameObject.AddComponent<AchievementSystem>();
 		});
 		EngineLoop.RegisterScene(GameManager.SCENE_TITLE, () => {
 			Root<TitleScene>();
