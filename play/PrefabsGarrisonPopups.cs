@@ -1,0 +1,48 @@
+// The start's prefab contents for the garrison's popups: the stage choice's stage and difficulty entries and energy pips,
+// the cheat popup's controls inside its hidden group, and the option popup's language buttons.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void RegisterGarrisonPopups()
+	{
+		EngineLoop.RegisterPrefab("PopupStageSelect", go => {
+			var popup = go.GetComponent<PopupStageSelect>();
+			// One entry a stage group of Data_Stage_Info (2), one a difficulty (3 stages a group).
+			popup.uiStages = new List<PopupStageSelect.UIStage> { new PopupStageSelect.UIStage(), new PopupStageSelect.UIStage() };
+			popup.uiDifficults = new List<PopupStageSelect.UIDifficult>();
+			for (int i = 0; i < 3; ++i)
+				popup.uiDifficults.Add(new PopupStageSelect.UIDifficult());
+			popup.goEnergyFill = new GameObject("goEnergyFill");
+			popup.goEnergyFill.transform.SetParent(go.transform, false);
+			for (int i = 0; i < GameManager.MAX_ENERGY; ++i)
+			{
+				var pip = Child<UIEnergy>(popup.goEnergyFill.transform, "Energy" + i);
+				var fill = Child<UISprite>(pip.transform, "goFill");
+				fill.spriteName = "ico_energy";
+				pip.goFill = fill.gameObject;
+			}
+		});
+		EngineLoop.RegisterPrefab("PopupCheat", go => {
+			// Every control but the close button sits in goCheatUI, which shows only with the cheat key.
+			var cheat = go.GetComponent<PopupCheat>();
+			cheat.goCheatUI = new GameObject("goCheatUI");
+			cheat.goCheatUI.transform.SetParent(go.transform, false);
+			foreach (FieldInfo f in typeof(PopupCheat).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+			{
+				if (f.Name == "btnHide" || f.Name == "goCheatUI") continue;
+				var control = new GameObject(f.Name);
+				control.transform.SetParent(cheat.goCheatUI.transform, false);
+				f.SetValue(cheat, control.AddComponent(f.FieldType));
+			}
+		});
+		EngineLoop.RegisterPrefab("PopupOption", go => {
+			var grid = Child<UIGrid>(go.transform, "gridLanguage");
+			go.GetComponent<PopupOption>().gridLanguage = grid;
+			foreach (SHString.eLocalize language in System.Enum.GetValues(typeof(SHString.eLocalize)))
+				Child<UILabel>(Child<UIToggle>(grid.transform, "btn" + language).transform, "txt");
+		});
+	}
+}
