@@ -123,8 +123,10 @@ public class GarrisonPopupTests
 		using (var run = new GameRun())
 		{
 			GameManager.ACCOUNT.accountLevel = 2;
-			run.ToGarrison().Do("tap btnKingdomInfo", "tap prefabItem(Clone)/btnMain", "tap prefabItem(Clone)/btnMain", "wait 2");
+			run.ToGarrison().Do("tap btnKingdomInfo", "tap prefabItem(Clone)/btnMain", "tap prefabItem(Clone)/btnMain",
+				"tap prefabItem(Clone)/btnMain #1", "wait 2");
 			Assert.Equal(500, GameManager.ACCOUNT.totalCoin);
+			Assert.Equal(0, GameManager.ACCOUNT.totalCash); // the level 3 reward is not reached yet
 			run.Do("tap PopupKingdomInfo(Clone)/btnClose", "tap btnKingdomInfo", "tap prefabItem(Clone)/btnMain", "wait 2");
 			run.ToGarrison().Do("tap btnKingdomInfo", "tap prefabItem(Clone)/btnMain", "wait 2");
 			Assert.Equal(500, GameManager.ACCOUNT.totalCoin);
