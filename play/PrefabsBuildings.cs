@@ -1,6 +1,6 @@
 // The start's prefab contents for the garrison's buildings and HUD: the slot label (UIBuildInfo) with its groups and
 // menus, the build list item, the build and upgrade popups' can/cannot groups and prices, PanelMain's four material
-// counters, eight energy pips and the countdown under the empty group.
+// counters, eight energy pips, the countdown under the empty group, and the sign-in and sign-out buttons in their menus.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -113,6 +113,11 @@ public static partial class Scenes
 			main.btnKingdomInfo = Child<UISprite>(go.transform, "btnKingdomInfo");
 			main.spNewKingdomInfo = Child<UISprite>(main.btnKingdomInfo.transform, "spNewKingdomInfo");
 			main.spNewHero.spriteName = main.spNewKingdomInfo.spriteName = "ico_new";
+			// Sign-in and sign-out sit in the Google menus that UpdateSocialMenu shows by the sign-in state.
+			main.goGameMenuGoogleSignIn = SlotGroup(go.transform, "goGameMenuGoogleSignIn");
+			main.btnSignIn = Child<UIButton>(main.goGameMenuGoogleSignIn.transform, "btnSignIn");
+			main.goGameMenuGoogleSignOut = SlotGroup(go.transform, "goGameMenuGoogleSignOut");
+			main.btnSignOut = Child<UIButton>(main.goGameMenuGoogleSignOut.transform, "btnSignOut");
 		});
 	}
 

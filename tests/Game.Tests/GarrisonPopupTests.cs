@@ -236,6 +236,8 @@ public class GarrisonPopupTests
 				Assert.True(Social.localUser.authenticated);
 				run.Do("tap btnSignOut");
 				Assert.False(Social.localUser.authenticated);
+				Assert.Null(run.Shown("btnSignOut"));
+				Assert.NotNull(run.Shown("goGameMenuGoogleSignIn/btnSignIn"));
 				run.Do("tap btnAchievement", "wait 0.1"); // signed out, it signs in first
 				Assert.True(Social.localUser.authenticated);
 				Assert.Equal("Player", OneSignal.tags["currentAccount"]);
