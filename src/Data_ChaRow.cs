@@ -3,7 +3,8 @@ public class Data_ChaRow : Data_StatRow
 {
 	public string m_UniqueIndex;
 	public string m_HeroName;
-	public int m_Type;
+	// A unit placed without a row (the stage's Apocalypse) is not on the heroes' side.
+	public int m_Type = (int)eUNIT_TYPE.MONSTER_1;
 	public string m_Resource;
 	public string m_Face;
 	public float m_RotateSPD;
