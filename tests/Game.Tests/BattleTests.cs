@@ -8,18 +8,19 @@ using Xunit;
 public class BattleTests
 {
 	// A saved game past the opening with the tutorials' popups turned off, started and in the garrison.
-	static GameRun Garrison()
+	static GameRun Garrison(System.Action seed = null)
 	{
 		var run = new GameRun();
+		if (seed != null) seed();
 		PlayerPrefs.SetInt("GARRISON_TUTORIAL", 1);
 		PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1);
 		return run.ToGarrison();
 	}
 
 	// The first stage chosen in the garrison, loaded, and its alarm closed.
-	static GameRun Battle()
+	static GameRun Battle(System.Action seed = null)
 	{
-		return Garrison().Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1");
+		return Garrison(seed).Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1");
 	}
 
 	static UnitPlayer Hero { get { return (UnitPlayer)BattleManager.player; } }
@@ -179,6 +180,142 @@ public class BattleTests
 			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");
 			Assert.Contains("\"1/3\"", run.Shown("PopupResult(Clone)/txtDefeated"));
 			Assert.Equal(eSTAGE_STATE.DEFEAT, GameManager.STAGE.GetStageState(101));
+		}
+	}
+
+	// ---- the rules these jobs rest on ----
+
+	// The hero is left at 1 HP without shield until the monsters end it and the game-over popup offers its buttons.
+	static void Die(GameRun run, string button)
+	{
+		Hero.shield = 0;
+		Hero.hp = 1;
+		PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/" + button) != null, false);
+	}
+
+	[Fact]
+	public void DamageIsTheAttackWithinAFifthLessDefenceAtLeastOneAndACriticalMultipliesIt()
+	{
+		using (var run = Battle())
+		{
+			UnitMonster goblin = UnitMonster.mMonsterList.First(m => m.dataRow.m_UniqueIndex == "101");
+			int low = Mathf.Max(1, Mathf.CeilToInt(Hero.AttackDamage * 0.8f) - goblin.defence);
+			int high = Mathf.Max(1, Mathf.CeilToInt(Hero.AttackDamage * 1.2f) - goblin.defence);
+			var hits = Enumerable.Range(0, 300).Select(i => Hero.GetDamageParam(goblin, false)).ToList();
+			Assert.All(hits.Where(h => !h.isCritical), h => Assert.InRange(h.damage, low, high));
+			Assert.All(hits.Where(h => h.isCritical), h => Assert.InRange(h.damage, Mathf.CeilToInt(Hero.criDamage * low * 0.01f), Mathf.CeilToInt(Hero.criDamage * high * 0.01f)));
+			Assert.InRange(hits.Count(h => h.isCritical), 1, 299);
+			// A goblin's blow is below the hero's defence at times: it still does 1.
+			Assert.All(Enumerable.Range(0, 50), i => Assert.True(goblin.GetDamageParam(Hero, false).damage >= 1));
+			// True damage ignores defence.
+			Assert.All(Enumerable.Range(0, 50), i => Assert.True(goblin.GetDamageParam(Hero, false, true).damage >= Mathf.CeilToInt(goblin.AttackDamage * 0.8f)));
+		}
+	}
+
+	[Fact]
+	public void TheShieldTakesHalfOfEachBlowUntilItIsGoneAndTheAngelWingTakesAll()
+	{
+		using (var run = Battle())
+		{
+			int hp = Hero.hp;
+			Hero.shield = 10;
+			Hero.TakeDamage(new BaseUnit.DamageParam { damage = 30 });
+			Assert.Equal(-5f, Hero.shield);
+			Assert.Equal(hp, Hero.hp);
+			Hero.TakeDamage(new BaseUnit.DamageParam { damage = 30 });
+			Assert.Equal(hp - 30, Hero.hp);
+			Hero.fsm.OnAngelWing(5f);
+			Hero.TakeDamage(new BaseUnit.DamageParam { damage = 30 });
+			Assert.Equal(hp - 30, Hero.hp);
+		}
+	}
+
+	[Fact]
+	public void RevivalsAreTwoFreeThenPaidUpToThreeAndAFourthDeathEndsInDefeat()
+	{
+		using (var run = Battle(() => GameManager.ACCOUNT.totalCash = 100))
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				Die(run, "btnContinueCoin");
+				run.Do("tap PopupGameOver(Clone)/btnContinueCoin", "wait 12");
+			}
+			Die(run, "btnContinueCash");
+			Assert.Null(run.Shown("PopupGameOver(Clone)/btnContinueCoin"));
+			run.Do("tap PopupGameOver(Clone)/btnContinueCash", "wait 1");
+			Assert.Equal(Hero.maxHP, Hero.hp);
+			Assert.Equal(100 - GameManager.REVIVAL_PRICE, GameManager.ACCOUNT.totalCash);
+			run.Do("wait 31");
+			Hero.shield = 0;
+			Hero.hp = 1;
+			PlayUntil(run, () => run.Find<PopupResult>() != null, false);
+			Assert.Null(run.Find<PopupGameOver>());
+			Assert.Equal(3, (int)BattleManager.revivalCount);
+		}
+	}
+
+	[Fact]
+	public void APaidRevivalWithoutCashOffersTheCashShopAndRevivesNot()
+	{
+		using (var run = Battle())
+		{
+			Die(run, "btnContinueCash");
+			run.Do("tap PopupGameOver(Clone)/btnContinueCash", "wait 1");
+			Assert.NotNull(run.Find<PopupMessageBoxYN>());
+			Assert.False(Hero.isAlive);
+			Assert.Equal(0, (int)BattleManager.revivalCount);
+		}
+	}
+
+	[Fact]
+	public void BanksAndTheKingdomBonusAddToACleardStagesCoinsAndAccountExp()
+	{
+		using (var run = Garrison(() => {
+			GameManager.BUILD.SetType(2, eBUILD_TYPE.GOLD_BANK);
+			GameManager.BUILD.SetState(2, eBUILD_STATE.COMPLETE);
+			GameManager.BUILD.SetType(3, eBUILD_TYPE.POINT_BANK);
+			GameManager.BUILD.SetState(3, eBUILD_STATE.COMPLETE);
+			GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR);
+			GameManager.STAGE.SetStageState(101, "1", eSTAGE_STATE.CLEAR);
+			GameManager.ACCOUNT.accountExp = 90;
+		}))
+		{
+			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1", "tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			PlayUntil(run, () => run.Find<PopupResult>() != null);
+			run.Do("wait 8");
+			// 25 coins picked up, and 10 % (gold bank) + 5 % (Lancelot cleared stage 101) of them: 4.
+			Assert.Contains("\"+15%\"", run.Shown("PopupResult(Clone)/txtBonusCoin"));
+			Assert.Equal(29, GameManager.ACCOUNT.totalCoin);
+			// 70 exp and 10 % (point bank): 77, over the 100 of level 1.
+			Assert.Equal(2, GameManager.ACCOUNT.accountLevel);
+			Assert.Equal(67, GameManager.ACCOUNT.accountExp);
+		}
+	}
+
+	[Fact]
+	public void ADefeatInTheLastWaveGivesTheWavesExpAndLeavesAClearedStageCleared()
+	{
+		using (var run = Garrison(() => GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR)))
+		{
+			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1", "tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			PlayUntil(run, () => BattleManager.wave == 2);
+			Die(run, "btnExit");
+			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");
+			Assert.Equal(20, GameManager.ACCOUNT.accountExp);
+			Assert.Equal(eSTAGE_STATE.CLEAR, GameManager.STAGE.GetStageState(101));
+		}
+	}
+
+	[Fact]
+	public void RetryReloadsTheStageForItsEnergy()
+	{
+		using (var run = Battle())
+		{
+			PlayUntil(run, () => run.Find<PopupResult>() != null);
+			run.Do("wait 8", "tap PopupResult(Clone)/btnRetry1", "wait 8");
+			Assert.Equal(6, GameManager.GetEnergy());
+			Assert.Contains("\"Clear 2 waves within 5:00!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
+			Assert.Equal(0, (int)BattleManager.monsterkill);
 		}
 	}
 }
