@@ -49,7 +49,7 @@ public class BuildingTests
 			GameManager.ACCOUNT.accountExp = 50;
 		}))
 		{
-			Assert.Contains("\"1,234\"", run.Shown("txtCoin"));
+			Assert.Contains("\"" + 1234.ToString("N0") + "\"", run.Shown("txtCoin"));
 			Assert.Contains("\"56\"", run.Shown("txtCash"));
 			for (int i = 0; i < 4; ++i) Assert.Contains("\"" + (i + 1) + "\"", run.Shown("txtMaterial" + (202 + i)));
 			Assert.Contains("\"2\"", run.Shown("PanelMain(Clone)/txtLevel"));
