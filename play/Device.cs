@@ -119,6 +119,8 @@ public class Device
 			shown += toggle.value ? " <on>" : " <off>";
 		foreach (UIEventListener listener in go.GetComponents<UIEventListener>())
 			if (listener.onClick != null) shown += " (tap)";
+		foreach (UIButton button in go.GetComponents<UIButton>())
+			if (button.onClick.Count > 0) shown += " (tap)";
 		if (shown.Length > 0) lines.Add(EngineLoop.PathOf(go) + shown);
 		foreach (Transform child in go.transform)
 			Collect(child.gameObject, lines);
