@@ -1,5 +1,6 @@
 // The start's prefab contents for the garrison's popups: the stage choice's stage and difficulty entries and energy pips,
-// the cheat popup's controls inside its hidden group, and the option popup's language buttons.
+// the cheat popup's controls inside its hidden group, the garrison tutorial's background that closes it, and the option
+// popup's language buttons.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -37,6 +38,10 @@ public static partial class Scenes
 				control.transform.SetParent(cheat.goCheatUI.transform, false);
 				f.SetValue(cheat, control.AddComponent(f.FieldType));
 			}
+		});
+		EngineLoop.RegisterPrefab("PopupTutorialGarrison", go => {
+			// The background: a tap beside the toggle closes the tutorial ("Tap to continue").
+			Child<UIButton>(go.transform, "bgContinue").onClick.Add(new EventDelegate(go.GetComponent<PopupTutorialGarrison>(), "Hide"));
 		});
 		EngineLoop.RegisterPrefab("PopupOption", go => {
 			var grid = Child<UIGrid>(go.transform, "gridLanguage");

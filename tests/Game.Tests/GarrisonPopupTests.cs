@@ -300,7 +300,7 @@ public class GarrisonPopupTests
 			Assert.Null(run.Find<PopupTutorialGarrison>());
 			run.ToGarrison();
 			Assert.NotNull(run.Shown("PopupTutorialGarrison(Clone)/txtTutorialText"));
-			run.Do("tap tgDontShowNext", "key Escape");
+			run.Do("tap tgDontShowNext", "tap bgContinue");
 			run.ToGarrison();
 			Assert.Null(run.Find<PopupTutorialGarrison>());
 		}
