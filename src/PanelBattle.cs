@@ -1,8 +1,38 @@
 using UnityEngine;
 
 /// <summary>
-/// The battle panel, shown by BattleScene once the stage is loaded.
+/// The battle panel, shown by BattleScene once the stage is loaded: the hero's HP and shield, level and exp,
+/// the wave, the time left, the monsters on the field, points and coins gained.
 /// </summary>
 public class PanelBattle : PanelBase
 {
+	public UILabel txtHP;
+	public UILabel txtShield;
+	public UILabel txtLevel;
+	public UILabel txtExp;
+	public UILabel txtWave;
+	public UILabel txtTime;
+	public UILabel txtMonster;
+	public UILabel txtPoint;
+	public UILabel txtCoin;
+
+	public override void Update()
+	{
+		BaseUnit player = BattleManager.player;
+		if (null == player)
+		{
+			return;
+		}
+
+		txtHP.text = Mathf.Max(0, player.hp) + "/" + player.maxHP;
+		txtShield.text = Mathf.Max(0, Mathf.CeilToInt(player.shield)) + "/" + player.maxShield;
+		txtLevel.text = BattleManager.level.ToString();
+		txtExp.text = BattleManager.exp + "/" + (int)BattleManager.nextExp;
+		txtWave.text = BattleManager.wave + "/" + BattleManager.maxWave;
+		int time = Mathf.CeilToInt(BattleManager.remainTime);
+		txtTime.text = time / 60 + ":" + (time % 60).ToString("d2");
+		txtMonster.text = UnitMonster.referenceCount.ToString();
+		txtPoint.text = ((int)BattleManager.point).ToString();
+		txtCoin.text = ((int)BattleManager.gainCoin).ToString();
+	}
 }
