@@ -1,5 +1,5 @@
 // The battle's prefab contents: each hero's body, shot points, attack clips with the events that fire its shots, and
-// bullets; the bullets' trigger boxes, speed and range; the monsters' bodies.
+// bullets; the bullets' trigger boxes, speed and range; the monsters' bodies; the result's groups.
 using UnityEngine;
 
 public static partial class Scenes
@@ -20,6 +20,37 @@ public static partial class Scenes
 		Bullet("BulletApocalypse", 300f, 2f, 0, 0f);
 		foreach (string name in new[] { "UnitMonster", "UnitGolem", "UnitBoss" })
 			EngineLoop.RegisterPrefab(name, go => Body(go, name == "UnitBoss" ? 2f : 1f));
+
+		// The result: its clear or defeat banner, the groups that show the clear time or the wave reached and each
+		// bonus with its label, and the top bar with exit and retry (exit alone where no retry is offered).
+		EngineLoop.RegisterPrefab("PopupResult", go => {
+			var result = go.GetComponent<PopupResult>();
+			Transform t = go.transform;
+			result.goClearMessage = Banner(t, "goClearMessage", "result_clear");
+			result.goDefeatMessage = Banner(t, "goDefeatMessage", "result_defeat");
+			result.goClearTime = SlotGroup(t, "goClearTime");
+			result.txtClearTime = Child<UILabel>(result.goClearTime.transform, "txtClearTime");
+			result.goClearWave = SlotGroup(t, "goClearWave");
+			result.txtClearWave = Child<UILabel>(result.goClearWave.transform, "txtClearWave");
+			result.goBonusPoint = SlotGroup(t, "goBonusPoint");
+			result.txtBonusPoint = Child<UILabel>(result.goBonusPoint.transform, "txtBonusPoint");
+			result.goBonusCoin = SlotGroup(t, "goBonusCoin");
+			result.txtBonusCoin = Child<UILabel>(result.goBonusCoin.transform, "txtBonusCoin");
+			result.goBonusMaterial = SlotGroup(t, "goBonusMaterial");
+			result.txtBonusMaterial = Child<UILabel>(result.goBonusMaterial.transform, "txtBonusMaterial");
+			result.goTopRetry = SlotGroup(t, "goTopRetry");
+			result.goTopOnly = SlotGroup(t, "goTopOnly");
+			result.btnRetry1 = Child<UIButton>(result.goTopRetry.transform, "btnRetry1");
+			result.txtEnergy = Child<UILabel>(result.btnRetry1.transform, "txtEnergy");
+			result.btnExit = new[] { Child<UIButton>(result.goTopRetry.transform, "btnExit"), Child<UIButton>(result.goTopOnly.transform, "btnExit") };
+		});
+	}
+
+	static GameObject Banner(Transform parent, string name, string sprite)
+	{
+		var banner = Child<UISprite>(parent, name);
+		banner.spriteName = sprite;
+		return banner.gameObject;
 	}
 
 	// The clips whose events fire the hero's normal shot: OnAnimationAttack (and Gawain's second muzzle).
