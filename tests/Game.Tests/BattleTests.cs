@@ -64,7 +64,7 @@ public class BattleTests
 			Assert.Equal(BattleManager.waveRoot.trSpawnPoint.position, Hero.position);
 			Assert.Equal(Hero.maxHP, Hero.hp);
 			Assert.Equal(7, GameManager.GetEnergy());
-			Assert.NotNull(run.Find<PanelBattle>());
+			Assert.Contains("\"300/300\"", run.Shown("PanelBattle(Clone)/txtHP"));
 		}
 	}
 
@@ -141,6 +141,7 @@ public class BattleTests
 			Assert.True(BattleManager.exp > 0 || BattleManager.level > 0);
 			Assert.Equal(10, (int)BattleManager.gainCoin);
 			Assert.Equal(10, GameManager.ACCOUNT.totalCoin);
+			Assert.Contains("\"40\"", run.Shown("PanelBattle(Clone)/txtPoint"));
 		}
 	}
 
@@ -151,10 +152,11 @@ public class BattleTests
 		{
 			PlayUntil(run, () => run.Find<PopupResult>() != null);
 			run.Do("wait 8");
-			Assert.Contains("\"2 / 2\"", run.Shown("PopupResult(Clone)/txtClearWave"));
+			Assert.Contains("[result_clear]", run.Shown("PopupResult(Clone)/goClearMessage"));
+			Assert.Null(run.Shown("goClearWave/txtClearWave"));
 			Assert.Contains("\"6\"", run.Shown("PopupResult(Clone)/txtMonsterKill"));
 			Assert.True(GameManager.STAGE.IsClearStage(101));
-			run.Do("tap PopupResult(Clone)/btnExit", "wait 6");
+			run.Do("tap goTopRetry/btnExit", "wait 6");
 			Assert.Contains("\"25\"", run.Shown("PanelMain(Clone)/txtCoin"));
 			// Account exp: 50 for the clear and 20 for the waves past the first, of 100 for level 2.
 			Assert.Contains("\"70 %\"", run.Shown("PanelMain(Clone)/txtExpPer"));
@@ -178,6 +180,8 @@ public class BattleTests
 			Hero.hp = 1;
 			PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null, false);
 			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");
+			Assert.Contains("[result_defeat]", run.Shown("PopupResult(Clone)/goDefeatMessage"));
+			Assert.Contains("\"1 / 2\"", run.Shown("goClearWave/txtClearWave"));
 			Assert.Contains("\"1/3\"", run.Shown("PopupResult(Clone)/txtDefeated"));
 			Assert.Equal(eSTAGE_STATE.DEFEAT, GameManager.STAGE.GetStageState(101));
 		}
@@ -284,7 +288,7 @@ public class BattleTests
 			PlayUntil(run, () => run.Find<PopupResult>() != null);
 			run.Do("wait 8");
 			// 25 coins picked up, and 10 % (gold bank) + 5 % (Lancelot cleared stage 101) of them: 4.
-			Assert.Contains("\"+15%\"", run.Shown("PopupResult(Clone)/txtBonusCoin"));
+			Assert.Contains("\"+15%\"", run.Shown("goBonusCoin/txtBonusCoin"));
 			Assert.Equal(29, GameManager.ACCOUNT.totalCoin);
 			// 70 exp and 10 % (point bank): 77, over the 100 of level 1.
 			Assert.Equal(2, GameManager.ACCOUNT.accountLevel);
@@ -312,7 +316,7 @@ public class BattleTests
 		using (var run = Battle())
 		{
 			PlayUntil(run, () => run.Find<PopupResult>() != null);
-			run.Do("wait 8", "tap PopupResult(Clone)/btnRetry1", "wait 8");
+			run.Do("wait 8", "tap goTopRetry/btnRetry1", "wait 8");
 			Assert.Equal(6, GameManager.GetEnergy());
 			Assert.Contains("\"Clear 2 waves within 5:00!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
 			Assert.Equal(0, (int)BattleManager.monsterkill);
