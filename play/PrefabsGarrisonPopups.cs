@@ -1,6 +1,6 @@
-// The start's prefab contents for the garrison's popups: the stage choice's stage and difficulty entries and energy pips,
-// the cheat popup's controls inside its hidden group, the garrison tutorial's background that closes it, and the option
-// popup's language buttons.
+// The start's prefab contents for the garrison's popups: the stage choice's stage and difficulty entries (radio groups)
+// and energy pips, the cheat popup's controls inside its hidden group, the garrison tutorial's background that closes it,
+// and the option popup's language buttons.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -12,10 +12,13 @@ public static partial class Scenes
 		EngineLoop.RegisterPrefab("PopupStageSelect", go => {
 			var popup = go.GetComponent<PopupStageSelect>();
 			// One entry a stage group of Data_Stage_Info (2), one a difficulty (3 stages a group).
-			popup.uiStages = new List<PopupStageSelect.UIStage> { new PopupStageSelect.UIStage(), new PopupStageSelect.UIStage() };
+			// Each list's toggles are one radio group.
+			popup.uiStages = new List<PopupStageSelect.UIStage>();
+			for (int i = 0; i < 2; ++i)
+				popup.uiStages.Add(new PopupStageSelect.UIStage { btnToggle = Radio(go.transform, "uiStages", i, 1) });
 			popup.uiDifficults = new List<PopupStageSelect.UIDifficult>();
 			for (int i = 0; i < 3; ++i)
-				popup.uiDifficults.Add(new PopupStageSelect.UIDifficult());
+				popup.uiDifficults.Add(new PopupStageSelect.UIDifficult { btnToggle = Radio(go.transform, "uiDifficults", i, 2) });
 			popup.goEnergyFill = new GameObject("goEnergyFill");
 			popup.goEnergyFill.transform.SetParent(go.transform, false);
 			for (int i = 0; i < GameManager.MAX_ENERGY; ++i)
@@ -47,7 +50,20 @@ public static partial class Scenes
 			var grid = Child<UIGrid>(go.transform, "gridLanguage");
 			go.GetComponent<PopupOption>().gridLanguage = grid;
 			foreach (SHString.eLocalize language in System.Enum.GetValues(typeof(SHString.eLocalize)))
-				Child<UILabel>(Child<UIToggle>(grid.transform, "btn" + language).transform, "txt");
+			{
+				var toggle = Child<UIToggle>(grid.transform, "btn" + language);
+				toggle.group = 3;
+				Child<UILabel>(toggle.transform, "txt");
+			}
 		});
+	}
+
+	// The toggle of a list's i-th entry, at the path where the entry's other fields are put (list/i/btnToggle).
+	static UIToggle Radio(Transform parent, string list, int i, int group)
+	{
+		Transform holder = parent.Find(list) ?? SlotGroup(parent, list).transform;
+		var toggle = Child<UIToggle>(SlotGroup(holder, i.ToString()).transform, "btnToggle");
+		toggle.group = group;
+		return toggle;
 	}
 }
