@@ -11,9 +11,9 @@ public class BattleTests
 	static GameRun Garrison(System.Action seed = null)
 	{
 		var run = new GameRun();
-		if (seed != null) seed();
 		PlayerPrefs.SetInt("GARRISON_TUTORIAL", 1);
 		PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1);
+		if (seed != null) seed();
 		return run.ToGarrison();
 	}
 
@@ -54,17 +54,29 @@ public class BattleTests
 	[Fact]
 	public void B1_TheStageChosenInTheGarrisonLoadsItsMapAndTheHeroAtTheSpawnPoint()
 	{
-		using (var run = Garrison())
+		// Lancelot's HP point upgrade (row 11, 20 a level) at level 2, reset afterwards (the game keeps it in a static).
+		try
 		{
-			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
-			Assert.Equal(101, BattleManager.SELECT_STAGE);
-			Assert.Equal("02_BattleScene", SceneManager.GetActiveScene().name);
-			Assert.NotNull(EngineLoop.Find("WaveRoot/AREA_01"));
-			Assert.Equal("UnitLancelot(Clone)", Hero.name);
-			Assert.Equal(BattleManager.waveRoot.trSpawnPoint.position, Hero.position);
-			Assert.Equal(Hero.maxHP, Hero.hp);
-			Assert.Equal(7, GameManager.GetEnergy());
-			Assert.Contains("\"300/300\"", run.Shown("PanelBattle(Clone)/txtHP"));
+			using (var run = Garrison(() => { TutorialManager.isBattleTutorial = true; GameManager.CHARACTER.SetUpgrade(11, 2); }))
+			{
+				run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
+				// The battle tutorial comes first; a tap on it goes on to the stage's alarm.
+				Assert.NotNull(run.Shown("PopupTutorialBattle(Clone)/txtTutorialText"));
+				run.Do("tap bgContinue", "wait 1");
+				Assert.NotNull(run.Shown("PopupStageAlarm(Clone)/txtMessage"));
+				Assert.Equal(101, BattleManager.SELECT_STAGE);
+				Assert.Equal("02_BattleScene", SceneManager.GetActiveScene().name);
+				Assert.NotNull(EngineLoop.Find("WaveRoot/AREA_01"));
+				Assert.Equal("UnitLancelot(Clone)", Hero.name);
+				Assert.Equal(BattleManager.waveRoot.trSpawnPoint.position, Hero.position);
+				Assert.Equal(Hero.maxHP, Hero.hp);
+				Assert.Equal(7, GameManager.GetEnergy());
+				Assert.Contains("\"340/340\"", run.Shown("PanelBattle(Clone)/txtHP"));
+			}
+		}
+		finally
+		{
+			GameManager.CHARACTER.SetUpgrade(11, 0);
 		}
 	}
 
