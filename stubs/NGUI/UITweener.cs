@@ -1,5 +1,6 @@
 // Stand-in for NGUI: UITweener. A playing tween moves its value each frame and, after delay + duration, reaches the
-// end value and disables itself. Time is unscaled unless ignoreTimeScale is off.
+// end value, disables itself and calls its onFinished delegates. Time is unscaled unless ignoreTimeScale is off.
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -7,6 +8,7 @@ public abstract class UITweener : MonoBehaviour
 	public float delay = 0f;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	bool mStarted;
 	float mStartTime;
@@ -39,6 +41,7 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
 			enabled = false;
+			EventDelegate.Execute(onFinished);
 		}
 		else Sample(mFactor, false);
 	}
