@@ -13,8 +13,7 @@ public static partial class Scenes
 			Root<GameCamera>();
 			Root<EffectManager>();
 			Root<InGameObjectManager>();
-			Root<PopupLevelUpNor>();
-			Root<PopupLevelUpSp>();
+			LevelUpPopups();
 			Root<UIDamageManager>();
 			Root<UIFrameBoss>();
 			Root<UIRaderManager>();

@@ -2,7 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The battle panel, shown by BattleScene once the stage is loaded: the hero's HP and shield, level and exp,
-/// the wave, the time left, the monsters on the field, points and coins gained.
+/// the wave, the time left, the monsters on the field, points and coins gained; and the warnings (one UIWarning each,
+/// in the order of UIWarning.eTYPE) of a boss coming (BattleManager.waveAlert), of the last minute (isAngryWarning)
+/// and of the time run out, when the monsters grow angry and the Apocalypse fires (isAngryMode).
 /// </summary>
 public class PanelBattle : PanelBase
 {
@@ -15,6 +17,10 @@ public class PanelBattle : PanelBase
 	public UILabel txtMonster;
 	public UILabel txtPoint;
 	public UILabel txtCoin;
+	public UIWarning[] warnings;
+
+	bool mTimeWarned;
+	bool mAngryWarned;
 
 	public override void Update()
 	{
@@ -34,5 +40,26 @@ public class PanelBattle : PanelBase
 		txtMonster.text = UnitMonster.referenceCount.ToString();
 		txtPoint.text = ((int)BattleManager.point).ToString();
 		txtCoin.text = ((int)BattleManager.gainCoin).ToString();
+
+		if (BattleManager.waveAlert)
+		{
+			BattleManager.waveAlert = false;
+			warnings[(int)UIWarning.eTYPE.BOSS_WARNING].SetIcon(BattleManager.waveAlertIcon);
+			warnings[(int)UIWarning.eTYPE.BOSS_WARNING].Show(3f);
+		}
+		if (BattleManager.gameState != eGAME_STATE.PALYING)
+		{
+			return;
+		}
+		if (!mTimeWarned && BattleManager.isAngryWarning)
+		{
+			mTimeWarned = true;
+			warnings[(int)UIWarning.eTYPE.APOCALYPSE_1].Show(3f);
+		}
+		if (!mAngryWarned && BattleManager.isAngryMode)
+		{
+			mAngryWarned = true;
+			warnings[(int)UIWarning.eTYPE.APOCALYPSE_0].Show(3f);
+		}
 	}
 }

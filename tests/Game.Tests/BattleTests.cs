@@ -136,8 +136,7 @@ public class BattleTests
 		{
 			UnitMonster orc = UnitMonster.mMonsterList.First(m => m.dataRow.m_UniqueIndex == "102");
 			int orcHp = orc.hp;
-			float shield = Hero.shield;
-			PlayUntil(run, () => orc.hp < orcHp && Hero.shield < shield);
+			PlayUntil(run, () => orc.hp < orcHp && Hero.shield < Hero.maxShield);
 			Assert.Equal(Hero.maxHP, Hero.hp);
 		}
 	}

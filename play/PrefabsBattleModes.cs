@@ -1,0 +1,61 @@
+// The start's prefab contents for the battle's modes and popups: the battle panel's warnings, the battle
+// tutorial's three texts and its tap to continue, and 02_BattleScene's level-up popups with their cards.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static partial void RegisterBattleModes()
+	{
+		EngineLoop.RegisterPrefab("PanelBattle", go => {
+			go.GetComponent<PanelBattle>().warnings = new[] { Warning(go, "warningBoss", null), Warning(go, "warningTime", "warning_apocalypse_1"), Warning(go, "warningAngry", "warning_apocalypse_0") };
+		});
+		EngineLoop.RegisterPrefab("PopupTutorialBattle", go => {
+			var popup = go.GetComponent<PopupTutorialBattle>();
+			popup.txtTutorialText = new UILabel[3];
+			for (int i = 0; i < 3; ++i)
+				popup.txtTutorialText[i] = Child<UILabel>(go.transform, "txtTutorialText" + i);
+			// The whole popup is the button that closes it.
+			Child<UIButton>(go.transform, "btnContinue").onClick.Add(new EventDelegate(popup, "Hide"));
+		});
+	}
+
+	// A warning, hidden until shown. The time warnings are pictures: the label that UIWarning fills with the boss
+	// warning's text is not shown on them.
+	static UIWarning Warning(GameObject panel, string name, string picture)
+	{
+		var warning = Child<UIWarning>(panel.transform, name);
+		warning.gameObject.SetActive(false);
+		if (picture == null)
+			return warning;
+		Child<UISprite>(warning.transform, "spText").spriteName = picture;
+		warning.txtWarning = Child<UILabel>(warning.transform, "txtWarning");
+		warning.txtWarning.gameObject.SetActive(false);
+		return warning;
+	}
+
+	// 02_BattleScene's level-up popups: each fades its panel in with its TweenAlpha, whose end turns the three cards
+	// of listCard face up (OnAnimationFinish).
+	static void LevelUpPopups()
+	{
+		var nor = Root<PopupLevelUpNor>();
+		nor.listCard = LevelUpPopup<UISkillCard>(nor);
+		var sp = Root<PopupLevelUpSp>();
+		sp.listCard = LevelUpPopup<UISkillCardSp>(sp);
+	}
+
+	static List<T> LevelUpPopup<T>(MonoBehaviour popup) where T : Component
+	{
+		popup.gameObject.AddComponent<UIPanel>();
+		var fade = popup.GetComponent<TweenAlpha>();
+		fade.from = 0f;
+		fade.to = 1f;
+		fade.duration = 0.5f;
+		fade.enabled = false;
+		fade.onFinished.Add(new EventDelegate(popup, "OnAnimationFinish"));
+		var cards = new List<T>();
+		for (int i = 0; i < 3; ++i)
+			cards.Add(Child<T>(popup.transform, "listCard"));
+		return cards;
+	}
+}
