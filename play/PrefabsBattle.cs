@@ -1,6 +1,5 @@
 // The battle's prefab contents: each hero's body, shot points, attack clips with the events that fire its shots, and
-// bullets; the bullets' trigger boxes, speed and range; the monsters' bodies; the battle tutorial's background that
-// closes it; the result's groups.
+// bullets; the bullets' trigger boxes, speed and range; the monsters' bodies; the result's groups.
 using UnityEngine;
 
 public static partial class Scenes
@@ -21,11 +20,6 @@ public static partial class Scenes
 		Bullet("BulletApocalypse", 300f, 2f, 0, 0f);
 		foreach (string name in new[] { "UnitMonster", "UnitGolem", "UnitBoss" })
 			EngineLoop.RegisterPrefab(name, go => Body(go, name == "UnitBoss" ? 2f : 1f));
-
-		// The battle tutorial shown before a battle: its background closes it on a tap ("Tap to continue").
-		EngineLoop.RegisterPrefab("PopupTutorialBattle", go => {
-			Child<UIButton>(go.transform, "bgContinue").onClick.Add(new EventDelegate(go.GetComponent<PopupTutorialBattle>(), "Hide"));
-		});
 
 		// The result: its clear or defeat banner, the groups that show the clear time or the wave reached and each
 		// bonus with its label, and the top bar with exit and retry (exit alone where no retry is offered).

@@ -14,9 +14,9 @@ public static partial class Scenes
 			var popup = go.GetComponent<PopupTutorialBattle>();
 			popup.txtTutorialText = new UILabel[3];
 			for (int i = 0; i < 3; ++i)
-				popup.txtTutorialText[i] = Child<UILabel>(go.transform, "txtTutorialText" + i);
-			// The whole popup is the button that closes it.
-			Child<UIButton>(go.transform, "btnContinue").onClick.Add(new EventDelegate(popup, "Hide"));
+				popup.txtTutorialText[i] = Child<UILabel>(go.transform, "txtTutorialText");
+			// Its background closes it on a tap ("Tap to continue").
+			Child<UIButton>(go.transform, "bgContinue").onClick.Add(new EventDelegate(popup, "Hide"));
 		});
 	}
 

@@ -34,9 +34,9 @@ public class BattleModeTests
 		{
 			run.Do("wait 3", "tap btnStart", "wait 1", "tap btnSkip", "wait 8");
 			Assert.Equal(BattleManager.TUTORIAL_STAGE, BattleManager.SELECT_STAGE);
-			Assert.Contains("\"Drag to move your hero.\"", run.Shown("PopupTutorialBattle(Clone)/txtTutorialText0"));
+			Assert.Contains("\"Drag to move your hero.\"", run.Shown("PopupTutorialBattle(Clone)/txtTutorialText"));
 			Assert.Null(run.Shown("PopupStageAlarm(Clone)/txtMessage"));
-			run.Do("tap tgDontShowNext", "tap PopupTutorialBattle(Clone)/btnContinue", "wait 1");
+			run.Do("tap tgDontShowNext", "tap bgContinue", "wait 1");
 			Assert.False(TutorialManager.isBattleTutorial);
 			run.Do(Alarm, "wait 1");
 			Assert.Equal(eGAME_STATE.PALYING, BattleManager.gameState);
