@@ -114,6 +114,21 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void B4_ABossWaveIsWarnedOfBeforeItsBossComes()
+	{
+		// Stage 103 (the third of the first group, open once 102 is cleared): its wave 2 is an ogre with an alert.
+		using (var run = Battle(() => { GameManager.STAGE.SetStageState(102, eSTAGE_STATE.CLEAR); PlayerPrefs.SetInt("SELECT_STAGE_LEVLE_0", 2); }))
+		{
+			Assert.Equal(103, BattleManager.SELECT_STAGE);
+			PlayUntil(run, () => run.Shown("BOSS_WARNING/txtWarning") != null);
+			Assert.Contains("\"Warning! A boss is coming!\"", run.Shown("BOSS_WARNING/txtWarning"));
+			Assert.Null(run.Find<UnitBoss>());
+			PlayUntil(run, () => run.Find<UnitBoss>() != null);
+			Assert.Null(run.Shown("BOSS_WARNING/txtWarning"));
+		}
+	}
+
+	[Fact]
 	public void B6_TheHeroRunsWhereTheFingerDragsAndAHeldFingerChargesAShot()
 	{
 		using (var run = Battle())
