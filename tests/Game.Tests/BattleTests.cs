@@ -120,11 +120,11 @@ public class BattleTests
 		using (var run = Battle(() => { GameManager.STAGE.SetStageState(102, eSTAGE_STATE.CLEAR); PlayerPrefs.SetInt("SELECT_STAGE_LEVLE_0", 2); }))
 		{
 			Assert.Equal(103, BattleManager.SELECT_STAGE);
-			PlayUntil(run, () => run.Shown("BOSS_WARNING/txtWarning") != null);
-			Assert.Contains("\"Warning! A boss is coming!\"", run.Shown("BOSS_WARNING/txtWarning"));
+			PlayUntil(run, () => run.Shown("warningBoss/txtWarning") != null);
+			Assert.Contains("\"Warning! A boss is coming!\"", run.Shown("warningBoss/txtWarning"));
 			Assert.Null(run.Find<UnitBoss>());
 			PlayUntil(run, () => run.Find<UnitBoss>() != null);
-			Assert.Null(run.Shown("BOSS_WARNING/txtWarning"));
+			Assert.Null(run.Shown("warningBoss/txtWarning"));
 		}
 	}
 
