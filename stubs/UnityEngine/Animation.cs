@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Animation, AnimationState, AnimationClip, AnimationEvent and QueueMode. Every clip exists
-// and is blank (1 s at 30 frames a second); the playing clip counts as playing until its length over its speed has passed,
-// and its events are sent to the object (SendMessage) as its time passes theirs.
+// and is blank (1 s at 30 frames a second, or as long as the curves set on it); the playing clip counts as playing until
+// its length over its speed has passed, and its events are sent to the object (SendMessage) as its time passes theirs.
 using System;
 using System.Collections.Generic;
 
@@ -21,11 +21,18 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		internal List<AnimationEvent> events = new List<AnimationEvent>();
+		float curvesLength;
 
-		public float length { get { return 1f; } }
+		// As long as its longest curve (1 s while it has none).
+		public float length { get { return curvesLength > 0f ? curvesLength : 1f; } }
 		public float frameRate { get { return 30f; } }
 
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curvesLength = Mathf.Max(curvesLength, curve.duration);
+		}
 	}
 
 	// Serializable so that a clone of an Animation keeps its own copy of each state (and the clips they share).

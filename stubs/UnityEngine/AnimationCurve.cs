@@ -32,6 +32,9 @@ namespace UnityEngine
 			Array.Sort(keys_, (a, b) => a.time.CompareTo(b.time));
 		}
 
+		// The time of the last key (the length of a clip that holds the curve).
+		internal float duration { get { return keys_.Length == 0 ? 0f : keys_[keys_.Length - 1].time; } }
+
 		public float Evaluate(float time)
 		{
 			if (keys_.Length == 0) return 0f;
