@@ -67,9 +67,11 @@ public static partial class Scenes
 			var animation = go.AddComponent<Animation>();
 			foreach (string clipName in attackClips)
 			{
+				// A short swing (0.3 s), so that the attack speed sets the pace.
 				var clip = new AnimationClip { name = clipName };
-				clip.AddEvent(new AnimationEvent { functionName = "OnAnimationAttack", time = 0.2f });
-				if (secondEvent != null) clip.AddEvent(new AnimationEvent { functionName = secondEvent, time = 0.4f });
+				clip.SetCurve("", typeof(Transform), "localPosition.y", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.3f, 0f)));
+				clip.AddEvent(new AnimationEvent { functionName = "OnAnimationAttack", time = 0.1f });
+				if (secondEvent != null) clip.AddEvent(new AnimationEvent { functionName = secondEvent, time = 0.2f });
 				animation.AddClip(clip, clipName);
 			}
 			var hero = go.GetComponent<UnitPlayer>();
