@@ -35,11 +35,17 @@ public class BattleTests
 		InGameItem item = Object.FindObjectsOfType<InGameItem>().OrderBy(i => Vector3.Distance(i.transform.position, at)).FirstOrDefault();
 		if (UnitMonster.referenceCount == 0 && item != null)
 		{
-			Vector3 d = (item.transform.position - at).normalized * 100f;
-			run.Do("touch 640 360", string.Format(CultureInfo.InvariantCulture, "drag {0} {1}", 640 + d.x, 360 + d.z), "wait 0.3", "release");
+			Walk(run, item.transform.position);
 			return;
 		}
 		run.Do("touch 640 360", "drag 680 360", "drag 640 360", "wait 1", "release");
+	}
+
+	// A short run toward a point of the field (up the screen is away from the camera, +z).
+	static void Walk(GameRun run, Vector3 to)
+	{
+		Vector3 d = (to - Hero.position).normalized * 100f;
+		run.Do("touch 640 360", string.Format(CultureInfo.InvariantCulture, "drag {0} {1}", 640 + d.x, 360 + d.z), "wait 0.3", "release");
 	}
 
 	// Plays until the condition holds (at most some game minutes), or only waits (the hero left to the monsters).
@@ -161,13 +167,17 @@ public class BattleTests
 	{
 		using (var run = Battle())
 		{
-			PlayUntil(run, () => BattleManager.monsterkill >= 3 && BattleManager.gainCoin > 0);
+			PlayUntil(run, () => BattleManager.monsterkill >= 3);
 			// Wave 1: two goblins (10 points each) and an orc (20), the orc dropping 10 coins.
 			Assert.Equal(40, (int)BattleManager.point);
+			Assert.Contains("\"40\"", run.Shown("PanelBattle(Clone)/txtPoint"));
 			Assert.True(BattleManager.exp > 0 || BattleManager.level > 0);
+			Assert.Equal(0, (int)BattleManager.gainCoin);
+			InGameItem coins = Object.FindObjectsOfType<InGameItem>().Single(i => i.itemType == eITEM_INDEX.COIN);
+			for (int i = 0; i < 30 && coins != null; i++)
+				Walk(run, coins.transform.position);
 			Assert.Equal(10, (int)BattleManager.gainCoin);
 			Assert.Equal(10, GameManager.ACCOUNT.totalCoin);
-			Assert.Contains("\"40\"", run.Shown("PanelBattle(Clone)/txtPoint"));
 		}
 	}
 
