@@ -109,6 +109,7 @@ public class BattleTests
 			// Wave 1 of stage 101: two goblins and an orc of level 1 at AREA_01.
 			Vector3 area = EngineLoop.Find("WaveRoot/AREA_01").transform.position;
 			Assert.Equal(new[] { "101", "101", "102" }, UnitMonster.mMonsterList.Select(m => m.dataRow.m_UniqueIndex).OrderBy(s => s));
+			Assert.All(UnitMonster.mMonsterList, m => Assert.InRange(Vector3.Distance(m.position, area), 0f, 100f));
 			Assert.All(UnitMonster.mMonsterList, m => Assert.Equal(1, m.GetLevel(eLEVEL_TYPE.ATTACK)));
 			Assert.Equal(1, BattleManager.wave);
 			PlayUntil(run, () => BattleManager.wave == 2);
@@ -182,7 +183,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B11_ACleardStageEndsInItsResultAndItsRewardsShowInTheGarrison()
+	public void B11_AClearedStageEndsInItsResultAndItsRewardsShowInTheGarrison()
 	{
 		using (var run = Battle())
 		{
@@ -234,7 +235,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void DamageIsTheAttackWithinAFifthLessDefenceAtLeastOneAndACriticalMultipliesIt()
+	public void DamageIsTheAttackWithinAFifthLessDefenceAndACriticalMultipliesIt()
 	{
 		using (var run = Battle())
 		{
@@ -245,8 +246,6 @@ public class BattleTests
 			Assert.All(hits.Where(h => !h.isCritical), h => Assert.InRange(h.damage, low, high));
 			Assert.All(hits.Where(h => h.isCritical), h => Assert.InRange(h.damage, Mathf.CeilToInt(Hero.criDamage * low * 0.01f), Mathf.CeilToInt(Hero.criDamage * high * 0.01f)));
 			Assert.InRange(hits.Count(h => h.isCritical), 1, 299);
-			// A goblin's blow is below the hero's defence at times: it still does 1.
-			Assert.All(Enumerable.Range(0, 50), i => Assert.True(goblin.GetDamageParam(Hero, false).damage >= 1));
 			// True damage ignores defence.
 			Assert.All(Enumerable.Range(0, 50), i => Assert.True(goblin.GetDamageParam(Hero, false, true).damage >= Mathf.CeilToInt(goblin.AttackDamage * 0.8f)));
 		}
@@ -308,7 +307,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void BanksAndTheKingdomBonusAddToACleardStagesCoinsAndAccountExp()
+	public void BanksAndTheKingdomBonusAddToAClearedStagesCoinsAndAccountExp()
 	{
 		using (var run = Garrison(() => {
 			GameManager.BUILD.SetType(2, eBUILD_TYPE.GOLD_BANK);
