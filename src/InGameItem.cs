@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // An item dropped by a monster. The hero picks it up by coming near (anywhere with the ABSORB buff, and
-// once the stage is cleared): it goes to the account at once and counts in the battle's gains.
+// once the stage is cleared): it goes to the account at once and counts in the battle's gains. Coins count twice
+// with the GOLD_BONUS buff.
 public class InGameItem : MonoBehaviour
 {
 	public const float PICKUP_RANGE = 30f;
@@ -23,11 +24,12 @@ public class InGameItem : MonoBehaviour
 			return;
 		}
 
-		GameManager.AddMaterial(itemType, count);
+		int gain = (itemType == eITEM_INDEX.COIN && BattleManager.HaveBuff(eIN_GAME_BUFF.GOLD_BONUS)) ? count * 2 : count;
+		GameManager.AddMaterial(itemType, gain);
 
 		if (itemType == eITEM_INDEX.COIN)
 		{
-			BattleManager.GainCoin(count);
+			BattleManager.GainCoin(gain);
 		}
 		else if (itemType == BattleManager.stageDropMaterial)
 		{
