@@ -159,7 +159,7 @@ public class PopupResult : PopupBase
         StartCoroutine(coStartCountText(txtGainMaterial, (int)BattleManager.gainMaterial + bonusMaterial, delay));
         StartCoroutine(coEffect());
 
-        txtDefeated.text = BattleManager.revivalCount + "/3";
+        txtDefeated.text = BattleManager.revivalCount + "/" + BattleManager.REVIVAL_MAX;
         spMaterialIcon.spriteName = GameManager.ItemToSpriteName(BattleManager.stageDropMaterial);
 
         Data_ChaRow player = TableManager._DATA_CHA.GetRow(BattleManager.player.dataRow.m_UniqueIndex);
