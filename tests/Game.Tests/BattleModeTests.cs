@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The battle's buffs, time limit, level-ups, pause and its other modes (jobs B3, B5, B9, B10, B13-B17), from the start.
@@ -25,7 +24,44 @@ public class BattleModeTests
 		return Garrison(seed).Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
 	}
 
+	// The colosseum built on slot 2 and entered, up to its alarm.
+	static GameRun Colosseum()
+	{
+		return Garrison(() => {
+			EncryptedPlayerPrefs.SetInt("BUILD_TYPE_2", (int)eBUILD_TYPE.COLOSSEUM);
+			EncryptedPlayerPrefs.SetInt("BUILD_STATE_2", (int)eBUILD_STATE.COMPLETE);
+			EncryptedPlayerPrefs.SetInt("BUILD_LEVEL_2", 1);
+		}).Do("tap UIBuildInfo(Clone)/btnMenu #2", "tap menuColosseum/btnColosseumEnter", "tap PopupColosseumEnter(Clone)/btnStart", "wait 8");
+	}
+
+	// The hero trial of the third hero in the list, loaded, up to its alarm.
+	static GameRun Trial(GameRun run)
+	{
+		return run.Do("tap btnCharacter", "tap gridList/prefabItem(Clone)/btnToggle #3", "tap PopupCharacterSelect(Clone)/btnExperience", "wait 8");
+	}
+
 	static UnitPlayer Hero { get { return (UnitPlayer)BattleManager.player; } }
+
+	// Plays a second at a time until done (at most some game minutes): the hero stands and shoots (the finger dragged out
+	// and back), takes a level-up's first card and a free revival; without fight it only waits among the monsters.
+	static void Play(GameRun run, Func<bool> done, bool fight = true)
+	{
+		for (int i = 0; i < 150 && !done(); i++)
+		{
+			if (!fight) run.Do("wait 1");
+			else if (PopupLevelUpNor.instance.isShow) run.Do("tap PopupLevelUpNor/listCard/spSelect", "wait 3");
+			else if (PopupLevelUpSp.instance.isShow) run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 3");
+			else if (run.Shown("btnContinueCoin") != null) run.Do("tap btnContinueCoin", "wait 1");
+			else run.Do("touch 640 360", "drag 680 360", "drag 640 360", "wait 1", "release");
+		}
+		Assert.True(done());
+	}
+
+	// The texts of the labels on the screen whose path ends with path.
+	static string[] Texts(GameRun run, string path)
+	{
+		return run.Screen().Where(l => l.Contains(path + " \"")).Select(l => l.Substring(l.IndexOf('"'))).ToArray();
+	}
 
 	[Fact]
 	public void B16_TheBattleTutorialShowsBeforeTheFirstBattleUntilItIsTurnedOff()
@@ -66,12 +102,6 @@ public class BattleModeTests
 		}
 	}
 
-	// The hero trial of the third hero in the list, loaded, up to its alarm.
-	static GameRun Trial(GameRun run)
-	{
-		return run.Do("tap btnCharacter", "tap gridList/prefabItem(Clone)/btnToggle #3", "tap PopupCharacterSelect(Clone)/btnExperience", "wait 8");
-	}
-
 	[Fact]
 	public void B5_TheLastMinuteIsWarnedAndThenAngryMonstersComeAndTheApocalypseFiresAtTheHero()
 	{
@@ -93,6 +123,174 @@ public class BattleModeTests
 			// The Apocalypse's shots, each half the hero's HP, end it at once among monsters of level 0.
 			run.Do("wait 5");
 			Assert.NotNull(run.Shown("PopupGameOver(Clone)/btnExit"));
+		}
+	}
+
+	[Fact]
+	public void B3_BuffsBoughtWithCashOrAVideoBeforeAClearedStageAreInForceInItsBattle()
+	{
+		using (var run = Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 15); }))
+		{
+			run.Do(Alarm, "wait 1");
+			Assert.Contains("\"Time bonus: more time for the stage.\"", run.Shown("buff1/txtItemComment"));
+			Assert.Contains("\"10\"", run.Shown("btnEnableCash1/txtCashCost"));
+			run.Do("tap btnEnableCash1", "tap PopupMessageBoxYN(Clone)/btnOK", "tap btnShowAds0", "tap btnShowAds2", "wait 1");
+			Assert.Equal(5, GameManager.ACCOUNT.totalCash);
+			Assert.Equal(3, Texts(run, "txtEnable").Length);
+			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			// Five more minutes; the goblins' materials come from where they fall, and the orc's ten coins count twice.
+			Assert.Contains("\"9:59\"", run.Shown("PanelBattle(Clone)/txtTime"));
+			Play(run, () => BattleManager.monsterkill == 3);
+			Assert.Equal(2, (int)BattleManager.gainMaterial);
+			Assert.Equal(20, (int)BattleManager.gainCoin);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<InGameItem>());
+		}
+	}
+
+	[Fact]
+	public void B9_KillsLevelTheHeroUpAPickedCardRaisesItsStatAndTheFourthLevelDealsSpecialCards()
+	{
+		using (var run = Colosseum())
+		{
+			run.Do(Alarm, "wait 1");
+			Play(run, () => PopupLevelUpNor.instance.isShow);
+			run.Do("wait 1");
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(3, Texts(run, "PopupLevelUpNor/listCard/txtName").Distinct().Count());
+			UISkillCard card = PopupLevelUpNor.instance.listCard[1];
+			eLEVEL_TYPE type = card.mRow.LevelType();
+			string next = card.txtNextValue.text;
+			run.Do("tap PopupLevelUpNor/listCard/spSelect #1", "wait 3");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(1, Hero.GetLevel(type));
+			// The card of the stat now shows as its current value what it promised.
+			card.SetData(card.mRow, Hero);
+			Assert.Equal(next, card.txtPrevValue.text);
+
+			Play(run, () => PopupLevelUpSp.instance.isShow);
+			Assert.Equal(4, BattleManager.level);
+			Data_Cha_SpLevelRow special = PopupLevelUpSp.instance.listCard[0].mRow;
+			Assert.Equal(Hero.dataRow.m_UniqueIndex, special.m_Target);
+			run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 3");
+			Assert.Equal(1, Hero.GetLevelSp(special.LevelType()));
+		}
+	}
+
+	[Fact]
+	public void B13_AHolyWarOffersBuffsAlwaysAndOneRevivalByCashAndNoRetry()
+	{
+		using (var run = Garrison(() => GameManager.AddMaterial(eITEM_INDEX.CASH, 20)))
+		{
+			run.Do("tap btnBattle", "tap btnHolyWar", "tap btnHolyWarStart", "wait 8", Alarm, "wait 1");
+			Assert.NotNull(run.Shown("PopupReadyForBattle(Clone)/btnClose"));
+			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			Play(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null, false);
+			Assert.Contains("\"Revivals left: 1\"", run.Shown("txtRemainRevival"));
+			Assert.Null(run.Shown("btnContinueCoin"));
+			run.Do("tap btnContinueCash", "wait 1");
+			Assert.Equal(0, GameManager.ACCOUNT.totalCash);
+			Play(run, () => run.Find<PopupResult>() != null, false);
+			Assert.Null(run.Shown("PopupGameOver(Clone)/btnExit"));
+			run.Do("wait 3");
+			Assert.Contains("\"1/1\"", run.Shown("PopupResult(Clone)/txtDefeated"));
+			Assert.Null(EngineLoop.Find("btnRetry1"));
+		}
+	}
+
+	[Fact]
+	public void B14_TheColosseumsWavesGoOnUntilTheHeroFallsAndItsPointsGoToTheLeaderboard()
+	{
+		using (var run = Colosseum())
+		{
+			Assert.Contains("\"Survive as long as you can in 10:00!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
+			run.Do(Alarm, "wait 1");
+			Play(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null);
+			Assert.True(BattleManager.wave > BattleManager.maxWave);
+			// Monsters grow with the wave; the boss waits for wave 10.
+			Assert.Contains(UnitMonster.mMonsterList, m => m.GetLevel(eLEVEL_TYPE.ATTACK) >= 3);
+			Assert.DoesNotContain(UnitMonster.mMonsterList, m => m.unitType == eUNIT_TYPE.BOSS_1);
+			int points = BattleManager.point;
+			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");
+			Assert.Contains("\"" + BattleManager.wave + "\"", run.Shown("goClearWave/txtClearWave"));
+			long best = 0;
+			SDKManager.GPGS.LoadScores(score => best = score.value);
+			run.Do("wait 0.1");
+			Assert.True(points > 0);
+			Assert.Equal(points, best);
+		}
+	}
+
+	[Fact]
+	public void B15_ATrialPlaysTheHeroAtLevel5AgainstLevel0MonstersToAClearForNoEnergy()
+	{
+		using (var run = Trial(Garrison()))
+		{
+			Assert.Contains("\"Try Gawain at level 5!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
+			run.Do(Alarm, "wait 1");
+			Assert.Null(run.Shown("PopupReadyForBattle(Clone)/btnClose"));
+			Assert.IsType<UnitGawain>(Hero);
+			Assert.Equal(5, Hero.GetLevel(eLEVEL_TYPE.ATTACK));
+			Assert.All(UnitMonster.mMonsterList, m => Assert.Equal(0, m.GetLevel(eLEVEL_TYPE.ATTACK)));
+			Play(run, () => run.Find<PopupResult>() != null);
+			run.Do("wait 3");
+			Assert.Contains("[result_clear]", run.Shown("PopupResult(Clone)/goClearMessage"));
+			Assert.True(GameManager.STAGE.IsClearStage(BattleManager.EXPERIENCE_STAGE));
+			Assert.Equal(GameManager.MAX_ENERGY, GameManager.GetEnergy());
+			Assert.Equal("1", BattleManager.SELECT_CHARACTER);
+		}
+	}
+
+	[Fact]
+	public void B17_TheAbsorbPopupTellsTheBuffAndOnlyCancelClosesIt()
+	{
+		using (var run = Garrison())
+		{
+			PopupManager.ActivePopup<PopupAbsorb>(new PopupAbsorb.Params(null));
+			run.Do("wait 0.1");
+			Assert.Contains("\"Absorb: items that monsters drop come to you from anywhere on the field.\"", run.Shown("PopupAbsorb(Clone)/txtInfo"));
+			Assert.Contains("\"The effect lasts for this battle only.\"", run.Shown("PopupAbsorb(Clone)/txtWarn"));
+			run.Do("tap PopupAbsorb(Clone)/btnBuy");
+			Assert.True(PopupManager.IsActive<PopupAbsorb>());
+			run.Do("tap PopupAbsorb(Clone)/btnCancel");
+			Assert.False(PopupManager.IsActive<PopupAbsorb>());
+		}
+	}
+
+	// The rules the jobs rest on.
+
+	[Fact]
+	public void ABuffIsRefusedForTooLittleCashAndBuffsLastOneBattle()
+	{
+		using (var run = Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 5); }))
+		{
+			run.Do(Alarm, "wait 1", "tap btnEnableCash1", "tap PopupMessageBoxYN(Clone)/btnOK");
+			Assert.Contains("\"Not enough gems. Go to the shop?\"", run.Shown("PopupMessageBoxYN(Clone)/txtMessage"));
+			run.Do("tap PopupMessageBoxYN(Clone)/btnCancel");
+			Assert.Equal(5, GameManager.ACCOUNT.totalCash);
+			Assert.Empty(Texts(run, "txtEnable"));
+			run.Do("tap btnShowAds1", "wait 1", "tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			Assert.Contains("\"9:59\"", run.Shown("PanelBattle(Clone)/txtTime"));
+			// Quit and played again: the buff is gone.
+			run.Do("key Escape", "wait 1", "tap PopupPause(Clone)/btnExit", "wait 3", "tap goTopRetry/btnRetry1", "wait 8", Alarm, "wait 1");
+			Assert.Empty(Texts(run, "txtEnable"));
+			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			Assert.Contains("\"4:59\"", run.Shown("PanelBattle(Clone)/txtTime"));
+		}
+	}
+
+	[Fact]
+	public void TheTutorialsLevelUpsDealOnlySpecialCardsAndAPickedOneNeverAgain()
+	{
+		using (var run = new GameRun().Start())
+		{
+			run.Do("wait 3", "tap btnStart", "wait 1", "tap btnSkip", "wait 8", "tap bgContinue", "wait 1", Alarm, "wait 1");
+			Play(run, () => PopupLevelUpSp.instance.isShow);
+			Data_Cha_SpLevelRow picked = PopupLevelUpSp.instance.listCard[0].mRow;
+			run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 3");
+			Play(run, () => PopupLevelUpSp.instance.isShow);
+			Assert.Equal(2, BattleManager.level);
+			Assert.DoesNotContain(PopupLevelUpSp.instance.listCard, c => c.mRow.m_UniqueIndex == picked.m_UniqueIndex);
+			Assert.False(PopupLevelUpNor.instance.isShow);
 		}
 	}
 }
