@@ -108,6 +108,9 @@ public class Device
 	static void Collect(GameObject go, List<string> lines)
 	{
 		if (!go.activeSelf) return;
+		// A panel faded out shows nothing of what it holds.
+		foreach (UIPanel panel in go.GetComponents<UIPanel>())
+			if (panel.alpha <= 0f) return;
 		string shown = "";
 		foreach (UILabel label in go.GetComponents<UILabel>())
 			if (label.enabled && !string.IsNullOrEmpty(label.text)) shown += " \"" + label.text.Replace("\n", "\\n") + "\"";
