@@ -23,7 +23,10 @@ public class Device
 		{
 		case "tap":
 			GameObject go = Pick(rest);
+			// A shown popup covers the screen: what lies under the topmost one cannot be touched.
+			PopupBase top = PopupManager.GetInstance<PopupBase>();
 			if (go == null) output.WriteLine("no active object " + rest);
+			else if (top != null && !go.transform.IsChildOf(top.transform)) output.WriteLine(rest + " lies under " + top.name);
 			else UICamera.Notify(go, "OnClick", null);
 			EngineLoop.Frame();
 			break;

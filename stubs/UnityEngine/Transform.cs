@@ -102,6 +102,14 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
+		// True for parent itself and for anything below it.
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; t != null; t = t.parent_)
+				if (t == parent) return true;
+			return false;
+		}
+
 		// A child by name, or a path of names separated by '/'.
 		public Transform Find(string name)
 		{

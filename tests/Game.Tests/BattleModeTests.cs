@@ -68,7 +68,7 @@ public class BattleModeTests
 	{
 		using (var run = new GameRun().Start())
 		{
-			run.Do("wait 3", "tap btnStart", "wait 1", "tap btnSkip", "wait 8");
+			run.Do("wait 3", "tap btnN", "tap btnStart", "wait 1", "tap btnSkip", "wait 8");
 			Assert.Equal(BattleManager.TUTORIAL_STAGE, BattleManager.SELECT_STAGE);
 			Assert.Contains("\"Drag to move your hero.\"", run.Shown("PopupTutorialBattle(Clone)/txtTutorialText"));
 			Assert.Null(run.Shown("PopupStageAlarm(Clone)/txtMessage"));
@@ -283,7 +283,7 @@ public class BattleModeTests
 	{
 		using (var run = new GameRun().Start())
 		{
-			run.Do("wait 3", "tap btnStart", "wait 1", "tap btnSkip", "wait 8", "tap bgContinue", "wait 1", Alarm, "wait 1");
+			run.Do("wait 3", "tap btnN", "tap btnStart", "wait 1", "tap btnSkip", "wait 8", "tap bgContinue", "wait 1", Alarm, "wait 1");
 			Play(run, () => PopupLevelUpSp.instance.isShow);
 			Data_Cha_SpLevelRow picked = PopupLevelUpSp.instance.listCard[0].mRow;
 			run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 3");

@@ -296,6 +296,7 @@ public class GarrisonPopupTests
 	{
 		using (var run = new GameRun())
 		{
+			PlayerPrefs.SetInt("GARRISON_TUTORIAL", 0);
 			run.ToGarrison().Do("key Escape");
 			Assert.Null(run.Find<PopupTutorialGarrison>());
 			run.ToGarrison();

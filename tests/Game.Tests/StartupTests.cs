@@ -82,7 +82,7 @@ public class StartupTests
 	{
 		using (var run = new GameRun())
 		{
-			run.Start().Do("wait 3", "tap btnStart", "wait 1");
+			run.Start().Do("wait 3", "tap btnN", "tap btnStart", "wait 1");
 			Assert.Equal(GameManager.SCENE_OPENING, Scene());
 			run.Start().Do("wait 3", "tap btnStart", "wait 6");
 			Assert.Equal(GameManager.SCENE_GARRISON, Scene());
@@ -96,7 +96,7 @@ public class StartupTests
 	{
 		using (var run = new GameRun())
 		{
-			run.Start().Do("wait 3", "tap btnStart", "wait 1");
+			run.Start().Do("wait 3", "tap btnN", "tap btnStart", "wait 1");
 			Assert.EndsWith("\"" + Text("CUT_SCENE_TEXT_0_1") + "\"", run.Shown("Cut0/txtLabel1"));
 			run.Do("wait 3");
 			Assert.Null(run.Shown("Cut0/txtLabel1"));
@@ -118,14 +118,14 @@ public class StartupTests
 		{
 			PlayerPrefs.SetInt("FIRST_OPENNING", 0);
 			PlayerPrefs.Save();
-			run.Start().Do("wait 3", "tap btnStart", "wait 1", "tap btnSkip", "wait 6");
+			run.Start().Do("wait 3", "tap btnN", "tap btnStart", "wait 1", "tap btnSkip", "wait 6");
 			Assert.Equal(GameManager.SCENE_GARRISON, Scene());
 		}
 		using (var run = new GameRun())
 		{
 			GameManager.ACCOUNT.accountLevel = 2;
 			PlayerPrefs.Save();
-			run.Start().Do("wait 3", "tap btnStart", "wait 1", "key Escape", "wait 6");
+			run.Start().Do("wait 3", "tap btnN", "tap btnStart", "wait 1", "key Escape", "wait 6");
 			Assert.Equal(GameManager.SCENE_GARRISON, Scene());
 			Assert.Equal(1, PlayerPrefs.GetInt("FIRST_OPENNING", 1));
 		}
@@ -146,8 +146,9 @@ public class StartupTests
 				Assert.EndsWith("<off>", run.Shown("PopupAccessTerms(Clone)/tgAccess0"));
 				Assert.Contains("개인정보 처리방침", run.Shown("viewPrivacyPolicy/prefabTextItem(Clone)"));
 				Assert.Contains("이용약관", run.Shown("viewTermsOfService/prefabTextItem(Clone)"));
-				run.Do("tap tgAccess0", "tap PopupAccessTerms(Clone)/btnOK");
+				run.Do("tap tgAccess0", "tap PopupAccessTerms(Clone)/btnOK", "tap btnStart", "wait 1");
 				Assert.False(GameManager.ACCESS_TERMS_KOR);
+				Assert.NotNull(run.Find<PanelTitle>());
 				run.Do("tap tgAccess1", "tap tgAccessPush", "tap PopupAccessTerms(Clone)/btnOK");
 				Assert.True(GameManager.ACCESS_TERMS_KOR);
 				Assert.False(GameManager.PUSH_ALARM);
