@@ -11,11 +11,7 @@ public class BattleModeTests
 	// A saved game past the opening with the tutorials' popups turned off (seed sets up more), in the garrison.
 	static GameRun Garrison(Action seed = null)
 	{
-		var run = new GameRun();
-		PlayerPrefs.SetInt("GARRISON_TUTORIAL", 1);
-		PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1);
-		if (seed != null) seed();
-		return run.ToGarrison();
+		return GameRun.Garrison(() => { PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1); seed?.Invoke(); });
 	}
 
 	// The first stage chosen in the garrison and loaded, up to its alarm.

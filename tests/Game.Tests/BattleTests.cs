@@ -10,11 +10,7 @@ public class BattleTests
 	// A saved game past the opening with the tutorials' popups turned off, started and in the garrison.
 	static GameRun Garrison(System.Action seed = null)
 	{
-		var run = new GameRun();
-		PlayerPrefs.SetInt("GARRISON_TUTORIAL", 1);
-		PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1);
-		if (seed != null) seed();
-		return run.ToGarrison();
+		return GameRun.Garrison(() => { PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1); seed?.Invoke(); });
 	}
 
 	// The first stage chosen in the garrison, loaded, and its alarm closed.

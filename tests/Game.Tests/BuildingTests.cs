@@ -9,14 +9,6 @@ public class BuildingTests
 {
 	const string Slot2Menu = "tap UIBuildInfo(Clone)/btnMenu #2";
 
-	// The garrison of a save that seed sets up (on this run's own save folder) before the start.
-	static GameRun Garrison(Action seed = null)
-	{
-		var run = new GameRun();
-		if (seed != null) seed();
-		return run.ToGarrison();
-	}
-
 	static void Slot2(eBUILD_TYPE type, eBUILD_STATE state, int level = 1, int wave = 0)
 	{
 		GameManager.BUILD.SetType(2, type);
@@ -28,7 +20,7 @@ public class BuildingTests
 	[Fact]
 	public void G1_TheGarrisonLoadsTheCampWithALabelPerSlotTheirBuildingsTheHeroAndTheMainPanel()
 	{
-		using (var run = Garrison())
+		using (var run = GameRun.Garrison())
 		{
 			Assert.Equal(8, UnityEngine.Object.FindObjectsOfType<UIBuildInfo>().Length);
 			Assert.Contains("[build_armor_shop_1]", run.Shown("UIBuildInfo(Clone)/btnMenu/spBuildIcon"));
@@ -41,7 +33,7 @@ public class BuildingTests
 	[Fact]
 	public void G3_TheHudShowsCoinsCashMaterialsLevelExpEnergyAndTheNewDots()
 	{
-		using (var run = Garrison(() => {
+		using (var run = GameRun.Garrison(() => {
 			GameManager.AddMaterial(eITEM_INDEX.COIN, 1234);
 			GameManager.AddMaterial(eITEM_INDEX.CASH, 56);
 			for (int i = 0; i < 4; ++i) GameManager.AddMaterial(eITEM_INDEX.MAT_202 + i, i + 1);
@@ -63,7 +55,7 @@ public class BuildingTests
 	[Fact]
 	public void G4_AtZeroEnergyTheCountdownShowsAndEnergyGainedFillsThePips()
 	{
-		using (var run = Garrison(() => GameManager.energyTime = DateTime.Now.AddSeconds(-60)))
+		using (var run = GameRun.Garrison(() => GameManager.energyTime = DateTime.Now.AddSeconds(-60)))
 		{
 			Assert.Null(run.Shown("goEnergyFill/Energy0/goFill"));
 			Assert.Matches("\"1[34]:[0-5][0-9]\"", run.Shown("goEnergyEmpty/txtEnergyEmtpy"));
@@ -78,7 +70,7 @@ public class BuildingTests
 	[Fact]
 	public void G9_AnOpenSlotIsUnlockedAndOffersABuilding()
 	{
-		using (var run = Garrison())
+		using (var run = GameRun.Garrison())
 		{
 			run.Do("tap btnUnLock", "wait 0.5");
 			Assert.Contains("A new building slot is open!", run.Shown("PopupMessageBox(Clone)/txtMessage"));
@@ -91,7 +83,7 @@ public class BuildingTests
 	[Fact]
 	public void G10_ABuildingIsConstructedAndItsMaterialsLeaveTheHud()
 	{
-		using (var run = Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 500); GameManager.AddMaterial(eITEM_INDEX.MAT_202, 5); GameManager.BUILD.SetState(2, eBUILD_STATE.BLANK); }))
+		using (var run = GameRun.Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 500); GameManager.AddMaterial(eITEM_INDEX.MAT_202, 5); GameManager.BUILD.SetState(2, eBUILD_STATE.BLANK); }))
 		{
 			run.Do("tap btnAdd", "wait 0.5", "tap UIBuildListItem(Clone)/btnBuy #0", "wait 0.5", "tap PopupConstruction(Clone)/goCan/btnYes", "wait 0.5");
 			Assert.Contains("\"400\"", run.Shown("txtCoin"));
@@ -106,7 +98,7 @@ public class BuildingTests
 	[Fact]
 	public void G11_ABuildingUnderConstructionIsBuiltAfterItsBattleWaves()
 	{
-		using (var run = Garrison(() => { Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.CONSTRUCT); GameManager.BUILD.WaveUp(); }))
+		using (var run = GameRun.Garrison(() => { Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.CONSTRUCT); GameManager.BUILD.WaveUp(); }))
 		{
 			Assert.Contains("Built!", run.Shown("goBuildComplete/txtBuildComplete"));
 			run.Do("tap btnComplete", "wait 0.5");
@@ -118,7 +110,7 @@ public class BuildingTests
 	[Fact]
 	public void G12_AFullMillsProductionIsCollectedIntoTheHud()
 	{
-		using (var run = Garrison(() => { Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE, wave: 1); GameManager.BUILD.WaveUp(); }))
+		using (var run = GameRun.Garrison(() => { Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE, wave: 1); GameManager.BUILD.WaveUp(); }))
 		{
 			Assert.Contains("Ready!", run.Shown("goProductComplete/txtProductComplete"));
 			run.Do("tap btnComplete", "wait 2");
@@ -131,7 +123,7 @@ public class BuildingTests
 	[Fact]
 	public void G13_ABuildingIsUpgradedForItsNextLevelsPriceAndBuiltAgain()
 	{
-		using (var run = Garrison(() => {
+		using (var run = GameRun.Garrison(() => {
 			GameManager.AddMaterial(eITEM_INDEX.COIN, 200);
 			GameManager.AddMaterial(eITEM_INDEX.MAT_203, 2);
 			Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE);
@@ -150,7 +142,7 @@ public class BuildingTests
 	[Fact]
 	public void G14_ABuildingIsDestroyedWithoutRefundAndItsSlotIsBlankAgain()
 	{
-		using (var run = Garrison())
+		using (var run = GameRun.Garrison())
 		{
 			run.Do("tap UIBuildInfo(Clone)/btnMenu #1", "tap menuStore/btnDestroy", "wait 0.5", "tap PopupDistroy(Clone)/btnYes", "wait 0.5");
 			Assert.Equal(eBUILD_TYPE.EMPTY, GameManager.BUILD.GetType(1));
@@ -164,7 +156,7 @@ public class BuildingTests
 	[Fact]
 	public void G15_AGoldBanksMenuShowsItsBonusAndTheNextLevels()
 	{
-		using (var run = Garrison(() => Slot2(eBUILD_TYPE.GOLD_BANK, eBUILD_STATE.COMPLETE)))
+		using (var run = GameRun.Garrison(() => Slot2(eBUILD_TYPE.GOLD_BANK, eBUILD_STATE.COMPLETE)))
 		{
 			run.Do(Slot2Menu);
 			Assert.Contains("Gold +10%", run.Shown("menuBonus/txtBonusValue"));
@@ -220,7 +212,7 @@ public class BuildingTests
 	[Fact]
 	public void ConstructionIsRefusedWithTooFewMaterialsAndLockedBuildingsCannotBeChosen()
 	{
-		using (var run = Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 500); GameManager.BUILD.SetState(2, eBUILD_STATE.BLANK); }))
+		using (var run = GameRun.Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 500); GameManager.BUILD.SetState(2, eBUILD_STATE.BLANK); }))
 		{
 			run.Do("tap btnAdd", "wait 0.5");
 			Assert.Equal(5, run.Screen().FindAll(l => l.EndsWith("UIBuildListItem(Clone)/btnBuy (tap)")).Count);
@@ -238,7 +230,7 @@ public class BuildingTests
 	[Fact]
 	public void UpgradeIsRefusedBelowItsKingdomLevelOrWithTooFewMaterialsAndNotOfferedAtTheTopLevel()
 	{
-		using (var run = Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 1000); Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE); GameManager.BUILD.SetLevel(0, 2); }))
+		using (var run = GameRun.Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 1000); Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE); GameManager.BUILD.SetLevel(0, 2); }))
 		{
 			run.Do(Slot2Menu, "tap menuProduct/btnUpgrades", "wait 0.5");
 			Assert.Contains("Kingdom Lv.2", run.Shown("PopupUpgrade(Clone)/goFailLv/txtMessageLvFail02"));
@@ -259,7 +251,7 @@ public class BuildingTests
 	[Fact]
 	public void ConstructionFinishesAtOnceForCashAndNotWithoutIt()
 	{
-		using (var run = Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.CASH, 3); Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.CONSTRUCT); }))
+		using (var run = GameRun.Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.CASH, 3); Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.CONSTRUCT); }))
 		{
 			run.Do(Slot2Menu, "tap btnReadySoon", "wait 0.5");
 			Assert.Contains("Use 5 gems?", run.Shown("PopupMessageBoxYN(Clone)/txtMessage"));
@@ -277,7 +269,7 @@ public class BuildingTests
 	[Fact]
 	public void ASlotWaitsForItsStageAndOpensOnceTheStageIsCleared()
 	{
-		using (var run = Garrison())
+		using (var run = GameRun.Garrison())
 		{
 			run.Do("tap UIBuildInfo(Clone)/btnLock #0", "wait 0.5");
 			Assert.Contains("Clear stage 101", run.Shown("PopupMessageBox(Clone)/txtMessage"));

@@ -61,6 +61,14 @@ public class GameRun : IDisposable
 		return this;
 	}
 
+	// A save that seed sets up (on this run's own save folder) before the start, in the garrison.
+	public static GameRun Garrison(Action seed = null)
+	{
+		var run = new GameRun();
+		if (seed != null) seed();
+		return run.ToGarrison();
+	}
+
 	public void Dispose()
 	{
 		Assert.Empty(EngineLoop.exceptions);

@@ -13,16 +13,6 @@ public class ShopTests
 		MedalShop = { "tap UIBuildInfo(Clone)/btnMenu #2", "tap menuColosseum/btnActions" };
 	const string CashItem = "tap prefabItem(Clone)/btnBG #", CashBuy = "tap PopupCashShop(Clone)/btnBuy";
 
-	// The garrison of a save that seed sets up (on this run's own save folder) before the start.
-	static GameRun Garrison(Action seed = null)
-	{
-		var run = new GameRun().Start();
-		if (seed != null) seed();
-		PlayerPrefs.SetInt("SHOW_OPENNING", 0);
-		PlayerPrefs.Save();
-		return run.ToGarrison();
-	}
-
 	static void Money(int coin = 0, int cash = 0, int medal = 0)
 	{
 		GameManager.AddMaterial(eITEM_INDEX.COIN, coin);
@@ -52,7 +42,7 @@ public class ShopTests
 	[Fact]
 	public void G16_AnItemBoughtWithCoinsInTheWeaponShopIsWornByTheHero()
 	{
-		using (var run = Garrison(() => Money(coin: 1000)))
+		using (var run = GameRun.Garrison(() => Money(coin: 1000)))
 		{
 			run.Do(WeaponShop).Do("wait 1");
 			Assert.Contains("Weapon Shop", run.Shown("PopupWeaponShop(Clone)/txtTitle"));
@@ -69,7 +59,7 @@ public class ShopTests
 	[Fact]
 	public void G17_TheColosseumEntryShowsMedalsAndCostAndStartsItsBattleForEnergy()
 	{
-		using (var run = Garrison(() => { ColosseumOnSlot2(); Money(medal: 7); }))
+		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); Money(medal: 7); }))
 		{
 			run.Do(Colosseum).Do("wait 1");
 			Assert.Contains("\"7\"", run.Shown("PopupColosseumEnter(Clone)/txtMedal"));
@@ -86,7 +76,7 @@ public class ShopTests
 	[Fact]
 	public void G18_AMedalItemIsBoughtWithMedalsAndSoldOut()
 	{
-		using (var run = Garrison(() => { ColosseumOnSlot2(); Money(medal: 100); }))
+		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); Money(medal: 100); }))
 		{
 			run.Do(MedalShop).Do("wait 1");
 			var item = run.Find<PopupColosseumShop>().mItemList[1];
@@ -104,7 +94,7 @@ public class ShopTests
 	[Fact]
 	public void G19_APurchaseFailsUnpaidAndTheGoldExchangePaysCashForCoins()
 	{
-		using (var run = Garrison(() => Money(cash: 100)))
+		using (var run = GameRun.Garrison(() => Money(cash: 100)))
 		{
 			run.Do("tap PanelMain(Clone)/btnCash", "wait 1", CashItem + "2", CashBuy, "wait 1");
 			Assert.Equal(100, GameManager.ACCOUNT.totalCash);
@@ -127,7 +117,7 @@ public class ShopTests
 		GoogleIAB.testPayment = sku => new GooglePurchase { productId = sku, type = "inapp" };
 		try
 		{
-			using (var run = Garrison())
+			using (var run = GameRun.Garrison())
 			{
 				run.Do("tap PanelMain(Clone)/btnCash", "wait 1", CashItem + "1", CashBuy, "tap PopupPackageBuy(Clone)/btnBuy", "wait 1");
 				Assert.Equal(100, GameManager.ACCOUNT.totalCash);
@@ -142,7 +132,7 @@ public class ShopTests
 	[Fact]
 	public void G20_APurchasePaidButNotDeliveredIsGrantedAtTheNextStartOnce()
 	{
-		using (var run = Garrison())
+		using (var run = GameRun.Garrison())
 		{
 			GoogleIAB.testPayment = sku => new GooglePurchase { productId = sku, type = "inapp" };
 			try { SDKManager.Purchase("cash_550"); }
@@ -159,7 +149,7 @@ public class ShopTests
 	[Fact]
 	public void BuyingAWeakerItemAsksFirstThenRefundsATenthOfTheWornItemsPrice()
 	{
-		using (var run = Garrison(() => Money(coin: 1000)))
+		using (var run = GameRun.Garrison(() => Money(coin: 1000)))
 		{
 			var worn = new DataItem(103, 100); // the first hero's weapon, dearer than any in a level 1 shop
 			DataItem.SetItem(worn);
@@ -180,7 +170,7 @@ public class ShopTests
 	[Fact]
 	public void ABoughtSlotStaysSoldOutUntilTheRefreshThatIsFreeAtAFullWave()
 	{
-		using (var run = Garrison(() => { Money(coin: 1000); EncryptedPlayerPrefs.SetInt("BUILD_WAVE_1", 5); }))
+		using (var run = GameRun.Garrison(() => { Money(coin: 1000); EncryptedPlayerPrefs.SetInt("BUILD_WAVE_1", 5); }))
 		{
 			run.Do(WeaponShop).Do("wait 1");
 			string item = HeroCoinItem(run).name, stock = ShopStock(run);
@@ -202,7 +192,7 @@ public class ShopTests
 	[Fact]
 	public void TooLittleCashLeavesTheCashSlotUnbuyableAndThePaidRefreshLeadsToTheCashShop()
 	{
-		using (var run = Garrison(() => Money(cash: 4)))
+		using (var run = GameRun.Garrison(() => Money(cash: 4)))
 		{
 			run.Do(WeaponShop).Do("wait 1");
 			string stock = ShopStock(run);
@@ -222,7 +212,7 @@ public class ShopTests
 	[Fact]
 	public void TheMedalShopsSpecialSlotSellsItsSpecialCountASoldSlotNoMoreAndTooFewMedalsNothing()
 	{
-		using (var run = Garrison(() => { ColosseumOnSlot2(); Money(medal: 30); }))
+		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); Money(medal: 30); }))
 		{
 			run.Do(MedalShop).Do("wait 1");
 			var special = run.Find<PopupColosseumShop>().mItemList[0];
@@ -245,7 +235,7 @@ public class ShopTests
 	[Fact]
 	public void TheColosseumWithTooLittleEnergyOffersARechargeInsteadOfTheBattle()
 	{
-		using (var run = Garrison(() => { ColosseumOnSlot2(); GameManager.energyTime = DateTime.Now; }))
+		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); GameManager.energyTime = DateTime.Now; }))
 		{
 			run.Do(Colosseum).Do("wait 1", "tap PopupColosseumEnter(Clone)/btnStart", "wait 1");
 			Assert.NotNull(run.Find<PopupADEnergyCharge>());
