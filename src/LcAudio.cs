@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's sound player: one object kept across scenes, made when first asked for (instance). It keeps what it was
-/// asked to play (the BGM and the last effect) and logs it; the volumes are kept in PlayerPrefs.
+/// The game's sound player: one object kept across scenes, made when first asked for (instance). It logs what it is
+/// asked to play and keeps the name of the BGM playing; the volumes are kept in PlayerPrefs.
 /// </summary>
 public class LcAudio : MonoBehaviourSingleton<LcAudio>
 {
@@ -24,11 +24,9 @@ public class LcAudio : MonoBehaviourSingleton<LcAudio>
 	}
 
 	/// <summary>
-	/// The name of the BGM playing, whether it loops, and the name of the last effect played.
+	/// The name of the BGM playing.
 	/// </summary>
 	public string bgmName;
-	public bool bgmLoop;
-	public string fxName;
 
 	public void PlayAtClipFX(AudioClip clip)
 	{
@@ -52,14 +50,12 @@ public class LcAudio : MonoBehaviourSingleton<LcAudio>
 
 	void PlayFX(string name)
 	{
-		fxName = name;
 		Debug.Log("[LcAudio] FX " + name + " volume " + _VolumeFX);
 	}
 
 	void PlayBGM(string name, bool loop, bool fade)
 	{
 		bgmName = name;
-		bgmLoop = loop;
 		Debug.Log("[LcAudio] BGM " + name + (loop ? " loop" : "") + (fade ? " fade" : "") + " volume " + _VolumeBGM);
 	}
 
