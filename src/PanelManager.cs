@@ -16,16 +16,16 @@ public class PanelManager
 	public static PanelBase _ActivePanel { get; private set; }
 
 	/// <summary>
-	/// The object that panels and popups are put under, made when the scene has none.
+	/// A clone of the prefab folder + ClassName, put under the object that panels and popups share (made when the
+	/// scene has none).
 	/// </summary>
-	internal static Transform uiRoot
+	internal static T Create<T>(string folder) where T : Component
 	{
-		get
-		{
-			if (mRoot == null)
-				mRoot = new GameObject("UI Root").transform;
-			return mRoot;
-		}
+		if (mRoot == null)
+			mRoot = new GameObject("UI Root").transform;
+		GameObject go = UnityEngine.Object.Instantiate(Resources.Load(folder + typeof(T).Name)) as GameObject;
+		go.transform.parent = mRoot;
+		return go.GetComponent<T>();
 	}
 
 	public static T ActivePanel<T>(PanelParam param = null) where T : PanelBase
@@ -33,9 +33,7 @@ public class PanelManager
 		PanelBase panel;
 		if (mPanels.TryGetValue(typeof(T), out panel) == false || panel == null)
 		{
-			GameObject go = UnityEngine.Object.Instantiate(Resources.Load(PREFAB_PATH + typeof(T).Name)) as GameObject;
-			go.transform.parent = uiRoot;
-			panel = go.GetComponent<T>();
+			panel = Create<T>(PREFAB_PATH);
 			mPanels[typeof(T)] = panel;
 		}
 

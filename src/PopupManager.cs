@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Shows popups by class. Each popup is the prefab Prefabs/Popup/<ClassName>, instantiated under the UI root
@@ -36,9 +35,7 @@ public class PopupManager
 		}
 		if (popup == null)
 		{
-			GameObject go = Object.Instantiate(Resources.Load(PREFAB_PATH + typeof(T).Name)) as GameObject;
-			go.transform.parent = PanelManager.uiRoot;
-			popup = go.GetComponent<T>();
+			popup = PanelManager.Create<T>(PREFAB_PATH);
 			mInstances.Add(popup);
 		}
 
