@@ -1,4 +1,4 @@
 // The table Data_Shop_Armor (Resources/CSV/Data_Shop_Armor.csv).
-public class Data_Shop_ArmorList : TableList<int, Data_Shop_ArmorRow>
+public class Data_Shop_ArmorList : TableList<int, Data_Shop_ItemRow>
 {
 }

@@ -1,4 +1,4 @@
 // The table Data_Shop_Armor_Pre (Resources/CSV/Data_Shop_Armor_Pre.csv).
-public class Data_Shop_Armor_PreList : TableList<int, Data_Shop_Armor_PreRow>
+public class Data_Shop_Armor_PreList : TableList<int, Data_Shop_ItemRow>
 {
 }

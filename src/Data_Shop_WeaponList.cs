@@ -1,4 +1,4 @@
 // The table Data_Shop_Weapon (Resources/CSV/Data_Shop_Weapon.csv).
-public class Data_Shop_WeaponList : TableList<int, Data_Shop_WeaponRow>
+public class Data_Shop_WeaponList : TableList<int, Data_Shop_ItemRow>
 {
 }

@@ -1,4 +1,4 @@
 // The table Data_Shop_Weapon_Pre (Resources/CSV/Data_Shop_Weapon_Pre.csv).
-public class Data_Shop_Weapon_PreList : TableList<int, Data_Shop_Weapon_PreRow>
+public class Data_Shop_Weapon_PreList : TableList<int, Data_Shop_ItemRow>
 {
 }
