@@ -30,10 +30,8 @@ public class UICharacterUpgradeCard : MonoBehaviour
 	{
 		dataRow = row;
 
-		int level = GameManager.CHARACTER.GetUpgrade(row.m_UniqueIndex);
-		txtName.text = STR.To("SYS_POINT_UPGRADE_", row.GetUpgradeType());
-		txtLevel.text = "LV" + level;
-		txtValue.text = "+" + (row.m_Upvalue * level) + " > +" + (row.m_Upvalue * (level + 1));
+		int level = UICharacterUpgradeListItem.Show(row, txtName, txtLevel, txtValue);
+		txtValue.text += " > +" + (row.m_Upvalue * (level + 1));
 
 		goEffect.SetActive(false);
 	}

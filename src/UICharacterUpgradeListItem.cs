@@ -31,12 +31,18 @@ public class UICharacterUpgradeListItem : MonoBehaviour
 	public void SetData(Data_Cha_PointUpgradeRow row, eTYPE type)
 	{
 		dataRow = row;
+		Show(row, txtName, txtLevel, txtValue);
+		btnUpgrade.SetActive(type == eTYPE.UPGRADE);
+	}
 
+	// Shows the upgrade's name, its level and the value it gives (as UICharacterUpgradeCard shows them too);
+	// answers the level.
+	public static int Show(Data_Cha_PointUpgradeRow row, UILabel txtName, UILabel txtLevel, UILabel txtValue)
+	{
 		int level = GameManager.CHARACTER.GetUpgrade(row.m_UniqueIndex);
 		txtName.text = STR.To("SYS_POINT_UPGRADE_", row.GetUpgradeType());
 		txtLevel.text = "LV" + level;
 		txtValue.text = "+" + (row.m_Upvalue * level);
-
-		btnUpgrade.SetActive(type == eTYPE.UPGRADE);
+		return level;
 	}
 }
