@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class EncryptedPlayerPrefs
 {
-	public const string KEYS = "EPP_KEYS";
+	const string KEYS = "EPP_KEYS";
 
 	public static int GetInt(string key, int defaultValue = 0)
 	{

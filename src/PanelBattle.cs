@@ -33,13 +33,13 @@ public class PanelBattle : PanelBase
 		txtHP.text = Mathf.Max(0, player.hp) + "/" + player.maxHP;
 		txtShield.text = Mathf.Max(0, Mathf.CeilToInt(player.shield)) + "/" + player.maxShield;
 		txtLevel.text = BattleManager.level.ToString();
-		txtExp.text = BattleManager.exp + "/" + (int)BattleManager.nextExp;
+		txtExp.text = BattleManager.exp + "/" + BattleManager.nextExp;
 		txtWave.text = BattleManager.wave + "/" + BattleManager.maxWave;
 		int time = Mathf.CeilToInt(BattleManager.remainTime);
 		txtTime.text = time / 60 + ":" + (time % 60).ToString("d2");
 		txtMonster.text = UnitMonster.referenceCount.ToString();
-		txtPoint.text = ((int)BattleManager.point).ToString();
-		txtCoin.text = ((int)BattleManager.gainCoin).ToString();
+		txtPoint.text = BattleManager.point.ToString();
+		txtCoin.text = BattleManager.gainCoin.ToString();
 
 		if (BattleManager.waveAlert)
 		{

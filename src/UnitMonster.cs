@@ -157,7 +157,6 @@ public class UnitMonster : BaseUnit
 		}
 
 		hp = 0;
-		Uncount();
 		BattleManager.KillMonster(this);
 		MonoBehaviourSingleton<EffectManager>.instance.PlayEffect(prefabDeathEffect, position);
 		DropItem();
