@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using System.Text;
 
 // A data table. TableManager hands it each line of the table's CSV file after the header line.
 public class BaseTableList
@@ -35,59 +34,25 @@ public class BaseTableList
 		return columns;
 	}
 
-	// A row made from one CSV line: the n-th value goes to the n-th column; a missing or empty value
-	// leaves 0 or an empty string.
+	// A row made from one CSV line (its values split at commas): the n-th value goes to the n-th column; an empty
+	// value leaves a number column at its default.
 	protected static T ParseRow<T>(string line) where T : new()
 	{
 		T row = new T();
 		FieldInfo[] columns = Columns(typeof(T));
-		List<string> values = Split(line);
+		string[] values = line.Split(',');
 		for (int i = 0; i < columns.Length; i++)
 		{
-			string value = i < values.Count ? values[i] : string.Empty;
 			Type type = columns[i].FieldType;
 			if (type == typeof(string))
 			{
-				columns[i].SetValue(row, value);
+				columns[i].SetValue(row, values[i]);
 			}
-			else if (value.Length > 0)
+			else if (values[i].Length > 0)
 			{
-				columns[i].SetValue(row, Convert.ChangeType(value, type, CultureInfo.InvariantCulture));
+				columns[i].SetValue(row, Convert.ChangeType(values[i], type, CultureInfo.InvariantCulture));
 			}
 		}
 		return row;
-	}
-
-	// The values of a CSV line, split at commas. A value in double quotes may hold commas, and "" in
-	// it stands for one quote.
-	static List<string> Split(string line)
-	{
-		List<string> values = new List<string>();
-		StringBuilder value = new StringBuilder();
-		bool quoted = false;
-		for (int i = 0; i < line.Length; i++)
-		{
-			char c = line[i];
-			if (c == '"' && quoted && i + 1 < line.Length && line[i + 1] == '"')
-			{
-				value.Append(c);
-				i++;
-			}
-			else if (c == '"')
-			{
-				quoted = !quoted;
-			}
-			else if (c == ',' && !quoted)
-			{
-				values.Add(value.ToString());
-				value.Length = 0;
-			}
-			else
-			{
-				value.Append(c);
-			}
-		}
-		values.Add(value.ToString());
-		return values;
 	}
 }
