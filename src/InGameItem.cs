@@ -5,7 +5,7 @@ using UnityEngine;
 // with the GOLD_BONUS buff.
 public class InGameItem : MonoBehaviour
 {
-	public const float PICKUP_RANGE = 30f;
+	private const float PICKUP_RANGE = 30f;
 
 	public eITEM_INDEX itemType;
 

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class PanelManager
 {
-	public const string PREFAB_PATH = "Prefabs/Panel/";
+	const string PREFAB_PATH = "Prefabs/Panel/";
 
 	static Transform mRoot;
 	static Dictionary<Type, PanelBase> mPanels = new Dictionary<Type, PanelBase>();

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class PopupManager
 {
-	public const string PREFAB_PATH = "Prefabs/Popup/";
+	const string PREFAB_PATH = "Prefabs/Popup/";
 
 	static List<PopupBase> mStack = new List<PopupBase>();
 	static List<PopupBase> mInstances = new List<PopupBase>();
