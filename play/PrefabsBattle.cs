@@ -28,18 +28,18 @@ public static partial class Scenes
 			Transform t = go.transform;
 			result.goClearMessage = Banner(t, "goClearMessage", "result_clear");
 			result.goDefeatMessage = Banner(t, "goDefeatMessage", "result_defeat");
-			result.goClearTime = SlotGroup(t, "goClearTime");
+			result.goClearTime = Group(t, "goClearTime");
 			result.txtClearTime = Child<UILabel>(result.goClearTime.transform, "txtClearTime");
-			result.goClearWave = SlotGroup(t, "goClearWave");
+			result.goClearWave = Group(t, "goClearWave");
 			result.txtClearWave = Child<UILabel>(result.goClearWave.transform, "txtClearWave");
-			result.goBonusPoint = SlotGroup(t, "goBonusPoint");
+			result.goBonusPoint = Group(t, "goBonusPoint");
 			result.txtBonusPoint = Child<UILabel>(result.goBonusPoint.transform, "txtBonusPoint");
-			result.goBonusCoin = SlotGroup(t, "goBonusCoin");
+			result.goBonusCoin = Group(t, "goBonusCoin");
 			result.txtBonusCoin = Child<UILabel>(result.goBonusCoin.transform, "txtBonusCoin");
-			result.goBonusMaterial = SlotGroup(t, "goBonusMaterial");
+			result.goBonusMaterial = Group(t, "goBonusMaterial");
 			result.txtBonusMaterial = Child<UILabel>(result.goBonusMaterial.transform, "txtBonusMaterial");
-			result.goTopRetry = SlotGroup(t, "goTopRetry");
-			result.goTopOnly = SlotGroup(t, "goTopOnly");
+			result.goTopRetry = Group(t, "goTopRetry");
+			result.goTopOnly = Group(t, "goTopOnly");
 			result.btnRetry1 = Child<UIButton>(result.goTopRetry.transform, "btnRetry1");
 			result.txtEnergy = Child<UILabel>(result.btnRetry1.transform, "txtEnergy");
 			result.btnExit = new[] { Child<UIButton>(result.goTopRetry.transform, "btnExit"), Child<UIButton>(result.goTopOnly.transform, "btnExit") };
@@ -117,8 +117,6 @@ public static partial class Scenes
 
 	static void Point(GameObject go, string name, Vector3 at)
 	{
-		var point = new GameObject(name);
-		point.transform.SetParent(go.transform, false);
-		point.transform.localPosition = at;
+		Group(go.transform, name).transform.localPosition = at;
 	}
 }

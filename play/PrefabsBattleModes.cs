@@ -34,7 +34,7 @@ public static partial class Scenes
 	// the mark shown once the buff is in force.
 	static void BuffRow(PopupReadyForBattle popup, int i, out UIButton ads, out UIButton cash, out UIButton enabled)
 	{
-		Transform row = Blank(popup.gameObject, "buff" + i).transform;
+		Transform row = Group(popup.transform, "buff" + i).transform;
 		popup.txtItemComment[i] = Child<UILabel>(row, "txtItemComment");
 		ads = Child<UIButton>(row, "btnShowAds" + i);
 		cash = Child<UIButton>(row, "btnEnableCash" + i);

@@ -11,22 +11,22 @@ public static partial class Scenes
 		EngineLoop.RegisterPrefab("UIBuildInfo", go => {
 			var info = go.GetComponent<UIBuildInfo>();
 			Transform t = go.transform;
-			info.goBtnAdd = SlotGroup(t, "goBtnAdd");
+			info.goBtnAdd = Group(t, "goBtnAdd");
 			info.btnAdd = Child<UIWidget>(info.goBtnAdd.transform, "btnAdd");
 			info.btnMenu = Child<UIWidget>(t, "btnMenu");
 			info.spBuildIcon = Child<UISprite>(info.btnMenu.transform, "spBuildIcon");
 			info.txtLevel = Child<UILabel>(info.btnMenu.transform, "txtLevel");
-			info.goBuildInfo = SlotGroup(t, "goBuildInfo");
-			info.goBuildProgress = SlotGroup(t, "goBuildProgress");
+			info.goBuildInfo = Group(t, "goBuildInfo");
+			info.goBuildProgress = Group(t, "goBuildProgress");
 			info.txtBuilding = Child<UILabel>(info.goBuildProgress.transform, "txtBuilding");
 			info.txtProgress = new List<UILabel> { Child<UILabel>(info.goBuildInfo.transform, "txtProgress"), Child<UILabel>(info.goBuildProgress.transform, "txtProgress") };
 			info.btnComplete = Child<UIButton>(t, "btnComplete");
-			info.goBuildComplete = SlotGroup(info.btnComplete.transform, "goBuildComplete");
+			info.goBuildComplete = Group(info.btnComplete.transform, "goBuildComplete");
 			info.txtBuildComplete = Child<UILabel>(info.goBuildComplete.transform, "txtBuildComplete");
-			info.goProductComplete = SlotGroup(info.btnComplete.transform, "goProductComplete");
+			info.goProductComplete = Group(info.btnComplete.transform, "goProductComplete");
 			info.txtProductComplete = Child<UILabel>(info.goProductComplete.transform, "txtProductComplete");
 			info.spProductIcon = new List<UISprite> { Child<UISprite>(info.goBuildInfo.transform, "spProductIcon"), Child<UISprite>(info.goProductComplete.transform, "spProductIcon") };
-			info.goRefreshFree = SlotGroup(t, "goRefreshFree");
+			info.goRefreshFree = Group(t, "goRefreshFree");
 			info.txtRefresh = Child<UILabel>(info.goRefreshFree.transform, "txtRefresh");
 
 			// The menus that btnMenu opens, hidden until then: one a kind of building, and the construction's.
@@ -60,32 +60,32 @@ public static partial class Scenes
 			item.uiMat1 = BuildMat(go.transform, "uiMat1");
 			item.uiMat2 = BuildMat(go.transform, "uiMat2");
 			item.uiMat3 = BuildMat(go.transform, "uiMat3");
-			item.goDisable = SlotGroup(go.transform, "goDisable");
+			item.goDisable = Group(go.transform, "goDisable");
 			item.txtLock = Child<UILabel>(item.goDisable.transform, "txtLock");
 		});
 
 		// Yes only where every material is held; otherwise OK and the caution.
 		EngineLoop.RegisterPrefab("PopupConstruction", go => {
 			var popup = go.GetComponent<PopupConstruction>();
-			popup.goCan = SlotGroup(go.transform, "goCan");
+			popup.goCan = Group(go.transform, "goCan");
 			popup.txtNotice = Child<UILabel>(popup.goCan.transform, "txtNotice");
 			popup.uiPrice = BuildPrice(popup.goCan.transform, "uiPrice");
 			popup.btnYes = Child<UIButton>(popup.goCan.transform, "btnYes");
 			popup.btnNo = Child<UIButton>(popup.goCan.transform, "btnNo");
-			popup.goCannot = SlotGroup(go.transform, "goCannot");
+			popup.goCannot = Group(go.transform, "goCannot");
 			popup.txtCaution = Child<UILabel>(popup.goCannot.transform, "txtCaution");
 			popup.uiFailPrice = BuildPrice(popup.goCannot.transform, "uiFailPrice");
 			popup.btnOK = Child<UIButton>(popup.goCannot.transform, "btnOK");
 		});
 		EngineLoop.RegisterPrefab("PopupUpgrade", go => {
 			var popup = go.GetComponent<PopupUpgrade>();
-			popup.goCan = SlotGroup(go.transform, "goCan");
+			popup.goCan = Group(go.transform, "goCan");
 			popup.uiPrice = BuildPrice(popup.goCan.transform, "uiPrice");
 			popup.btnYes = Child<UIButton>(popup.goCan.transform, "btnYes");
-			popup.goCannot = SlotGroup(go.transform, "goCannot");
+			popup.goCannot = Group(go.transform, "goCannot");
 			popup.txtMessageMatFail = Child<UILabel>(popup.goCannot.transform, "txtMessageMatFail");
 			popup.uiFailPrice = BuildPrice(popup.goCannot.transform, "uiFailPrice");
-			popup.goFailLv = SlotGroup(go.transform, "goFailLv");
+			popup.goFailLv = Group(go.transform, "goFailLv");
 			popup.txtMessageLvFail01 = Child<UILabel>(popup.goFailLv.transform, "txtMessageLvFail01");
 			popup.txtMessageLvFail02 = Child<UILabel>(popup.goFailLv.transform, "txtMessageLvFail02");
 			popup.btnHides = new[] { Child<UIButton>(popup.goCan.transform, "btnNo"), Child<UIButton>(popup.goCannot.transform, "btnOK"), Child<UIButton>(popup.goFailLv.transform, "btnOK") };
@@ -98,7 +98,7 @@ public static partial class Scenes
 			main.txtMaterial = new UILabel[4];
 			for (int i = 0; i < 4; ++i)
 				main.txtMaterial[i] = Child<UILabel>(go.transform, "txtMaterial" + (202 + i));
-			main.goEnergyFill = SlotGroup(go.transform, "goEnergyFill");
+			main.goEnergyFill = Group(go.transform, "goEnergyFill");
 			for (int i = 0; i < GameManager.MAX_ENERGY; ++i)
 			{
 				var pip = Child<UIEnergy>(main.goEnergyFill.transform, "Energy" + i);
@@ -106,7 +106,7 @@ public static partial class Scenes
 				fill.spriteName = "ico_energy";
 				pip.goFill = fill.gameObject;
 			}
-			main.goEnergyEmpty = SlotGroup(go.transform, "goEnergyEmpty");
+			main.goEnergyEmpty = Group(go.transform, "goEnergyEmpty");
 			main.txtEnergyEmtpy = Child<UILabel>(main.goEnergyEmpty.transform, "txtEnergyEmtpy");
 			main.btnCharacter = Child<UIButton>(go.transform, "btnCharacter");
 			main.spNewHero = Child<UISprite>(main.btnCharacter.transform, "spNewHero");
@@ -114,30 +114,23 @@ public static partial class Scenes
 			main.spNewKingdomInfo = Child<UISprite>(main.btnKingdomInfo.transform, "spNewKingdomInfo");
 			main.spNewHero.spriteName = main.spNewKingdomInfo.spriteName = "ico_new";
 			// Sign-in and sign-out sit in the Google menus that UpdateSocialMenu shows by the sign-in state.
-			main.goGameMenuGoogleSignIn = SlotGroup(go.transform, "goGameMenuGoogleSignIn");
+			main.goGameMenuGoogleSignIn = Group(go.transform, "goGameMenuGoogleSignIn");
 			main.btnSignIn = Child<UIButton>(main.goGameMenuGoogleSignIn.transform, "btnSignIn");
-			main.goGameMenuGoogleSignOut = SlotGroup(go.transform, "goGameMenuGoogleSignOut");
+			main.goGameMenuGoogleSignOut = Group(go.transform, "goGameMenuGoogleSignOut");
 			main.btnSignOut = Child<UIButton>(main.goGameMenuGoogleSignOut.transform, "btnSignOut");
 		});
 	}
 
-	static GameObject SlotGroup(Transform parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent, false);
-		return go;
-	}
-
 	static UIBuildInfo.UIMenu SlotMenu(Transform parent, string name)
 	{
-		var menu = new UIBuildInfo.UIMenu { goMenu = SlotGroup(parent, name) };
+		var menu = new UIBuildInfo.UIMenu { goMenu = Group(parent, name) };
 		menu.goMenu.SetActive(false);
 		return menu;
 	}
 
 	static UIBuildListItem.UIMaterialInfo BuildMat(Transform parent, string name)
 	{
-		var mat = new UIBuildListItem.UIMaterialInfo { goMain = SlotGroup(parent, name) };
+		var mat = new UIBuildListItem.UIMaterialInfo { goMain = Group(parent, name) };
 		mat.spIcon = Child<UISprite>(mat.goMain.transform, "spIcon");
 		mat.txtCount = Child<UILabel>(mat.goMain.transform, "txtCount");
 		return mat;
@@ -147,7 +140,7 @@ public static partial class Scenes
 	static UIBuildPrice BuildPrice(Transform parent, string name)
 	{
 		var price = Child<UIBuildPrice>(parent, name);
-		var types = new[] { price.goType1 = SlotGroup(price.transform, "goType1"), price.goType2 = SlotGroup(price.transform, "goType2"), price.goType3 = SlotGroup(price.transform, "goType3") };
+		var types = new[] { price.goType1 = Group(price.transform, "goType1"), price.goType2 = Group(price.transform, "goType2"), price.goType3 = Group(price.transform, "goType3") };
 		var icons = new[] { new List<UISprite>(), new List<UISprite>(), new List<UISprite>() };
 		var counts = new[] { new List<UILabel>(), new List<UILabel>(), new List<UILabel>() };
 		for (int n = 0; n < 3; ++n)

@@ -19,8 +19,7 @@ public static partial class Scenes
 			popup.uiDifficults = new List<PopupStageSelect.UIDifficult>();
 			for (int i = 0; i < 3; ++i)
 				popup.uiDifficults.Add(new PopupStageSelect.UIDifficult { btnToggle = Radio(go.transform, "uiDifficults", i, 2) });
-			popup.goEnergyFill = new GameObject("goEnergyFill");
-			popup.goEnergyFill.transform.SetParent(go.transform, false);
+			popup.goEnergyFill = Group(go.transform, "goEnergyFill");
 			for (int i = 0; i < GameManager.MAX_ENERGY; ++i)
 			{
 				var pip = Child<UIEnergy>(popup.goEnergyFill.transform, "Energy" + i);
@@ -32,14 +31,11 @@ public static partial class Scenes
 		EngineLoop.RegisterPrefab("PopupCheat", go => {
 			// Every control but the close button sits in goCheatUI, which shows only with the cheat key.
 			var cheat = go.GetComponent<PopupCheat>();
-			cheat.goCheatUI = new GameObject("goCheatUI");
-			cheat.goCheatUI.transform.SetParent(go.transform, false);
+			cheat.goCheatUI = Group(go.transform, "goCheatUI");
 			foreach (FieldInfo f in typeof(PopupCheat).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
 				if (f.Name == "btnHide" || f.Name == "goCheatUI") continue;
-				var control = new GameObject(f.Name);
-				control.transform.SetParent(cheat.goCheatUI.transform, false);
-				f.SetValue(cheat, control.AddComponent(f.FieldType));
+				f.SetValue(cheat, Group(cheat.goCheatUI.transform, f.Name).AddComponent(f.FieldType));
 			}
 		});
 		EngineLoop.RegisterPrefab("PopupTutorialGarrison", go => {
@@ -61,8 +57,8 @@ public static partial class Scenes
 	// The toggle of a list's i-th entry, at the path where the entry's other fields are put (list/i/btnToggle).
 	static UIToggle Radio(Transform parent, string list, int i, int group)
 	{
-		Transform holder = parent.Find(list) ?? SlotGroup(parent, list).transform;
-		var toggle = Child<UIToggle>(SlotGroup(holder, i.ToString()).transform, "btnToggle");
+		Transform holder = parent.Find(list) ?? Group(parent, list).transform;
+		var toggle = Child<UIToggle>(Group(holder, i.ToString()).transform, "btnToggle");
 		toggle.group = group;
 		return toggle;
 	}

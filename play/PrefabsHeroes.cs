@@ -9,7 +9,7 @@ public static partial class Scenes
 		EngineLoop.RegisterPrefab("PopupCharacterSelect", go => {
 			var popup = go.GetComponent<PopupCharacterSelect>();
 			// [0] shows while the hero is unlocked, [1] while it is locked.
-			popup.goInfoType = new[] { Blank(go, "goInfoUnlock"), Blank(go, "goInfoLock") };
+			popup.goInfoType = new[] { Group(go.transform, "goInfoUnlock"), Group(go.transform, "goInfoLock") };
 			popup.uiEquips = EquipSlots<PopupCharacterSelect.UIEquipInfo>();
 		});
 		EngineLoop.RegisterPrefab("PopupCharacterInfo", go => {
@@ -18,18 +18,11 @@ public static partial class Scenes
 		EngineLoop.RegisterPrefab("PopupCharacterUpgrade", go => {
 			var popup = go.GetComponent<PopupCharacterUpgrade>();
 			// One card for each of a hero's upgrade rows (Data_Cha_PointUpgrade has seven a hero), in the card list's grid.
-			popup.goCardList = Blank(go, "goCardList");
+			popup.goCardList = Group(go.transform, "goCardList");
 			popup.girdCardList = Child<UIGrid>(popup.goCardList.transform, "girdCardList");
 			for (int i = 0; i < 7; ++i)
 				popup.mCardList.Add(Child<UICharacterUpgradeCard>(popup.girdCardList.transform, "card" + i));
 		});
-	}
-
-	static GameObject Blank(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 
 	// The four equipped parts (head, body, weapon, leg); their fields are filled as placeholders.

@@ -59,8 +59,7 @@ public static partial class Scenes
 		FieldInfo f = c.GetType().GetField(name);
 		var value = f.GetValue(c) as Object;
 		if (value != null) return value is GameObject ? (GameObject)value : ((Component)value).gameObject;
-		var go = new GameObject(name);
-		go.transform.SetParent(c.transform, false);
+		GameObject go = Group(c.transform, name);
 		f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
 		return go;
 	}

@@ -45,9 +45,8 @@ public static partial class Scenes
 		EngineLoop.RegisterScene(GameManager.SCENE_SOUND, () => {
 			// The interface that F9 hides holds the hero list and the buttons; a list item is a button with its label.
 			var sound = Root<SoundTestScene>();
-			sound.goMainUI = new GameObject("goMainUI");
+			sound.goMainUI = Group(sound.transform, "goMainUI");
 			Transform ui = sound.goMainUI.transform;
-			ui.SetParent(sound.transform, false);
 			sound.grCharacter = Child<UIGrid>(ui, "grCharacter");
 			sound.btnAttack = Child<UIButton>(ui, "btnAttack");
 			sound.btnSkill = Child<UIButton>(ui, "btnSkill");
@@ -73,11 +72,17 @@ public static partial class Scenes
 		return new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 
-	static T Child<T>(Transform parent, string name) where T : Component
+	// An empty child: a group that the code shows and hides, or a point that it finds by name.
+	static GameObject Group(Transform parent, string name)
 	{
 		var go = new GameObject(name);
 		go.transform.SetParent(parent, false);
-		return go.AddComponent<T>();
+		return go;
+	}
+
+	static T Child<T>(Transform parent, string name) where T : Component
+	{
+		return Group(parent, name).AddComponent<T>();
 	}
 
 	// NGUI's root: the camera that UICamera.mainCamera answers.

@@ -30,8 +30,6 @@ public static partial class Scenes
 		var wave = Root<WaveRoot>();
 		// The ground is a little above 0, below which bullets end.
 		wave.transform.position = new Vector3(0f, 1f, 0f);
-		wave.trSpawnPoint = new GameObject("SpawnPoint").transform;
-		wave.trSpawnPoint.SetParent(wave.transform, false);
 		var areas = new[] {
 			new { name = "AREA_PLAYER", type = WaveArea.eTYPE.FOLLOW_PLAYER, pos = Vector3.zero },
 			new { name = "AREA_01", type = WaveArea.eTYPE.STATIC, pos = new Vector3(-300f, 0f, 300f) },

@@ -12,7 +12,7 @@ public static partial class Scenes
 			var flights = Root<UIMaterialManager>();
 			flights.trMaterial = new Transform[6];
 			for (int i = 0; i < flights.trMaterial.Length; ++i)
-				flights.trMaterial[i] = SlotGroup(flights.transform, "trMaterial" + i).transform;
+				flights.trMaterial[i] = Group(flights.transform, "trMaterial" + i).transform;
 			flights.dropSpeedCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 			// The background: a tap on it hides the slots' menus.
 			Root<UIBuildInfoHideAll>().gameObject.AddComponent<UIWidget>();
