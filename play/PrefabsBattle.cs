@@ -25,32 +25,17 @@ public static partial class Scenes
 		// bonus with its label, and the top bar with exit and retry (exit alone where no retry is offered).
 		EngineLoop.RegisterPrefab("PopupResult", go => {
 			var result = go.GetComponent<PopupResult>();
-			Transform t = go.transform;
-			result.goClearMessage = Banner(t, "goClearMessage", "result_clear");
-			result.goDefeatMessage = Banner(t, "goDefeatMessage", "result_defeat");
-			result.goClearTime = Group(t, "goClearTime");
-			result.txtClearTime = Child<UILabel>(result.goClearTime.transform, "txtClearTime");
-			result.goClearWave = Group(t, "goClearWave");
-			result.txtClearWave = Child<UILabel>(result.goClearWave.transform, "txtClearWave");
-			result.goBonusPoint = Group(t, "goBonusPoint");
-			result.txtBonusPoint = Child<UILabel>(result.goBonusPoint.transform, "txtBonusPoint");
-			result.goBonusCoin = Group(t, "goBonusCoin");
-			result.txtBonusCoin = Child<UILabel>(result.goBonusCoin.transform, "txtBonusCoin");
-			result.goBonusMaterial = Group(t, "goBonusMaterial");
-			result.txtBonusMaterial = Child<UILabel>(result.goBonusMaterial.transform, "txtBonusMaterial");
-			result.goTopRetry = Group(t, "goTopRetry");
-			result.goTopOnly = Group(t, "goTopOnly");
-			result.btnRetry1 = Child<UIButton>(result.goTopRetry.transform, "btnRetry1");
-			result.txtEnergy = Child<UILabel>(result.btnRetry1.transform, "txtEnergy");
-			result.btnExit = new[] { Child<UIButton>(result.goTopRetry.transform, "btnExit"), Child<UIButton>(result.goTopOnly.transform, "btnExit") };
+			result.goClearMessage = Sprite(go.transform, "goClearMessage", "result_clear").gameObject;
+			result.goDefeatMessage = Sprite(go.transform, "goDefeatMessage", "result_defeat").gameObject;
+			Nest(result, "goClearTime", "txtClearTime");
+			Nest(result, "goClearWave", "txtClearWave");
+			Nest(result, "goBonusPoint", "txtBonusPoint");
+			Nest(result, "goBonusCoin", "txtBonusCoin");
+			Nest(result, "goBonusMaterial", "txtBonusMaterial");
+			Nest(result, "goTopRetry", "btnRetry1");
+			Nest(result, "btnRetry1", "txtEnergy");
+			result.btnExit = new[] { Child<UIButton>(result.goTopRetry.transform, "btnExit"), Child<UIButton>(Field(result, "goTopOnly").transform, "btnExit") };
 		});
-	}
-
-	static GameObject Banner(Transform parent, string name, string sprite)
-	{
-		var banner = Child<UISprite>(parent, name);
-		banner.spriteName = sprite;
-		return banner.gameObject;
 	}
 
 	// The clips whose events fire the hero's normal shot: OnAnimationAttack (and Gawain's second muzzle).

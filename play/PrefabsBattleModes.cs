@@ -51,7 +51,7 @@ public static partial class Scenes
 		warning.gameObject.SetActive(false);
 		if (picture == null)
 			return warning;
-		Child<UISprite>(warning.transform, "spText").spriteName = picture;
+		Sprite(warning.transform, "spText", picture);
 		warning.txtWarning = Child<UILabel>(warning.transform, "txtWarning");
 		warning.txtWarning.gameObject.SetActive(false);
 		return warning;

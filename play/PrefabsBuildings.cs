@@ -11,29 +11,21 @@ public static partial class Scenes
 		EngineLoop.RegisterPrefab("UIBuildInfo", go => {
 			var info = go.GetComponent<UIBuildInfo>();
 			Transform t = go.transform;
-			info.goBtnAdd = Group(t, "goBtnAdd");
-			info.btnAdd = Child<UIWidget>(info.goBtnAdd.transform, "btnAdd");
-			info.btnMenu = Child<UIWidget>(t, "btnMenu");
-			info.spBuildIcon = Child<UISprite>(info.btnMenu.transform, "spBuildIcon");
-			info.txtLevel = Child<UILabel>(info.btnMenu.transform, "txtLevel");
-			info.goBuildInfo = Group(t, "goBuildInfo");
-			info.goBuildProgress = Group(t, "goBuildProgress");
-			info.txtBuilding = Child<UILabel>(info.goBuildProgress.transform, "txtBuilding");
-			info.txtProgress = new List<UILabel> { Child<UILabel>(info.goBuildInfo.transform, "txtProgress"), Child<UILabel>(info.goBuildProgress.transform, "txtProgress") };
-			info.btnComplete = Child<UIButton>(t, "btnComplete");
-			info.goBuildComplete = Group(info.btnComplete.transform, "goBuildComplete");
-			info.txtBuildComplete = Child<UILabel>(info.goBuildComplete.transform, "txtBuildComplete");
-			info.goProductComplete = Group(info.btnComplete.transform, "goProductComplete");
-			info.txtProductComplete = Child<UILabel>(info.goProductComplete.transform, "txtProductComplete");
-			info.spProductIcon = new List<UISprite> { Child<UISprite>(info.goBuildInfo.transform, "spProductIcon"), Child<UISprite>(info.goProductComplete.transform, "spProductIcon") };
-			info.goRefreshFree = Group(t, "goRefreshFree");
-			info.txtRefresh = Child<UILabel>(info.goRefreshFree.transform, "txtRefresh");
+			Nest(info, "goBtnAdd", "btnAdd");
+			Nest(info, "btnMenu", "spBuildIcon", "txtLevel");
+			Transform buildInfo = Field(info, "goBuildInfo").transform;
+			Nest(info, "goBuildProgress", "txtBuilding");
+			info.txtProgress = new List<UILabel> { Child<UILabel>(buildInfo, "txtProgress"), Child<UILabel>(info.goBuildProgress.transform, "txtProgress") };
+			Nest(info, "btnComplete", "goBuildComplete", "goProductComplete");
+			Nest(info, "goBuildComplete", "txtBuildComplete");
+			Nest(info, "goProductComplete", "txtProductComplete");
+			info.spProductIcon = new List<UISprite> { Child<UISprite>(buildInfo, "spProductIcon"), Child<UISprite>(info.goProductComplete.transform, "spProductIcon") };
+			Nest(info, "goRefreshFree", "txtRefresh");
 
 			// The menus that btnMenu opens, hidden until then: one a kind of building, and the construction's.
 			info.menuProgress = SlotMenu(t, "menuProgress");
 			info.btnReadySoon = Child<UIButton>(info.menuProgress.goMenu.transform, "btnReadySoon");
-			info.txtReadySoon = Child<UILabel>(info.btnReadySoon.transform, "txtReadySoon");
-			info.txtCashReadyPrice = Child<UILabel>(info.btnReadySoon.transform, "txtCashReadyPrice");
+			Nest(info, "btnReadySoon", "txtReadySoon", "txtCashReadyPrice");
 			info.menuStore = SlotMenu(t, "menuStore");
 			info.menuBonus = SlotMenu(t, "menuBonus");
 			info.txtBonusValue = Child<UILabel>(info.menuBonus.goMenu.transform, "txtBonusValue");
@@ -60,34 +52,24 @@ public static partial class Scenes
 			item.uiMat1 = BuildMat(go.transform, "uiMat1");
 			item.uiMat2 = BuildMat(go.transform, "uiMat2");
 			item.uiMat3 = BuildMat(go.transform, "uiMat3");
-			item.goDisable = Group(go.transform, "goDisable");
-			item.txtLock = Child<UILabel>(item.goDisable.transform, "txtLock");
+			Nest(item, "goDisable", "txtLock");
 		});
 
 		// Yes only where every material is held; otherwise OK and the caution.
 		EngineLoop.RegisterPrefab("PopupConstruction", go => {
 			var popup = go.GetComponent<PopupConstruction>();
-			popup.goCan = Group(go.transform, "goCan");
-			popup.txtNotice = Child<UILabel>(popup.goCan.transform, "txtNotice");
-			popup.uiPrice = BuildPrice(popup.goCan.transform, "uiPrice");
-			popup.btnYes = Child<UIButton>(popup.goCan.transform, "btnYes");
-			popup.btnNo = Child<UIButton>(popup.goCan.transform, "btnNo");
-			popup.goCannot = Group(go.transform, "goCannot");
-			popup.txtCaution = Child<UILabel>(popup.goCannot.transform, "txtCaution");
-			popup.uiFailPrice = BuildPrice(popup.goCannot.transform, "uiFailPrice");
-			popup.btnOK = Child<UIButton>(popup.goCannot.transform, "btnOK");
+			Nest(popup, "goCan", "txtNotice", "uiPrice", "btnYes", "btnNo");
+			Nest(popup, "goCannot", "txtCaution", "uiFailPrice", "btnOK");
+			BuildPrice(popup.uiPrice);
+			BuildPrice(popup.uiFailPrice);
 		});
 		EngineLoop.RegisterPrefab("PopupUpgrade", go => {
 			var popup = go.GetComponent<PopupUpgrade>();
-			popup.goCan = Group(go.transform, "goCan");
-			popup.uiPrice = BuildPrice(popup.goCan.transform, "uiPrice");
-			popup.btnYes = Child<UIButton>(popup.goCan.transform, "btnYes");
-			popup.goCannot = Group(go.transform, "goCannot");
-			popup.txtMessageMatFail = Child<UILabel>(popup.goCannot.transform, "txtMessageMatFail");
-			popup.uiFailPrice = BuildPrice(popup.goCannot.transform, "uiFailPrice");
-			popup.goFailLv = Group(go.transform, "goFailLv");
-			popup.txtMessageLvFail01 = Child<UILabel>(popup.goFailLv.transform, "txtMessageLvFail01");
-			popup.txtMessageLvFail02 = Child<UILabel>(popup.goFailLv.transform, "txtMessageLvFail02");
+			Nest(popup, "goCan", "uiPrice", "btnYes");
+			Nest(popup, "goCannot", "txtMessageMatFail", "uiFailPrice");
+			Nest(popup, "goFailLv", "txtMessageLvFail01", "txtMessageLvFail02");
+			BuildPrice(popup.uiPrice);
+			BuildPrice(popup.uiFailPrice);
 			popup.btnHides = new[] { Child<UIButton>(popup.goCan.transform, "btnNo"), Child<UIButton>(popup.goCannot.transform, "btnOK"), Child<UIButton>(popup.goFailLv.transform, "btnOK") };
 		});
 
@@ -98,26 +80,14 @@ public static partial class Scenes
 			main.txtMaterial = new UILabel[4];
 			for (int i = 0; i < 4; ++i)
 				main.txtMaterial[i] = Child<UILabel>(go.transform, "txtMaterial" + (202 + i));
-			main.goEnergyFill = Group(go.transform, "goEnergyFill");
-			for (int i = 0; i < GameManager.MAX_ENERGY; ++i)
-			{
-				var pip = Child<UIEnergy>(main.goEnergyFill.transform, "Energy" + i);
-				var fill = Child<UISprite>(pip.transform, "goFill");
-				fill.spriteName = "ico_energy";
-				pip.goFill = fill.gameObject;
-			}
-			main.goEnergyEmpty = Group(go.transform, "goEnergyEmpty");
-			main.txtEnergyEmtpy = Child<UILabel>(main.goEnergyEmpty.transform, "txtEnergyEmtpy");
-			main.btnCharacter = Child<UIButton>(go.transform, "btnCharacter");
-			main.spNewHero = Child<UISprite>(main.btnCharacter.transform, "spNewHero");
-			main.btnKingdomInfo = Child<UISprite>(go.transform, "btnKingdomInfo");
-			main.spNewKingdomInfo = Child<UISprite>(main.btnKingdomInfo.transform, "spNewKingdomInfo");
+			EnergyPips(Field(main, "goEnergyFill"));
+			Nest(main, "goEnergyEmpty", "txtEnergyEmtpy");
+			Nest(main, "btnCharacter", "spNewHero");
+			Nest(main, "btnKingdomInfo", "spNewKingdomInfo");
 			main.spNewHero.spriteName = main.spNewKingdomInfo.spriteName = "ico_new";
 			// Sign-in and sign-out sit in the Google menus that UpdateSocialMenu shows by the sign-in state.
-			main.goGameMenuGoogleSignIn = Group(go.transform, "goGameMenuGoogleSignIn");
-			main.btnSignIn = Child<UIButton>(main.goGameMenuGoogleSignIn.transform, "btnSignIn");
-			main.goGameMenuGoogleSignOut = Group(go.transform, "goGameMenuGoogleSignOut");
-			main.btnSignOut = Child<UIButton>(main.goGameMenuGoogleSignOut.transform, "btnSignOut");
+			Nest(main, "goGameMenuGoogleSignIn", "btnSignIn");
+			Nest(main, "goGameMenuGoogleSignOut", "btnSignOut");
 		});
 	}
 
@@ -137,9 +107,8 @@ public static partial class Scenes
 	}
 
 	// A price of one, two or three materials: goTypeN holds the icons and counts of materials 1..N.
-	static UIBuildPrice BuildPrice(Transform parent, string name)
+	static void BuildPrice(UIBuildPrice price)
 	{
-		var price = Child<UIBuildPrice>(parent, name);
 		var types = new[] { price.goType1 = Group(price.transform, "goType1"), price.goType2 = Group(price.transform, "goType2"), price.goType3 = Group(price.transform, "goType3") };
 		var icons = new[] { new List<UISprite>(), new List<UISprite>(), new List<UISprite>() };
 		var counts = new[] { new List<UILabel>(), new List<UILabel>(), new List<UILabel>() };
@@ -151,6 +120,5 @@ public static partial class Scenes
 			}
 		price.spIcon1 = icons[0].ToArray(); price.spIcon2 = icons[1].ToArray(); price.spIcon3 = icons[2].ToArray();
 		price.txtCount1 = counts[0].ToArray(); price.txtCount2 = counts[1].ToArray(); price.txtCount3 = counts[2].ToArray();
-		return price;
 	}
 }

@@ -2,6 +2,7 @@
 // and energy pips, the cheat popup's controls inside its hidden group, the garrison tutorial's background that closes it,
 // and the option popup's language buttons.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -19,24 +20,13 @@ public static partial class Scenes
 			popup.uiDifficults = new List<PopupStageSelect.UIDifficult>();
 			for (int i = 0; i < 3; ++i)
 				popup.uiDifficults.Add(new PopupStageSelect.UIDifficult { btnToggle = Radio(go.transform, "uiDifficults", i, 2) });
-			popup.goEnergyFill = Group(go.transform, "goEnergyFill");
-			for (int i = 0; i < GameManager.MAX_ENERGY; ++i)
-			{
-				var pip = Child<UIEnergy>(popup.goEnergyFill.transform, "Energy" + i);
-				var fill = Child<UISprite>(pip.transform, "goFill");
-				fill.spriteName = "ico_energy";
-				pip.goFill = fill.gameObject;
-			}
+			EnergyPips(Field(popup, "goEnergyFill"));
 		});
 		EngineLoop.RegisterPrefab("PopupCheat", go => {
 			// Every control but the close button sits in goCheatUI, which shows only with the cheat key.
-			var cheat = go.GetComponent<PopupCheat>();
-			cheat.goCheatUI = Group(go.transform, "goCheatUI");
-			foreach (FieldInfo f in typeof(PopupCheat).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-			{
-				if (f.Name == "btnHide" || f.Name == "goCheatUI") continue;
-				f.SetValue(cheat, Group(cheat.goCheatUI.transform, f.Name).AddComponent(f.FieldType));
-			}
+			var controls = typeof(PopupCheat).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+				.Select(f => f.Name).Where(n => n != "btnHide" && n != "goCheatUI");
+			Nest(go.GetComponent<PopupCheat>(), "goCheatUI", controls.ToArray());
 		});
 		EngineLoop.RegisterPrefab("PopupTutorialGarrison", go => {
 			// The background: a tap beside the toggle closes the tutorial ("Tap to continue").

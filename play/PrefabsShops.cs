@@ -1,7 +1,6 @@
 // Prefab contents of the shops (weapon and armour shop and its list item, colosseum medal shop, paid popup): the medal
 // shop's slots, and the groups that the code shows and hides holding the objects placed in them, so hiding a group
 // hides them.
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -42,25 +41,5 @@ public static partial class Scenes
 			Nest(paid, "goHaveReturn", "txtReturnMessage", "txtPrice");
 			Nest(paid, "goNotReturn", "txtNotReturnMessage");
 		});
-	}
-
-	// Puts the objects of the named fields under the object of the group field, each a child named after its field
-	// carrying the field's type.
-	static void Nest(Component c, string group, params string[] fields)
-	{
-		Transform g = Field(c, group).transform;
-		foreach (string f in fields)
-			Field(c, f).transform.SetParent(g, false);
-	}
-
-	// The object of a field of c: made (a child of c named after the field, carrying its type) if it is still empty.
-	static GameObject Field(Component c, string name)
-	{
-		FieldInfo f = c.GetType().GetField(name);
-		var value = f.GetValue(c) as Object;
-		if (value != null) return value is GameObject ? (GameObject)value : ((Component)value).gameObject;
-		GameObject go = Group(c.transform, name);
-		f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
-		return go;
 	}
 }

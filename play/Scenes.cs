@@ -2,6 +2,7 @@
 // and the few values the code reads from scene objects.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
@@ -83,6 +84,43 @@ public static partial class Scenes
 	static T Child<T>(Transform parent, string name) where T : Component
 	{
 		return Group(parent, name).AddComponent<T>();
+	}
+
+	static UISprite Sprite(Transform parent, string name, string sprite)
+	{
+		var s = Child<UISprite>(parent, name);
+		s.spriteName = sprite;
+		return s;
+	}
+
+	// Puts the objects of the named fields under the object of the group field, each a child named after its field
+	// carrying the field's type.
+	static void Nest(Component c, string group, params string[] fields)
+	{
+		Transform g = Field(c, group).transform;
+		foreach (string f in fields)
+			Field(c, f).transform.SetParent(g, false);
+	}
+
+	// The object of a field of c: made (a child of c named after the field, carrying its type) if it is still empty.
+	static GameObject Field(Component c, string name)
+	{
+		FieldInfo f = c.GetType().GetField(name);
+		var value = f.GetValue(c) as UnityEngine.Object;
+		if (value != null) return value is GameObject ? (GameObject)value : ((Component)value).gameObject;
+		GameObject go = Group(c.transform, name);
+		f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
+		return go;
+	}
+
+	// The energy pips under their group (UIEnergy, found with GetComponentsInChildren), each with its fill.
+	static void EnergyPips(GameObject group)
+	{
+		for (int i = 0; i < GameManager.MAX_ENERGY; ++i)
+		{
+			var pip = Child<UIEnergy>(group.transform, "Energy" + i);
+			pip.goFill = Sprite(pip.transform, "goFill", "ico_energy").gameObject;
+		}
 	}
 
 	// NGUI's root: the camera that UICamera.mainCamera answers.
