@@ -18,8 +18,7 @@ public static partial class Scenes
 		EngineLoop.RegisterPrefab("PopupCharacterUpgrade", go => {
 			var popup = go.GetComponent<PopupCharacterUpgrade>();
 			// One card for each of a hero's upgrade rows (Data_Cha_PointUpgrade has seven a hero), in the card list's grid.
-			popup.goCardList = Group(go.transform, "goCardList");
-			popup.girdCardList = Child<UIGrid>(popup.goCardList.transform, "girdCardList");
+			Nest(popup, "goCardList", "girdCardList");
 			for (int i = 0; i < 7; ++i)
 				popup.mCardList.Add(Child<UICharacterUpgradeCard>(popup.girdCardList.transform, "card" + i));
 		});
