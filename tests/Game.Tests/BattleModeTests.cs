@@ -53,12 +53,6 @@ public class BattleModeTests
 		Assert.True(done());
 	}
 
-	// The texts of the labels on the screen whose path ends with path.
-	static string[] Texts(GameRun run, string path)
-	{
-		return run.Screen().Where(l => l.Contains(path + " \"")).Select(l => l.Substring(l.IndexOf('"'))).ToArray();
-	}
-
 	[Fact]
 	public void B16_TheBattleTutorialShowsBeforeTheFirstBattleUntilItIsTurnedOff()
 	{
@@ -132,7 +126,7 @@ public class BattleModeTests
 			Assert.Contains("\"10\"", run.Shown("btnEnableCash1/txtCashCost"));
 			run.Do("tap btnEnableCash1", "tap PopupMessageBoxYN(Clone)/btnOK", "tap btnShowAds0", "tap btnShowAds2", "wait 1");
 			Assert.Equal(5, GameManager.ACCOUNT.totalCash);
-			Assert.Equal(3, Texts(run, "txtEnable").Length);
+			Assert.Equal(3, run.Texts("txtEnable").Count);
 			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			// Five more minutes; the goblins' materials come from where they fall, and the orc's ten coins count twice.
 			Assert.Contains("\"9:59\"", run.Shown("PanelBattle(Clone)/txtTime"));
@@ -152,7 +146,7 @@ public class BattleModeTests
 			Play(run, () => PopupLevelUpNor.instance.isShow);
 			run.Do("wait 1");
 			Assert.Equal(0f, Time.timeScale);
-			Assert.Equal(3, Texts(run, "PopupLevelUpNor/listCard/txtName").Distinct().Count());
+			Assert.Equal(3, run.Texts("PopupLevelUpNor/listCard/txtName").Distinct().Count());
 			UISkillCard card = PopupLevelUpNor.instance.listCard[1];
 			eLEVEL_TYPE type = card.mRow.LevelType();
 			string next = card.txtNextValue.text;
@@ -263,12 +257,12 @@ public class BattleModeTests
 			Assert.Contains("\"Not enough gems. Go to the shop?\"", run.Shown("PopupMessageBoxYN(Clone)/txtMessage"));
 			run.Do("tap PopupMessageBoxYN(Clone)/btnCancel");
 			Assert.Equal(5, GameManager.ACCOUNT.totalCash);
-			Assert.Empty(Texts(run, "txtEnable"));
+			Assert.Empty(run.Texts("txtEnable"));
 			run.Do("tap btnShowAds1", "wait 1", "tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			Assert.Contains("\"9:59\"", run.Shown("PanelBattle(Clone)/txtTime"));
 			// Quit and played again: the buff is gone.
 			run.Do("key Escape", "wait 1", "tap PopupPause(Clone)/btnExit", "wait 3", "tap goTopRetry/btnRetry1", "wait 8", Alarm, "wait 1");
-			Assert.Empty(Texts(run, "txtEnable"));
+			Assert.Empty(run.Texts("txtEnable"));
 			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			Assert.Contains("\"4:59\"", run.Shown("PanelBattle(Clone)/txtTime"));
 		}

@@ -45,6 +45,14 @@ public class GameRun : IDisposable
 		return Screen().FirstOrDefault(l => ("/" + l).Contains("/" + path + " "));
 	}
 
+	// The texts of the labels on the screen whose path ends with path, in screen order; Text is the first.
+	public List<string> Texts(string path)
+	{
+		return Screen().Where(l => ("/" + l).Contains("/" + path + " \"")).Select(l => l.Substring(l.IndexOf('"')).Trim('"')).ToList();
+	}
+
+	public string Text(string path) { return Texts(path).FirstOrDefault(); }
+
 	public T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	// Title, then the garrison with its main panel, for a player who has seen the opening and answered the terms, and

@@ -11,13 +11,6 @@ public class GarrisonPopupTests
 {
 	static string Active() { return SceneManager.GetActiveScene().name; }
 
-	// The text of a label line of the screen, e.g. "7" of `UI Root/X/txtCoin "7"`.
-	static string Text(GameRun run, string path)
-	{
-		string line = run.Shown(path);
-		return line == null ? null : line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
-	}
-
 	static int Materials()
 	{
 		int sum = GameManager.ACCOUNT.totalCoin + GameManager.ACCOUNT.totalCash;
@@ -62,7 +55,7 @@ public class GarrisonPopupTests
 		using (var run = new GameRun())
 		{
 			run.ToGarrison().Do("tap btnBattle", "tap btnHolyWar");
-			string cost = Text(run, "txtHolyWarEnergy");
+			string cost = run.Text("txtHolyWarEnergy");
 			run.Do("tap btnHolyWarStart", "wait 3");
 			Data_Stage_InfoRow row = TableManager._DATA_STAGE_INFO.GetRow(BattleManager.SELECT_STAGE);
 			Assert.Equal(eGAME_MODE.HOLYWAR, row.GameMode());
@@ -141,10 +134,10 @@ public class GarrisonPopupTests
 		{
 			GameManager.STAGE.SetStageState(101, "1", eSTAGE_STATE.CLEAR);
 			run.ToGarrison().Do("tap btnKingdomBonus");
-			Assert.Equal("5%", Text(run, "txtBonusGold"));
-			Assert.Equal("0%", Text(run, "txtBonusMat1"));
+			Assert.Equal("5%", run.Text("txtBonusGold"));
+			Assert.Equal("0%", run.Text("txtBonusMat1"));
 			run.Do("tap PopupKingdomBonus(Clone)/btnClose", "tap btnMaterial");
-			Assert.Equal(STR.SYS_POPUP_GOODS_GUIDE_CONTENT, Text(run, "PopupGoodsGuide(Clone)/txtContent"));
+			Assert.Equal(STR.SYS_POPUP_GOODS_GUIDE_CONTENT, run.Text("PopupGoodsGuide(Clone)/txtContent"));
 		}
 	}
 
@@ -188,7 +181,7 @@ public class GarrisonPopupTests
 			Assert.Equal(GameManager.SCENE_TITLE, Active());
 			Assert.Equal(50, GameManager.ACCOUNT.totalCash);
 			run.ToGarrison().Do("tap btnSignOut", "tap btnOption", "tap btnLoad");
-			Assert.Equal(STR.POPUP_NEED_GOOGLEPLAY_LOGIN, Text(run, "PopupMessageBox(Clone)/txtMessage"));
+			Assert.Equal(STR.POPUP_NEED_GOOGLEPLAY_LOGIN, run.Text("PopupMessageBox(Clone)/txtMessage"));
 		}
 	}
 
@@ -214,10 +207,10 @@ public class GarrisonPopupTests
 		using (var run = new GameRun())
 		{
 			run.ToGarrison().Do("tap btnOption", "tap btnCoupon", "tap PopupEnterCoupon(Clone)/btnOK");
-			Assert.Equal(STR.To("SYS_POPUP_COUPON_INVALID"), Text(run, "PopupMessageBox(Clone)/txtMessage"));
+			Assert.Equal(STR.To("SYS_POPUP_COUPON_INVALID"), run.Text("PopupMessageBox(Clone)/txtMessage"));
 			run.Do("tap PopupMessageBox(Clone)/btnOK", "tap inText", "type WELCOME", "tap PopupEnterCoupon(Clone)/btnOK",
 				"tap PopupMessageBox(Clone)/btnOK", "tap PopupEnterCoupon(Clone)/btnOK");
-			Assert.Equal(STR.To("SYS_POPUP_COUPON_USED"), Text(run, "PopupMessageBox(Clone)/txtMessage"));
+			Assert.Equal(STR.To("SYS_POPUP_COUPON_USED"), run.Text("PopupMessageBox(Clone)/txtMessage"));
 			Assert.Equal(100, GameManager.ACCOUNT.totalCash);
 		}
 	}
@@ -271,7 +264,7 @@ public class GarrisonPopupTests
 		using (var run = new GameRun())
 		{
 			run.ToGarrison().Do("push 2=50", "wait 0.2");
-			Assert.Contains("50", Text(run, "PopupMessageBox(Clone)/txtMessage"));
+			Assert.Contains("50", run.Text("PopupMessageBox(Clone)/txtMessage"));
 			Assert.Equal(0, GameManager.ACCOUNT.totalCash);
 			run.Do("tap PopupMessageBox(Clone)/btnOK");
 			Assert.Equal(50, GameManager.ACCOUNT.totalCash);
@@ -316,7 +309,7 @@ public class GarrisonPopupTests
 			run.ToGarrison();
 			PopupManager.ActivePopup<PopupRandomCoin>(PopupBase.EMPTY);
 			run.Do("wait 0.2");
-			int shown = int.Parse(Text(run, "PopupRandomCoin(Clone)/txtCoin"));
+			int shown = int.Parse(run.Text("PopupRandomCoin(Clone)/txtCoin"));
 			Assert.InRange(shown, 100, 9999);
 			run.Do("tap btnStop", "wait 0.2");
 			Assert.Equal(shown, GameManager.ACCOUNT.totalCoin);

@@ -8,13 +8,6 @@ public class HeroTests
 {
 	const string Select = "PopupCharacterSelect(Clone)/", Info = "PopupCharacterInfo(Clone)/", Upgrade = "PopupCharacterUpgrade(Clone)/";
 
-	// The text of the n-th (from 0) label on the screen whose path ends with path.
-	static string Text(GameRun run, string path, int n = 0)
-	{
-		string line = run.Screen().Where(l => ("/" + l).Contains("/" + path + " \"")).ElementAtOrDefault(n);
-		return line == null ? null : line.Substring(line.IndexOf('"')).Trim('"');
-	}
-
 	// A run from the start to the garrison; after it the upgrade counts, which the game keeps in a static that outlives
 	// a test's save, are cleared.
 	static void InGarrison(System.Action<GameRun> play)
@@ -39,7 +32,7 @@ public class HeroTests
 			Assert.NotNull(EngineLoop.Find("lancelot(Clone)"));
 			GameManager.ACCOUNT.totalCash = 300;
 			run.Do("tap btnCharacter", "tap gridList/prefabItem(Clone)/btnToggle #2");
-			Assert.Equal("Mordred", Text(run, Select + "txtName"));
+			Assert.Equal("Mordred", run.Text(Select + "txtName"));
 			run.Do("tap " + Select + "btnBuy", "tap PopupMessageBoxYN(Clone)/btnOK", "tap " + Select + "btnChange", "wait 1");
 			Assert.Equal(eCHARACTER_STATE.UNLOCK, GameManager.CHARACTER.GetCharacterState("2"));
 			Assert.Equal(0, GameManager.ACCOUNT.totalCash);
@@ -56,10 +49,10 @@ public class HeroTests
 		{
 			DataItem.SetItem(new DataItem(103, 20));
 			run.Do("tap btnCharacterInfo");
-			Assert.Equal("300", Text(run, Info + "txtHp"));
-			Assert.Equal("26", Text(run, Info + "txtAtk"));
-			Assert.Equal("2.00", Text(run, Info + "txtAtkSpd"));
-			Assert.Equal("+6", Text(run, Info + "uiEquips/2/txtEquipStat"));
+			Assert.Equal("300", run.Text(Info + "txtHp"));
+			Assert.Equal("26", run.Text(Info + "txtAtk"));
+			Assert.Equal("2.00", run.Text(Info + "txtAtkSpd"));
+			Assert.Equal("+6", run.Text(Info + "uiEquips/2/txtEquipStat"));
 			Assert.Contains("[item_lancelot_weapon]", run.Shown(Info + "uiEquips/2/iconEquip/spIcon"));
 			Assert.NotNull(EngineLoop.Find(Info + "uiEquips/0/goNone"));
 			Assert.Null(EngineLoop.Find(Info + "uiEquips/2/goNone"));
@@ -93,14 +86,14 @@ public class HeroTests
 
 			run.Do("tap btnUpgrade", "tap card1/btnBG", "wait 4");
 			Assert.Equal(1, GameManager.CHARACTER.GetUpgrade(11));
-			Assert.Equal("4", Text(run, Upgrade + "txtUpPoint"));
-			Assert.Equal("LV1", Text(run, Upgrade + "txtUpgradeLevel"));
+			Assert.Equal("4", run.Text(Upgrade + "txtUpPoint"));
+			Assert.Equal("LV1", run.Text(Upgrade + "txtUpgradeLevel"));
 			Assert.Null(EngineLoop.Find("goCardList"));
 
 			run.Do("tap btnUpgradeState");
-			Assert.Equal("+20", Text(run, "prefabUpgradeItem(Clone)/txtValue", 1));
+			Assert.Equal("+20", run.Texts("prefabUpgradeItem(Clone)/txtValue")[1]);
 			run.Do("tap " + Upgrade + "btnClose", "tap btnCharacterInfo");
-			Assert.Equal("320", Text(run, Info + "txtHp"));
+			Assert.Equal("320", run.Text(Info + "txtHp"));
 		});
 	}
 
@@ -114,12 +107,12 @@ public class HeroTests
 			GameManager.CHARACTER.SetUpgrade(12, 1);
 			GameManager.ACCOUNT.totalCash = 10;
 			run.Do("tap btnCharacterUpgrade", "tap btnUpgradeReset");
-			Assert.Equal("2", Text(run, "PopupCharacterUpgradeReset(Clone)/txtPoint"));
+			Assert.Equal("2", run.Text("PopupCharacterUpgradeReset(Clone)/txtPoint"));
 			run.Do("tap PopupCharacterUpgradeReset(Clone)/btnOK");
 			Assert.Equal(0, GameManager.ACCOUNT.totalCash);
 			Assert.Equal(2, GameManager.ACCOUNT.totalUpPoint);
 			Assert.Equal(0, GameManager.CHARACTER.GetUpgrade(11) + GameManager.CHARACTER.GetUpgrade(12));
-			Assert.Equal("300", Text(run, Upgrade + "txtHp"));
+			Assert.Equal("300", run.Text(Upgrade + "txtHp"));
 			Assert.Null(EngineLoop.Find("PopupCharacterUpgradeReset(Clone)"));
 		});
 	}
@@ -132,7 +125,7 @@ public class HeroTests
 			GameManager.SHOW_UPGRADE_GUIDE = false;
 			GameManager.ACCOUNT.totalCash = 299;
 			run.Do("tap btnCharacter", "tap gridList/prefabItem(Clone)/btnToggle #2", "tap " + Select + "btnBuy", "tap PopupMessageBoxYN(Clone)/btnOK");
-			Assert.Equal(STR.SYS_POPUP_NOT_ENOUGH_CASH, Text(run, "PopupMessageBoxYN(Clone)/txtMessage"));
+			Assert.Equal(STR.SYS_POPUP_NOT_ENOUGH_CASH, run.Text("PopupMessageBoxYN(Clone)/txtMessage"));
 			Assert.Equal(eCHARACTER_STATE.LOCK, GameManager.CHARACTER.GetCharacterState("2"));
 			Assert.Equal("1", BattleManager.SELECT_CHARACTER);
 			run.Do("tap PopupMessageBoxYN(Clone)/btnOK");
@@ -141,7 +134,7 @@ public class HeroTests
 			GameManager.CHARACTER.SetUpgrade(11, 2);
 			GameManager.ACCOUNT.totalCash = 9;
 			run.Do("key Escape", "tap " + Select + "btnClose", "tap btnCharacterUpgrade", "tap btnUpgradeReset", "tap PopupCharacterUpgradeReset(Clone)/btnOK");
-			Assert.Equal(STR.SYS_POPUP_NOT_ENOUGH_CASH, Text(run, "PopupMessageBoxYN(Clone)/txtMessage"));
+			Assert.Equal(STR.SYS_POPUP_NOT_ENOUGH_CASH, run.Text("PopupMessageBoxYN(Clone)/txtMessage"));
 			Assert.Equal(2, GameManager.CHARACTER.GetUpgrade(11));
 			Assert.Equal(9, GameManager.ACCOUNT.totalCash);
 			Assert.Equal(0, GameManager.ACCOUNT.totalUpPoint);
@@ -154,7 +147,7 @@ public class HeroTests
 		InGarrison(run =>
 		{
 			run.Do("tap btnCharacter", "tap gridList/prefabItem(Clone)/btnToggle #1", "tap " + Select + "btnBuy");
-			Assert.Equal("LV2", Text(run, "prefabItem(Clone)/txtPrice", 1));
+			Assert.Equal("LV2", run.Texts("prefabItem(Clone)/txtPrice")[1]);
 			Assert.Null(run.Find<PopupMessageBoxYN>());
 			Assert.Null(EngineLoop.Find(Select + "btnChange"));
 
@@ -176,7 +169,7 @@ public class HeroTests
 				GameManager.CHARACTER.SetUpgrade(row, 1);
 			run.Do("tap btnCharacterInfo");
 			string[] shown = { "txtHp", "txtAtk", "txtDef", "txtHpRegen", "txtCriChance", "txtCriDamage", "txtMoveSpd", "txtAtkSpd" };
-			Assert.Equal(new[] { "360", "22", "60", "6", "11", "155", "90", "2.00" }, shown.Select(l => Text(run, Info + l)));
+			Assert.Equal(new[] { "360", "22", "60", "6", "11", "155", "90", "2.00" }, shown.Select(l => run.Text(Info + l)));
 		});
 	}
 
@@ -187,15 +180,15 @@ public class HeroTests
 		{
 			GameManager.SHOW_UPGRADE_GUIDE = false;
 			run.Do("tap btnCharacterUpgrade", "tap btnUpgrade");
-			Assert.Equal("1", Text(run, Upgrade + "txtNextUpgradePoint"));
+			Assert.Equal("1", run.Text(Upgrade + "txtNextUpgradePoint"));
 			Assert.Equal(Color.red, run.Find<PopupCharacterUpgrade>().txtNextUpgradePoint.color);
 			Assert.Null(EngineLoop.Find("goCardList"));
 
 			GameManager.CHARACTER.SetUpgrade(11, 9);
 			GameManager.ACCOUNT.totalUpPoint = 99;
 			run.Do("tap btnUpgrade");
-			Assert.Equal("-", Text(run, Upgrade + "txtNextUpgradePoint"));
-			Assert.Equal("50", Text(run, Upgrade + "txtResetPrice"));
+			Assert.Equal("-", run.Text(Upgrade + "txtNextUpgradePoint"));
+			Assert.Equal("50", run.Text(Upgrade + "txtResetPrice"));
 			Assert.Null(EngineLoop.Find("goCardList"));
 		});
 	}
