@@ -8,26 +8,10 @@ public class BattleModeTests
 {
 	const string Alarm = "tap PopupStageAlarm(Clone)/btnStart";
 
-	// A saved game past the opening with the tutorials' popups turned off (seed sets up more), in the garrison.
-	static GameRun Garrison(Action seed = null)
-	{
-		return GameRun.Garrison(() => { PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1); seed?.Invoke(); });
-	}
-
-	// The first stage chosen in the garrison and loaded, up to its alarm.
-	static GameRun Stage(Action seed = null)
-	{
-		return Garrison(seed).Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
-	}
-
 	// The colosseum built on slot 2 and entered, up to its alarm.
 	static GameRun Colosseum()
 	{
-		return Garrison(() => {
-			EncryptedPlayerPrefs.SetInt("BUILD_TYPE_2", (int)eBUILD_TYPE.COLOSSEUM);
-			EncryptedPlayerPrefs.SetInt("BUILD_STATE_2", (int)eBUILD_STATE.COMPLETE);
-			EncryptedPlayerPrefs.SetInt("BUILD_LEVEL_2", 1);
-		}).Do("tap UIBuildInfo(Clone)/btnMenu #2", "tap menuColosseum/btnColosseumEnter", "tap PopupColosseumEnter(Clone)/btnStart", "wait 8");
+		return GameRun.Garrison(ShopTests.ColosseumOnSlot2).Do(ShopTests.Colosseum).Do("tap PopupColosseumEnter(Clone)/btnStart", "wait 8");
 	}
 
 	// The hero trial of the third hero in the list, loaded, up to its alarm.
@@ -37,21 +21,6 @@ public class BattleModeTests
 	}
 
 	static UnitPlayer Hero { get { return (UnitPlayer)BattleManager.player; } }
-
-	// Plays a second at a time until done (at most some game minutes): the hero stands and shoots (the finger dragged out
-	// and back), takes a level-up's first card and a free revival; without fight it only waits among the monsters.
-	static void Play(GameRun run, Func<bool> done, bool fight = true)
-	{
-		for (int i = 0; i < 150 && !done(); i++)
-		{
-			if (!fight) run.Do("wait 1");
-			else if (PopupLevelUpNor.instance.isShow) run.Do("tap PopupLevelUpNor/listCard/spSelect", "wait 3");
-			else if (PopupLevelUpSp.instance.isShow) run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 3");
-			else if (run.Shown("btnContinueCoin") != null) run.Do("tap btnContinueCoin", "wait 1");
-			else run.Do("touch 640 360", "drag 680 360", "drag 640 360", "wait 1", "release");
-		}
-		Assert.True(done());
-	}
 
 	[Fact]
 	public void B16_TheBattleTutorialShowsBeforeTheFirstBattleUntilItIsTurnedOff()
@@ -74,7 +43,7 @@ public class BattleModeTests
 	[Fact]
 	public void B10_BackPausesTheBattleWhichResumesOrQuitsToADefeat()
 	{
-		using (var run = Stage())
+		using (var run = BattleTests.Stage())
 		{
 			run.Do(Alarm, "wait 1", "key Escape", "wait 1");
 			Assert.Contains("\"Leave the battle? This counts as a defeat.\"", run.Shown("PopupPause(Clone)/txtMessage"));
@@ -96,7 +65,7 @@ public class BattleModeTests
 	public void B5_TheLastMinuteIsWarnedAndThenAngryMonstersComeAndTheApocalypseFiresAtTheHero()
 	{
 		// The trial's three minutes, the hero standing among the monsters.
-		using (var run = Trial(Garrison()))
+		using (var run = Trial(GameRun.Garrison()))
 		{
 			run.Do(Alarm, "wait 118");
 			Assert.Null(run.Shown("warningTime/spText"));
@@ -119,7 +88,7 @@ public class BattleModeTests
 	[Fact]
 	public void B3_BuffsBoughtWithCashOrAVideoBeforeAClearedStageAreInForceInItsBattle()
 	{
-		using (var run = Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 15); }))
+		using (var run = BattleTests.Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 15); }))
 		{
 			run.Do(Alarm, "wait 1");
 			Assert.Contains("\"Time bonus: more time for the stage.\"", run.Shown("buff1/txtItemComment"));
@@ -130,7 +99,7 @@ public class BattleModeTests
 			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			// Five more minutes; the goblins' materials come from where they fall, and the orc's ten coins count twice.
 			Assert.Contains("\"9:59\"", run.Shown("PanelBattle(Clone)/txtTime"));
-			Play(run, () => BattleManager.monsterkill == 3);
+			BattleTests.PlayUntil(run, () => BattleManager.monsterkill == 3);
 			Assert.Equal(2, (int)BattleManager.gainMaterial);
 			Assert.Equal(20, (int)BattleManager.gainCoin);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<InGameItem>());
@@ -143,7 +112,7 @@ public class BattleModeTests
 		using (var run = Colosseum())
 		{
 			run.Do(Alarm, "wait 1");
-			Play(run, () => PopupLevelUpNor.instance.isShow);
+			BattleTests.PlayUntil(run, () => PopupLevelUpNor.instance.isShow);
 			run.Do("wait 1");
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(3, run.Texts("PopupLevelUpNor/listCard/txtName").Distinct().Count());
@@ -157,7 +126,7 @@ public class BattleModeTests
 			card.SetData(card.mRow, Hero);
 			Assert.Equal(next, card.txtPrevValue.text);
 
-			Play(run, () => PopupLevelUpSp.instance.isShow);
+			BattleTests.PlayUntil(run, () => PopupLevelUpSp.instance.isShow);
 			Assert.Equal(4, BattleManager.level);
 			Data_Cha_SpLevelRow special = PopupLevelUpSp.instance.listCard[0].mRow;
 			Assert.Equal(Hero.dataRow.m_UniqueIndex, special.m_Target);
@@ -169,17 +138,17 @@ public class BattleModeTests
 	[Fact]
 	public void B13_AHolyWarOffersBuffsAlwaysAndOneRevivalByCashAndNoRetry()
 	{
-		using (var run = Garrison(() => GameManager.AddMaterial(eITEM_INDEX.CASH, 20)))
+		using (var run = GameRun.Garrison(() => GameManager.AddMaterial(eITEM_INDEX.CASH, 20)))
 		{
 			run.Do("tap btnBattle", "tap btnHolyWar", "tap btnHolyWarStart", "wait 8", Alarm, "wait 1");
 			Assert.NotNull(run.Shown("PopupReadyForBattle(Clone)/btnClose"));
 			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
-			Play(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null, false);
+			BattleTests.PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null, false);
 			Assert.Contains("\"Revivals left: 1\"", run.Shown("txtRemainRevival"));
 			Assert.Null(run.Shown("btnContinueCoin"));
 			run.Do("tap btnContinueCash", "wait 1");
 			Assert.Equal(0, GameManager.ACCOUNT.totalCash);
-			Play(run, () => run.Find<PopupResult>() != null, false);
+			BattleTests.PlayUntil(run, () => run.Find<PopupResult>() != null, false);
 			Assert.Null(run.Shown("PopupGameOver(Clone)/btnExit"));
 			run.Do("wait 3");
 			Assert.Contains("\"1/1\"", run.Shown("PopupResult(Clone)/txtDefeated"));
@@ -194,7 +163,7 @@ public class BattleModeTests
 		{
 			Assert.Contains("\"Survive as long as you can in 10:00!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
 			run.Do(Alarm, "wait 1");
-			Play(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null);
+			BattleTests.PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null);
 			Assert.True(BattleManager.wave > BattleManager.maxWave);
 			// Monsters grow with the wave; the boss waits for wave 10.
 			Assert.Contains(UnitMonster.mMonsterList, m => m.GetLevel(eLEVEL_TYPE.ATTACK) >= 3);
@@ -213,7 +182,7 @@ public class BattleModeTests
 	[Fact]
 	public void B15_ATrialPlaysTheHeroAtLevel5AgainstLevel0MonstersToAClearForNoEnergy()
 	{
-		using (var run = Trial(Garrison()))
+		using (var run = Trial(GameRun.Garrison()))
 		{
 			Assert.Contains("\"Try Gawain at level 5!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
 			run.Do(Alarm, "wait 1");
@@ -221,7 +190,7 @@ public class BattleModeTests
 			Assert.IsType<UnitGawain>(Hero);
 			Assert.Equal(5, Hero.GetLevel(eLEVEL_TYPE.ATTACK));
 			Assert.All(UnitMonster.mMonsterList, m => Assert.Equal(0, m.GetLevel(eLEVEL_TYPE.ATTACK)));
-			Play(run, () => run.Find<PopupResult>() != null);
+			BattleTests.PlayUntil(run, () => run.Find<PopupResult>() != null);
 			run.Do("wait 3");
 			Assert.Contains("[result_clear]", run.Shown("PopupResult(Clone)/goClearMessage"));
 			Assert.True(GameManager.STAGE.IsClearStage(BattleManager.EXPERIENCE_STAGE));
@@ -233,7 +202,7 @@ public class BattleModeTests
 	[Fact]
 	public void B17_TheAbsorbPopupTellsTheBuffAndOnlyCancelClosesIt()
 	{
-		using (var run = Garrison())
+		using (var run = GameRun.Garrison())
 		{
 			PopupManager.ActivePopup<PopupAbsorb>(new PopupAbsorb.Params(null));
 			run.Do("wait 0.1");
@@ -251,7 +220,7 @@ public class BattleModeTests
 	[Fact]
 	public void ABuffIsRefusedForTooLittleCashAndBuffsLastOneBattle()
 	{
-		using (var run = Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 5); }))
+		using (var run = BattleTests.Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 5); }))
 		{
 			run.Do(Alarm, "wait 1", "tap btnEnableCash1", "tap PopupMessageBoxYN(Clone)/btnOK");
 			Assert.Contains("\"Not enough gems. Go to the shop?\"", run.Shown("PopupMessageBoxYN(Clone)/txtMessage"));
@@ -274,10 +243,10 @@ public class BattleModeTests
 		using (var run = new GameRun().Start())
 		{
 			run.Do("wait 3", "tap btnN", "tap btnStart", "wait 1", "tap btnSkip", "wait 8", "tap bgContinue", "wait 1", Alarm, "wait 1");
-			Play(run, () => PopupLevelUpSp.instance.isShow);
+			BattleTests.PlayUntil(run, () => PopupLevelUpSp.instance.isShow);
 			Data_Cha_SpLevelRow picked = PopupLevelUpSp.instance.listCard[0].mRow;
 			run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 3");
-			Play(run, () => PopupLevelUpSp.instance.isShow);
+			BattleTests.PlayUntil(run, () => PopupLevelUpSp.instance.isShow);
 			Assert.Equal(2, BattleManager.level);
 			Assert.DoesNotContain(PopupLevelUpSp.instance.listCard, c => c.mRow.m_UniqueIndex == picked.m_UniqueIndex);
 			Assert.False(PopupLevelUpNor.instance.isShow);

@@ -7,16 +7,16 @@ using Xunit;
 // The battle from its loading to its result (jobs B1, B2, B4, B6, B7, B8, B11, B12), from the garrison.
 public class BattleTests
 {
-	// A saved game past the opening with the tutorials' popups turned off, started and in the garrison.
-	static GameRun Garrison(System.Action seed = null)
+	// The first stage chosen in the garrison of a seeded save and loaded, up to its alarm.
+	internal static GameRun Stage(System.Action seed = null)
 	{
-		return GameRun.Garrison(() => { PlayerPrefs.SetInt("BATTLE_TUTORIAL", 1); seed?.Invoke(); });
+		return GameRun.Garrison(seed).Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
 	}
 
-	// The first stage chosen in the garrison, loaded, and its alarm closed.
+	// The same with its alarm closed.
 	static GameRun Battle(System.Action seed = null)
 	{
-		return Garrison(seed).Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1");
+		return Stage(seed).Do("tap btnStart", "wait 1");
 	}
 
 	static UnitPlayer Hero { get { return (UnitPlayer)BattleManager.player; } }
@@ -45,12 +45,20 @@ public class BattleTests
 	}
 
 	// Plays until the condition holds (at most some game minutes), or only waits (the hero left to the monsters).
-	static void PlayUntil(GameRun run, System.Func<bool> done, bool fight = true)
+	internal static void PlayUntil(GameRun run, System.Func<bool> done, bool fight = true)
 	{
 		for (int i = 0; i < 150 && !done(); i++)
 			if (fight) Step(run);
 			else run.Do("wait 1");
 		Assert.True(done());
+	}
+
+	// The hero is left at 1 HP without shield until the monsters end it and the game-over popup offers its buttons.
+	static void Die(GameRun run, string button)
+	{
+		Hero.shield = 0;
+		Hero.hp = 1;
+		PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/" + button) != null, false);
 	}
 
 	[Fact]
@@ -59,9 +67,8 @@ public class BattleTests
 		// Lancelot's HP point upgrade (row 11, 20 a level) at level 2, reset afterwards (the game keeps it in a static).
 		try
 		{
-			using (var run = Garrison(() => { TutorialManager.isBattleTutorial = true; GameManager.CHARACTER.SetUpgrade(11, 2); }))
+			using (var run = Stage(() => { TutorialManager.isBattleTutorial = true; GameManager.CHARACTER.SetUpgrade(11, 2); }))
 			{
-				run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
 				// The battle tutorial comes first; a tap on it goes on to the stage's alarm.
 				Assert.NotNull(run.Shown("PopupTutorialBattle(Clone)/txtTutorialText"));
 				run.Do("tap bgContinue", "wait 1");
@@ -85,9 +92,8 @@ public class BattleTests
 	[Fact]
 	public void B2_TheStageAlarmTellsTheWavesAndTheTimeAndItsStartBeginsThePlay()
 	{
-		using (var run = Garrison())
+		using (var run = Stage())
 		{
-			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
 			Assert.Contains("\"Clear 2 waves within 5:00!\"", run.Shown("PopupStageAlarm(Clone)/txtMessage"));
 			run.Do("wait 5");
 			Assert.Equal(eGAME_STATE.READY, BattleManager.gameState);
@@ -201,17 +207,13 @@ public class BattleTests
 	{
 		using (var run = Battle())
 		{
-			Hero.shield = 0;
-			Hero.hp = 1;
-			PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/btnContinueCoin") != null, false);
+			Die(run, "btnContinueCoin");
 			run.Do("tap PopupGameOver(Clone)/btnContinueCoin", "wait 1");
 			Assert.Equal(Hero.maxHP / 2, Hero.hp);
 			Assert.True(Hero.fsm.HaveCondition(eCONDITION.ANGEL_WING));
 			Assert.Equal(eGAME_STATE.PALYING, BattleManager.gameState);
 			run.Do("wait 10");
-			Hero.shield = 0;
-			Hero.hp = 1;
-			PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/btnExit") != null, false);
+			Die(run, "btnExit");
 			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");
 			Assert.Contains("[result_defeat]", run.Shown("PopupResult(Clone)/goDefeatMessage"));
 			Assert.Contains("\"1 / 2\"", run.Shown("goClearWave/txtClearWave"));
@@ -221,14 +223,6 @@ public class BattleTests
 	}
 
 	// ---- the rules these jobs rest on ----
-
-	// The hero is left at 1 HP without shield until the monsters end it and the game-over popup offers its buttons.
-	static void Die(GameRun run, string button)
-	{
-		Hero.shield = 0;
-		Hero.hp = 1;
-		PlayUntil(run, () => run.Shown("PopupGameOver(Clone)/" + button) != null, false);
-	}
 
 	[Fact]
 	public void DamageIsTheAttackWithinAFifthLessDefenceAndACriticalMultipliesIt()
@@ -305,7 +299,7 @@ public class BattleTests
 	[Fact]
 	public void BanksAndTheKingdomBonusAddToAClearedStagesCoinsAndAccountExp()
 	{
-		using (var run = Garrison(() => {
+		using (var run = Battle(() => {
 			GameManager.BUILD.SetType(2, eBUILD_TYPE.GOLD_BANK);
 			GameManager.BUILD.SetState(2, eBUILD_STATE.COMPLETE);
 			GameManager.BUILD.SetType(3, eBUILD_TYPE.POINT_BANK);
@@ -315,7 +309,7 @@ public class BattleTests
 			GameManager.ACCOUNT.accountExp = 90;
 		}))
 		{
-			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1", "tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			PlayUntil(run, () => run.Find<PopupResult>() != null);
 			run.Do("wait 8");
 			// 25 coins picked up, and 10 % (gold bank) + 5 % (Lancelot cleared stage 101) of them: 4.
@@ -330,9 +324,9 @@ public class BattleTests
 	[Fact]
 	public void ADefeatInTheLastWaveGivesTheWavesExpAndLeavesAClearedStageCleared()
 	{
-		using (var run = Garrison(() => GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR)))
+		using (var run = Battle(() => GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR)))
 		{
-			run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8", "tap btnStart", "wait 1", "tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
+			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			PlayUntil(run, () => BattleManager.wave == 2);
 			Die(run, "btnExit");
 			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");

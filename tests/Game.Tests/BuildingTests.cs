@@ -9,7 +9,7 @@ public class BuildingTests
 {
 	const string Slot2Menu = "tap UIBuildInfo(Clone)/btnMenu #2";
 
-	static void Slot2(eBUILD_TYPE type, eBUILD_STATE state, int level = 1, int wave = 0)
+	internal static void Slot2(eBUILD_TYPE type, eBUILD_STATE state, int level = 1, int wave = 0)
 	{
 		GameManager.BUILD.SetType(2, type);
 		GameManager.BUILD.SetState(2, state);

@@ -56,13 +56,14 @@ public class GameRun : IDisposable
 	public T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
 	// Title, then the garrison with its main panel, for a player who has seen the opening and answered the terms, and
-	// (unless a value set before says otherwise) has seen the garrison's tutorial. Values set before it are saved with
-	// these, as a seeded save.
+	// (unless a value set before says otherwise) has seen the garrison's and the battle's tutorials. Values set before it
+	// are saved with these, as a seeded save.
 	public GameRun ToGarrison()
 	{
 		PlayerPrefs.SetInt("SHOW_OPENNING", 0);
 		PlayerPrefs.SetInt("ACCESS_TERMS_GLOBAL", 1);
 		PlayerPrefs.SetInt("GARRISON_TUTORIAL", PlayerPrefs.GetInt("GARRISON_TUTORIAL", 1));
+		PlayerPrefs.SetInt("BATTLE_TUTORIAL", PlayerPrefs.GetInt("BATTLE_TUTORIAL", 1));
 		PlayerPrefs.Save();
 		Start().Do("wait 3", "tap btnStart", "wait 6");
 		Assert.NotNull(Find<PanelMain>());

@@ -159,7 +159,7 @@ public class GarrisonPopupTests
 			run.ToGarrison().Do("tap btnOption");
 			Assert.Equal(changed, Toggles(run.Find<PopupOption>()));
 			Assert.DoesNotContain(true, first.Zip(changed, (a, b) => a == b));
-			Assert.False(TutorialManager.isBattleTutorial);
+			Assert.True(TutorialManager.isBattleTutorial); // a seeded save has seen it
 			Assert.Equal(0f, LcAudio._VolumeBGM + LcAudio._VolumeFX);
 			Assert.True(GameManager.VIBRATION);
 			Assert.Equal(30, Application.targetFrameRate);

@@ -8,7 +8,7 @@ using Xunit;
 public class ShopTests
 {
 	// A slot's shop and entry buttons sit in the menu that its label opens.
-	static readonly string[] WeaponShop = { "tap UIBuildInfo(Clone)/btnMenu #1", "tap menuStore/btnActions" },
+	internal static readonly string[] WeaponShop = { "tap UIBuildInfo(Clone)/btnMenu #1", "tap menuStore/btnActions" },
 		Colosseum = { "tap UIBuildInfo(Clone)/btnMenu #2", "tap menuColosseum/btnColosseumEnter" },
 		MedalShop = { "tap UIBuildInfo(Clone)/btnMenu #2", "tap menuColosseum/btnActions" };
 	const string CashItem = "tap prefabItem(Clone)/btnBG #", CashBuy = "tap PopupCashShop(Clone)/btnBuy";
@@ -20,12 +20,7 @@ public class ShopTests
 		GameManager.AddMaterial(eITEM_INDEX.MEDAL, medal);
 	}
 
-	static void ColosseumOnSlot2()
-	{
-		EncryptedPlayerPrefs.SetInt("BUILD_TYPE_2", (int)eBUILD_TYPE.COLOSSEUM);
-		EncryptedPlayerPrefs.SetInt("BUILD_STATE_2", (int)eBUILD_STATE.COMPLETE);
-		EncryptedPlayerPrefs.SetInt("BUILD_LEVEL_2", 1);
-	}
+	internal static void ColosseumOnSlot2() { BuildingTests.Slot2(eBUILD_TYPE.COLOSSEUM, eBUILD_STATE.COMPLETE); }
 
 	// A slot of the open shop that sells an item of the selected hero for coins.
 	static UIWeaponListItem HeroCoinItem(GameRun run)
