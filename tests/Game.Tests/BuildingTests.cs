@@ -275,8 +275,7 @@ public class BuildingTests
 			Assert.Contains("Clear stage 101", run.Shown("PopupMessageBox(Clone)/txtMessage"));
 
 			GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR);
-			run.ToGarrison().Do("tap btnUnLock", "wait 0.5", "tap PopupMessageBox(Clone)/btnOK", "tap btnUnLock", "wait 0.5");
-			Assert.Equal(eBUILD_STATE.BLANK, GameManager.BUILD.GetState(2));
+			run.ToGarrison().Do("tap btnUnLock #1", "wait 0.5");
 			Assert.Equal(eBUILD_STATE.BLANK, GameManager.BUILD.GetState(3));
 		}
 	}

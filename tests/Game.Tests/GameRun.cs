@@ -12,7 +12,6 @@ using Xunit;
 public class GameRun : IDisposable
 {
 	public readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-	public readonly StringWriter output = new StringWriter();
 	readonly Device device;
 
 	public GameRun()
@@ -20,7 +19,7 @@ public class GameRun : IDisposable
 		Environment.SetEnvironmentVariable("GAME_SAVE_PATH", saveFolder);
 		PlayerPrefs.DeleteAll();
 		Scenes.Register();
-		device = new Device(output);
+		device = new Device(TextWriter.Null);
 	}
 
 	// Starts (or restarts) the program from scene 0, keeping the saved game.

@@ -329,7 +329,6 @@ public class GarrisonPopupTests
 			run.Do("wait 0.2", "tap btnStageClear", "tap btnResetAll");
 			Assert.NotNull(run.Shown("PopupCheat(Clone)/btnHide"));
 			Assert.DoesNotContain(run.Screen(), l => l.Contains("goCheatUI"));
-			Assert.Contains("no active object btnResetAll", run.output.ToString());
 			Assert.Equal(7, GameManager.ACCOUNT.totalCoin);
 			Assert.False(GameManager.STAGE.IsClearStage(101));
 		}

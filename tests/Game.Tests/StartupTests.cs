@@ -46,8 +46,8 @@ public class StartupTests
 			Assert.Equal(products, SDKManager.mSkus.Select(s => s.productId));
 			try
 			{
-					run.Do("push 2=50");
-					Assert.Contains(SDKManager.giftList, g => g.index == 2 && g.count == 50);
+				run.Do("push 2=50");
+				Assert.Contains(SDKManager.giftList, g => g.index == 2 && g.count == 50);
 			}
 			finally { SDKManager.giftList.Clear(); }
 		}
