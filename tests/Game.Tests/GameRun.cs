@@ -11,7 +11,7 @@ using Xunit;
 
 public class GameRun : IDisposable
 {
-	public readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	readonly Device device;
 
 	public GameRun()
