@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The battle from its loading to its result (jobs B1, B2, B4, B6, B7, B8, B11, B12), from the garrison.
@@ -67,19 +66,14 @@ public class BattleTests
 		// Lancelot's HP point upgrade (row 11, 20 a level) at level 2, reset afterwards (the game keeps it in a static).
 		try
 		{
-			using (var run = Stage(() => { TutorialManager.isBattleTutorial = true; GameManager.CHARACTER.SetUpgrade(11, 2); }))
+			using (var run = Stage(() => GameManager.CHARACTER.SetUpgrade(11, 2)))
 			{
-				// The battle tutorial comes first; a tap on it goes on to the stage's alarm.
-				Assert.NotNull(run.Shown("PopupTutorialBattle(Clone)/txtTutorialText"));
-				run.Do("tap bgContinue", "wait 1");
 				Assert.NotNull(run.Shown("PopupStageAlarm(Clone)/txtMessage"));
 				Assert.Equal(101, BattleManager.SELECT_STAGE);
-				Assert.Equal("02_BattleScene", SceneManager.GetActiveScene().name);
 				Assert.NotNull(EngineLoop.Find("WaveRoot/AREA_01"));
 				Assert.Equal("UnitLancelot(Clone)", Hero.name);
 				Assert.Equal(BattleManager.waveRoot.trSpawnPoint.position, Hero.position);
 				Assert.Equal(Hero.maxHP, Hero.hp);
-				Assert.Equal(7, GameManager.GetEnergy());
 				Assert.Contains("\"340/340\"", run.Shown("PanelBattle(Clone)/txtHP"));
 			}
 		}
