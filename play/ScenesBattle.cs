@@ -46,5 +46,6 @@ public static partial class Scenes
 		var apocalypse = Root<Apocalypse>();
 		Point(apocalypse.gameObject, "p_shot01", new Vector3(0f, 10f, 0f));
 		apocalypse.bulletMain = Shots("BulletApocalypse");
+		Root<CaptureCamera>();
 	}
 }

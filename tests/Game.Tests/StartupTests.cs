@@ -89,7 +89,8 @@ public class StartupTests
 		}
 	}
 
-	// S7: the cuts show their texts one after another, then a first run goes to the tutorial battle.
+	// S7: the cuts show their texts one after another, then a first run goes to the tutorial battle, on a stage map
+	// whose editor-only capture camera has turned itself off.
 	[Fact]
 	public void TheOpeningPlaysItsCutsThenAFirstRunFightsTheTutorial()
 	{
@@ -104,6 +105,7 @@ public class StartupTests
 			Assert.Equal(GameManager.SCENE_BATTLE, Scene());
 			Assert.Equal(BattleManager.TUTORIAL_STAGE, PlayerPrefs.GetInt("SELECT_STAGE", 0));
 			Assert.Equal(0, PlayerPrefs.GetInt("FIRST_OPENNING", 1));
+			Assert.False(EngineLoop.Roots().Single(r => r.name == "CaptureCamera").activeSelf);
 		}
 	}
 
