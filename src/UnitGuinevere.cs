@@ -129,7 +129,7 @@ public class UnitGuinevere : UnitPlayer
 				chargeBustMax *= 1.5f;
 			}
 			AddFlag( eFlAG.CHARGE_BUST );
-			SetAnimationSpeed( "Run_attack01", chargeShotSpeed[chargeLevel]);
+			SetAnimationSpeed( ANIMATION_IDLE_ATTACK, chargeShotSpeed[chargeLevel]);
 			SetAnimationSpeed( ANIMATION_RUN_ATTACK_01, chargeShotSpeed[chargeLevel]);
 			SetAnimationSpeed( ANIMATION_RUN_ATTACK_02, chargeShotSpeed[chargeLevel]);
 		}

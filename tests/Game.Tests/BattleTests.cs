@@ -147,6 +147,19 @@ public class BattleTests
 		}
 	}
 
+	// Guinevere's full charge speeds up her attacks standing as well as running, until the rapid mode ends.
+	[Fact]
+	public void GuineveresRapidModeSpeedsUpHerStandingAttacks()
+	{
+		using (var run = Battle(() => BattleManager.SELECT_CHARACTER = "3"))
+		{
+			run.Do("touch 640 360", "wait 2", "release", "wait 0.1");
+			Assert.Equal(2.5f, Hero.animation[Hero.ANIMATION_IDLE_ATTACK].speed);
+			run.Do("wait 5");
+			Assert.Equal(1f, Hero.animation[Hero.ANIMATION_IDLE_ATTACK].speed);
+		}
+	}
+
 	[Fact]
 	public void B7_BulletsWoundMonstersAndMonstersStrikeTheHerosShieldFirst()
 	{
