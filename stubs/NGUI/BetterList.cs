@@ -1,12 +1,6 @@
-// Stand-in for NGUI: BetterList<T>, the list that widget geometry is filled into (only what the game calls).
+// Stand-in for NGUI: BetterList<T>, the list that widget geometry is filled into (only what the game calls). Nothing is
+// drawn, so nothing is ever filled into one.
 public class BetterList<T>
 {
-	public T[] buffer = new T[0];
 	public int size = 0;
-
-	public void Add(T item)
-	{
-		if (size == buffer.Length) System.Array.Resize(ref buffer, size == 0 ? 32 : size * 2);
-		buffer[size++] = item;
-	}
 }

@@ -8,9 +8,9 @@ public class UIAtlas : MonoBehaviour
 	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 	[SerializeField] float mPixelSize = 1f;
 
-	public Material spriteMaterial { get { return material; } set { material = value; } }
+	public Material spriteMaterial { get { return material; } }
 
-	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value; } }
+	public List<UISpriteData> spriteList { get { return mSprites; } }
 
 	public float pixelSize { get { return mPixelSize; } }
 

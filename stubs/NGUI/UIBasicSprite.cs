@@ -5,19 +5,14 @@ public abstract class UIBasicSprite : UIWidget
 {
 	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
 	public enum Flip { Nothing, Horizontally, Vertically, Both }
-	public enum AdvancedType { Invisible, Sliced, Tiled }
+	public enum AdvancedType { Invisible, Sliced }
 
 	[SerializeField] protected Type mType = Type.Simple;
 	[SerializeField] protected Flip mFlip = Flip.Nothing;
-	[SerializeField] protected float mFillAmount = 1f;
 
 	public AdvancedType centerType = AdvancedType.Sliced;
 
-	public virtual Type type { get { return mType; } set { mType = value; MarkAsChanged(); } }
-
-	public Flip flip { get { return mFlip; } set { mFlip = value; MarkAsChanged(); } }
-
-	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); MarkAsChanged(); } }
+	public Type type { get { return mType; } }
 
 	public virtual float pixelSize { get { return 1f; } }
 

@@ -11,7 +11,7 @@ public class UIButton : MonoBehaviour
 
 	void OnClick() { EventDelegate.Execute(onClick); }
 
-	public virtual bool isEnabled
+	public bool isEnabled
 	{
 		get { return enabled && colliderEnabled; }
 		set { colliderEnabled = value; }

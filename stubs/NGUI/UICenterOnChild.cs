@@ -3,22 +3,12 @@ using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
 {
-	public delegate void OnFinished();
-
-	// Called once the centering is done.
-	public OnFinished onFinished;
-
-	GameObject mCenteredObject;
-
-	public GameObject centeredObject { get { return mCenteredObject; } }
-
 	// Centers the scroll view above on the index-th active child; the stand-in never animates, whatever 'immediate' says.
 	public void CenterOn(int index, bool immediate)
 	{
 		var children = NGUITools.ActiveChildren(transform);
 		if (index < 0 || index >= children.Count) return;
 		Transform target = children[index];
-		mCenteredObject = target.gameObject;
 
 		UIScrollView view = NGUITools.FindInParents<UIScrollView>(gameObject);
 		UIPanel panel = view != null ? view.panel : null;
@@ -30,13 +20,11 @@ public class UICenterOnChild : MonoBehaviour
 			Vector4 clip = panel.baseClipRegion;
 			Vector2 co = panel.clipOffset;
 			Vector3 offset = pt.InverseTransformPoint(target.position) - new Vector3(clip.x + co.x, clip.y + co.y, 0f);
-			if (!view.canMoveHorizontally) offset.x = 0f;
-			if (!view.canMoveVertically) offset.y = 0f;
+			// The scroll view moves sideways only.
+			offset.y = 0f;
 			offset.z = 0f;
 			pt.localPosition = pt.localPosition - offset;
 			panel.clipOffset = co + new Vector2(offset.x, offset.y);
 		}
-
-		if (onFinished != null) onFinished();
 	}
 }

@@ -1,25 +1,15 @@
-// Stand-in for NGUI: UIGrid. Reposition places the active children in rows of cells, as NGUI's horizontal grid does.
+// Stand-in for NGUI: UIGrid. Reposition places the active children side by side in cells, as NGUI's horizontal grid
+// does with its default settings (cells 200 wide, no limit to a row).
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	// Cells in a row; 0 puts every child in one row.
-	public int maxPerLine = 0;
+	const float CellWidth = 200f;
 
-	public virtual void Reposition()
+	public void Reposition()
 	{
 		int x = 0;
-		int y = 0;
 		foreach (Transform t in NGUITools.ActiveChildren(transform))
-		{
-			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
-		}
+			t.localPosition = new Vector3(CellWidth * x++, 0f, t.localPosition.z);
 	}
 }

@@ -11,7 +11,7 @@ public class UIPanel : UIRect
 
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 
-	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
+	public Vector4 baseClipRegion { get { return mClipRange; } }
 
 	public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
 {
-	[SerializeField] protected float mValue = 1f;
+	[SerializeField] float mValue = 1f;
 
 	// More than 1: the value snaps to that many evenly spaced steps.
 	public int numberOfSteps = 0;

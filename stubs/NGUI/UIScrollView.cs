@@ -4,18 +4,15 @@ using UnityEngine;
 [RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
-
-	public Movement movement = Movement.Horizontal;
-
 	bool mHasStart;
 	Vector3 mStartPos;
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
-	public virtual bool canMoveHorizontally { get { return movement != Movement.Vertical; } }
+	// Every scroll view here keeps NGUI's default movement, sideways.
+	public bool canMoveHorizontally { get { return true; } }
 
-	public virtual bool canMoveVertically { get { return movement != Movement.Horizontal; } }
+	public bool canMoveVertically { get { return false; } }
 
 	void Awake() { RememberStart(); }
 

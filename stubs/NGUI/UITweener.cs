@@ -1,5 +1,5 @@
 // Stand-in for NGUI: UITweener. A playing tween moves its value each frame and, after delay + duration, reaches the
-// end value, disables itself and calls its onFinished delegates. Time is unscaled unless ignoreTimeScale is off.
+// end value, disables itself and calls its onFinished delegates. Time is unscaled, as NGUI's default.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +7,6 @@ public abstract class UITweener : MonoBehaviour
 {
 	public float delay = 0f;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	bool mStarted;
@@ -22,8 +21,8 @@ public abstract class UITweener : MonoBehaviour
 
 	void DoUpdate()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
+		float delta = Time.unscaledDeltaTime;
+		float time = Time.unscaledTime;
 
 		if (!mStarted)
 		{

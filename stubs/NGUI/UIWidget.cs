@@ -3,14 +3,11 @@ using UnityEngine;
 
 public class UIWidget : UIRect
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-
 	public delegate void OnPostFillCallback(UIWidget widget, int bufferOffset, BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color32> cols);
 
 	public OnPostFillCallback onPostFill;
 
-	[SerializeField] protected Color mColor = Color.white;
-	[SerializeField] protected Pivot mPivot = Pivot.Center;
+	[SerializeField] Color mColor = Color.white;
 	[SerializeField] protected int mWidth = 100;
 	[SerializeField] protected int mHeight = 100;
 
@@ -41,17 +38,9 @@ public class UIWidget : UIRect
 	public virtual int minWidth { get { return 2; } }
 	public virtual int minHeight { get { return 2; } }
 
-	public Pivot pivot { get { return mPivot; } set { mPivot = value; MarkAsChanged(); } }
-
-	// Where the pivot lies in the widget: (0,0) bottom left, (1,1) top right.
-	public Vector2 pivotOffset
-	{
-		get
-		{
-			int i = (int)mPivot;
-			return new Vector2((i % 3) * 0.5f, 1f - (i / 3) * 0.5f);
-		}
-	}
+	// Where the pivot lies in the widget: (0,0) bottom left, (1,1) top right. Every widget here keeps NGUI's default
+	// pivot, the centre.
+	public Vector2 pivotOffset { get { return new Vector2(0.5f, 0.5f); } }
 
 	public virtual Vector4 border { get { return Vector4.zero; } }
 
@@ -76,7 +65,7 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public virtual void MarkAsChanged() { mChanged = true; }
+	public void MarkAsChanged() { mChanged = true; }
 
 	// Nothing is drawn, so no panel holds the widget's geometry.
 	public void RemoveFromPanel() { mChanged = true; }
