@@ -7,8 +7,6 @@ namespace UnityEngine
 
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 
-		public static float value { get { return (float)rng.NextDouble(); } }
-
 		// Both ends included, as Unity's float Range.
 		public static float Range(float min, float max) { return min + (max - min) * (float)(rng.Next(0, 0x1000000 + 1) / (double)0x1000000); }
 
