@@ -12,7 +12,7 @@ public static class NGUITools
 		if (go == null) return null;
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
-			T[] found = t.GetComponents<T>();
+			T[] found = t.gameObject.GetComponents<T>();
 			if (found.Length > 0) return found[0];
 		}
 		return null;
@@ -22,11 +22,8 @@ public static class NGUITools
 	internal static List<Transform> ActiveChildren(Transform parent)
 	{
 		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < parent.childCount; ++i)
-		{
-			Transform t = parent.GetChild(i);
+		foreach (Transform t in parent)
 			if (t.gameObject.activeSelf) list.Add(t);
-		}
 		return list;
 	}
 }

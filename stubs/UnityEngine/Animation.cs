@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum QueueMode
 	{
-		CompleteOthers = 0,
 		PlayNow = 2,
 	}
 
@@ -76,12 +75,6 @@ namespace UnityEngine
 			playing.time = 0f;
 			return true;
 		}
-
-		public void CrossFade(string animation) { Play(animation); }
-
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-
-		public void Stop() { playing = null; }
 
 		internal override void EngineTick()
 		{

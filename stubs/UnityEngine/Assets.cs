@@ -14,7 +14,6 @@ namespace UnityEngine
 		}
 
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public sealed class AudioClip : Object

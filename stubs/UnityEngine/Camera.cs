@@ -1,13 +1,15 @@
 // Stand-in for the Unity engine: Camera. Nothing is drawn; world and screen points map linearly through the camera's
-// transform (orthographicSize world units from the centre to the top of the 1280x720 screen).
+// transform (5 world units from the centre to the top of the 1280x720 screen, Unity's default orthographic size).
 namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-		public float orthographicSize = 5f;
+		// Unity's default orthographic size: world units from the centre to the top of the screen.
+		const float OrthographicSize = 5f;
 
-		float PixelsPerUnit { get { return Screen.height / (2f * orthographicSize); } }
+		public float fieldOfView = 60f;
+
+		float PixelsPerUnit { get { return Screen.height / (2f * OrthographicSize); } }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{

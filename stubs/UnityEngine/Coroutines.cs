@@ -46,7 +46,7 @@ namespace UnityEngine
 				if (!more)
 				{
 					c.stack.Pop();
-					if (c.stack.Count == 0) { Finish(c); return; }
+					if (c.stack.Count == 0) { c.done = true; return; }
 					continue;
 				}
 				object cur = top.Current;
@@ -56,17 +56,7 @@ namespace UnityEngine
 					c.stack.Push((IEnumerator)cur);
 					continue;
 				}
-				if (cur is Coroutine)
-				{
-					c.wait = Coroutine.Wait.Routine;
-					c.waitRoutine = (Coroutine)cur;
-				}
-				else if (cur is AsyncOperation)
-				{
-					c.wait = Coroutine.Wait.Async;
-					c.waitOp = (AsyncOperation)cur;
-				}
-				else if (cur is WaitForSeconds)
+				if (cur is WaitForSeconds)
 				{
 					c.wait = Coroutine.Wait.Seconds;
 					c.until = Time.scaledTime + ((WaitForSeconds)cur).seconds;
@@ -91,22 +81,12 @@ namespace UnityEngine
 			}
 		}
 
-		// A coroutine that waits for this one goes on at once, as in Unity.
-		static void Finish(Coroutine c)
-		{
-			c.done = true;
-			foreach (Coroutine w in running.ToArray())
-				if (!w.done && w.wait == Coroutine.Wait.Routine && ReferenceEquals(w.waitRoutine, c)) Step(w);
-		}
-
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine)
+		// The owner's coroutines that run routine, or all of them when routine is null.
+		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
 		{
 			foreach (Coroutine c in running)
-			{
-				if (c.done || !ReferenceEquals(c.owner, owner)) continue;
-				if ((routine == null && coroutine == null) || ReferenceEquals(c.root, routine) || ReferenceEquals(c, coroutine))
+				if (!c.done && ReferenceEquals(c.owner, owner) && (routine == null || ReferenceEquals(c.root, routine)))
 					c.done = true;
-			}
 		}
 
 		internal static void RunFixed()
@@ -115,7 +95,7 @@ namespace UnityEngine
 				if (!c.done && c.wait == Coroutine.Wait.Fixed && c.readyFrame <= Time.frameCount_) Step(c);
 		}
 
-		// After Update: null and other values, WaitForSeconds, a coroutine or an AsyncOperation that is done.
+		// After Update: null and other values, WaitForSeconds.
 		internal static void RunMain()
 		{
 			int frame = Time.frameCount_;
@@ -127,8 +107,6 @@ namespace UnityEngine
 				{
 					case Coroutine.Wait.NextFrame: ready = c.readyFrame <= frame; break;
 					case Coroutine.Wait.Seconds: ready = c.readyFrame <= frame && Time.scaledTime + 1e-6 >= c.until; break;
-					case Coroutine.Wait.Routine: ready = c.waitRoutine.done; break;
-					case Coroutine.Wait.Async: ready = c.waitOp.done; break;
 					default: ready = false; break;
 				}
 				if (ready) Step(c);

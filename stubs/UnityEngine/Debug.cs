@@ -7,6 +7,5 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Console.Error.WriteLine(message == null ? "Null" : message.ToString()); }
-		public static void LogException(Exception exception) { Console.Error.WriteLine(exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace); }
 	}
 }

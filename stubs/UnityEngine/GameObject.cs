@@ -19,8 +19,6 @@ namespace UnityEngine
 		// A blank stand-in for a missing prefab or art: GetComponent adds what it is asked for (Placeholders.Takes).
 		internal bool placeholder;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, Scenes.NewRootScene()) { }
 
 		internal GameObject(string name, SceneData scene)
@@ -76,11 +74,9 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 

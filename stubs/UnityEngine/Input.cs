@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> keyUp = new HashSet<KeyCode>();
 		static readonly Queue<Finger> fingerQueue = new Queue<Finger>();
 		static Vector3 fingerPos;
-		static bool fingerDown, fingerWasDown;
+		static bool fingerDown;
 
 		/// <summary>Stand-in only: the key is down (GetKeyDown, GetKey) on the next frame and up (GetKeyUp) on the frame after.</summary>
 		public static void PressKey(KeyCode key) { pressed.Add(key); }
@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return fingerPos; } }
 		public static bool GetMouseButton(int button) { return button == 0 && fingerDown; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && fingerDown && !fingerWasDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !fingerDown && fingerWasDown; }
 
 		// Called by EngineLoop at the start of each frame.
 		internal static void NextFrame()
@@ -43,7 +41,6 @@ namespace UnityEngine
 			keyUp.ExceptWith(keyDown);
 			pressed.Clear();
 
-			fingerWasDown = fingerDown;
 			if (fingerQueue.Count > 0)
 			{
 				Finger f = fingerQueue.Dequeue();
@@ -59,7 +56,7 @@ namespace UnityEngine
 			keyUp.Clear();
 			fingerQueue.Clear();
 			fingerPos = Vector3.zero;
-			fingerDown = fingerWasDown = false;
+			fingerDown = false;
 		}
 	}
 }

@@ -3,17 +3,9 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-		N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287, F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
-		JoystickButton0 = 330, JoystickButton1 = 331,
+		A = 97, D = 100, E = 101, Q = 113, S = 115, W = 119, X = 120, Z = 122,
+		F5 = 286, F6 = 287, F9 = 290, F10 = 291, F12 = 293,
+		JoystickButton1 = 331,
 	}
 }

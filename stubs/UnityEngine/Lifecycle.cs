@@ -104,7 +104,7 @@ namespace UnityEngine
 				mb.live = false;
 				Call(mb, "OnDisable");
 			}
-			Coroutines.Stop(mb, null, null);
+			Coroutines.Stop(mb, null);
 		}
 
 		// Brings every component under go to life, or out of it, as the hierarchy's active state and scene say.

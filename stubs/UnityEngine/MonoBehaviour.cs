@@ -12,10 +12,8 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
 
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine, null); }
+		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
 
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, null, routine); }
-
-		public void StopAllCoroutines() { Coroutines.Stop(this, null, null); }
+		public void StopAllCoroutines() { Coroutines.Stop(this, null); }
 	}
 }

@@ -11,10 +11,10 @@ namespace UnityEngine
 		Vector3 destination_;
 		bool hasPath_;
 		bool stopped;
-		Vector3 velocity_;
 
 		public bool isOnNavMesh { get { return true; } }
-		public Vector3 velocity { get { return velocity_; } set { velocity_ = value; } }
+		// The game only clears it; this agent keeps no momentum.
+		public Vector3 velocity { get; set; }
 
 		public bool SetDestination(Vector3 target)
 		{
@@ -23,11 +23,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void Stop()
-		{
-			stopped = true;
-			velocity_ = Vector3.zero;
-		}
+		public void Stop() { stopped = true; }
 
 		public void Resume() { stopped = false; }
 
@@ -35,7 +31,6 @@ namespace UnityEngine
 		{
 			transform.position = newPosition;
 			hasPath_ = false;
-			velocity_ = Vector3.zero;
 			return true;
 		}
 
@@ -49,10 +44,8 @@ namespace UnityEngine
 			if (dist <= 1E-04f)
 			{
 				hasPath_ = false;
-				velocity_ = Vector3.zero;
 				return;
 			}
-			velocity_ = to / dist * speed;
 			Vector3 flat = new Vector3(to.x, 0f, to.z);
 			if (flat != Vector3.zero)
 				t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);

@@ -10,13 +10,8 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Collider collider_;
-		internal Vector3 point_;
-		internal float distance_;
 
-		public Collider collider { get { return collider_; } }
 		public Transform transform { get { return collider_ == null ? null : collider_.transform; } }
-		public Vector3 point { get { return point_; } }
-		public float distance { get { return distance_; } }
 	}
 
 	public class Collider : Component
@@ -75,9 +70,7 @@ namespace UnityEngine
 			{
 				Vector3 cmin, cmax;
 				c.WorldBounds(out cmin, out cmax);
-				if (!Overlap(min, max, cmin, cmax)) continue;
-				Vector3 p = (cmin + cmax) * 0.5f;
-				hits.Add(new RaycastHit { collider_ = c, point_ = p, distance_ = Mathf.Max(0f, Vector3.Dot(p - center, dir)) });
+				if (Overlap(min, max, cmin, cmax)) hits.Add(new RaycastHit { collider_ = c });
 			}
 			return hits.ToArray();
 		}
@@ -95,7 +88,7 @@ namespace UnityEngine
 			return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
 		}
 
-		static bool HasBody(Collider c) { return c.GetComponentInParent<Rigidbody>() != null; }
+		static bool HasBody(Collider c) { return c.gameObject.GetComponentInParent<Rigidbody>() != null; }
 
 		// Once a frame: Enter for new overlaps, Stay for lasting ones, Exit for ended ones (not for a collider that was
 		// disabled, deactivated or destroyed, as Unity).

@@ -28,19 +28,16 @@ namespace UnityEngine
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 
-		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+		// Up is the world's up.
+		public static Quaternion LookRotation(Vector3 forward)
 		{
 			forward = forward.normalized;
 			if (forward == Vector3.zero) return identity;
-			Vector3 right = Vector3.Cross(up, forward);
+			Vector3 right = Vector3.Cross(Vector3.up, forward);
 			if (right.sqrMagnitude < 1E-10f) right = Vector3.Cross(Vector3.forward, forward);
 			if (right.sqrMagnitude < 1E-10f) right = Vector3.right;
 			right = right.normalized;
-			up = Vector3.Cross(forward, right);
+			Vector3 up = Vector3.Cross(forward, right);
 			float m00 = right.x, m01 = up.x, m02 = forward.x;
 			float m10 = right.y, m11 = up.y, m12 = forward.y;
 			float m20 = right.z, m21 = up.z, m22 = forward.z;

@@ -13,10 +13,8 @@ namespace UnityEngine
 		public static float timeScale { get { return timeScale_; } set { timeScale_ = value < 0f ? 0f : value; } }
 		public static float deltaTime { get { return deltaTime_; } }
 		public static float unscaledDeltaTime { get { return EngineLoop.FrameTime; } }
-		public static float time { get { return (float)scaledTime; } }
 		public static float unscaledTime { get { return (float)unscaledTime_; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledTime_; } }
-		public static int frameCount { get { return frameCount_; } }
 
 		internal static void Reset()
 		{

@@ -32,9 +32,7 @@ namespace UnityEngine
 
 		public Vector3 lossyScale { get { return parent_ == null ? localScale_ : Vector3.Scale(parent_.lossyScale, localScale_); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -51,7 +49,7 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public void Rotate(Vector3 eulerAngles) { localRotation_ = localRotation_ * Quaternion.Euler(eulerAngles); }
+		public void Rotate(Vector3 eulerAngles) { localRotation_ = localRotation_ * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 		public void Rotate(Vector3 axis, float angle) { localRotation_ = localRotation_ * Quaternion.AngleAxis(angle, axis); }
 
@@ -72,8 +70,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -97,10 +93,6 @@ namespace UnityEngine
 			}
 			Lifecycle.Refresh(go);
 		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		// True for parent itself and for anything below it.
 		public bool IsChildOf(Transform parent)

@@ -28,7 +28,7 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { NextFrame, Seconds, EndOfFrame, Fixed, Routine, Async }
+		internal enum Wait { NextFrame, Seconds, EndOfFrame, Fixed }
 
 		internal MonoBehaviour owner;
 		internal IEnumerator root;
@@ -37,8 +37,6 @@ namespace UnityEngine
 		internal Wait wait;
 		internal int readyFrame;
 		internal double until;
-		internal Coroutine waitRoutine;
-		internal AsyncOperation waitOp;
 
 		internal Coroutine() { }
 	}

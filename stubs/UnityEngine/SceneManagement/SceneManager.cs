@@ -24,8 +24,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Scenes.Request(sceneName, mode, false); }
 
 		// progress rises over a few frames, then the scene loads and isDone is true.
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Scenes.Request(sceneName, mode, true); }
 	}
 }
