@@ -1,5 +1,4 @@
 // Stand-in for the Facebook SDK's Facebook.Unity.FB: Init succeeds on a later frame and calls back; app events and purchases are logged.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -12,13 +11,12 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized { get; private set; }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
         {
             EngineLoop.Post(() =>
             {
                 IsInitialized = true;
-                if (onInitComplete != null)
-                    onInitComplete();
+                onInitComplete();
             });
         }
 
@@ -27,12 +25,12 @@ namespace Facebook.Unity
             Debug.Log("[Facebook] ActivateApp");
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent)
         {
-            Debug.Log("[Facebook] LogAppEvent " + logEvent + " " + valueToSum);
+            Debug.Log("[Facebook] LogAppEvent " + logEvent);
         }
 
-        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
+        public static void LogPurchase(float logPurchase, string currency)
         {
             Debug.Log("[Facebook] LogPurchase " + logPurchase + " " + currency);
         }

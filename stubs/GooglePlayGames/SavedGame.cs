@@ -5,12 +5,12 @@ using UnityEngine;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+    public enum DataSource { ReadCacheOrNetwork }
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
     public enum SavedGameRequestStatus { Success = 1 }
 

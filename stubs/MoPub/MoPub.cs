@@ -6,7 +6,7 @@ public static class MoPub
 {
     public static void initializeRewardedVideo() { }
 
-    public static void requestInterstitialAd(string adUnitId, string keywords = "")
+    public static void requestInterstitialAd(string adUnitId)
     {
         EngineLoop.Post(() => MoPubManager.onInterstitialLoaded(adUnitId));
     }
@@ -20,7 +20,7 @@ public static class MoPub
         });
     }
 
-    public static void requestRewardedVideo(string adUnitId, List<MoPubMediationSetting> mediationSettings = null, string keywords = null)
+    public static void requestRewardedVideo(string adUnitId, List<MoPubMediationSetting> mediationSettings)
     {
         EngineLoop.Post(() => MoPubManager.onRewardedVideoLoaded(adUnitId));
     }

@@ -54,7 +54,7 @@ namespace OneSignalPush
             sWaiting.Clear();
         }
 
-        public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
+        public static UnityBuilder StartInit(string appID, string googleProjectNumber)
         {
             return new UnityBuilder();
         }

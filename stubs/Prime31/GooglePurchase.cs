@@ -3,8 +3,9 @@ public class GooglePurchase
 {
     public string productId { get; set; }
     public string type { get; set; }
-    public string originalJson { get; set; }
-    public string signature { get; set; }
+    // No receipt or signature is ever made here.
+    public string originalJson { get; }
+    public string signature { get; }
 
     public override string ToString()
     {
