@@ -10,21 +10,12 @@ namespace UnityEngine
 	internal static class Cloner
 	{
 		const BindingFlags DeclaredInstance = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
+		// The game clones only its prefabs, which are GameObjects.
 		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject;
-			if (src == null && original is Component) src = ((Component)original).go;
-			if (src == null)
-			{
-				Object copy = (Object)memberwiseClone.Invoke(original, null);
-				copy.instanceId = ++Object.nextId;
-				copy.name_ = original.name_ + "(Clone)";
-				return copy;
-			}
-
+			GameObject src = (GameObject)original;
 			Lifecycle.BeginDefer();
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject root = CloneTree(src, map, Scenes.NewRootScene());
@@ -37,7 +28,7 @@ namespace UnityEngine
 				root.transform_.rotation = rotation.Value;
 			}
 			Lifecycle.EndDefer();
-			return original is Component ? (Object)map[original] : root;
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map, SceneData scene)

@@ -151,12 +151,11 @@ namespace UnityEngine
 				if (!p.Key.destroyed) DestroyNow(p.Key);
 		}
 
+		// The game destroys GameObjects and components, nothing else.
 		internal static void DestroyNow(Object obj)
 		{
-			if (obj is Transform) obj = ((Transform)obj).go;
 			if (obj is GameObject) DestroyGameObject((GameObject)obj);
-			else if (obj is Component) DestroyComponent((Component)obj);
-			else obj.destroyed = true;
+			else DestroyComponent((Component)obj);
 		}
 
 		static void DestroyGameObject(GameObject go)
@@ -233,14 +232,9 @@ namespace UnityEngine
 
 		// ---- queries ----
 
+		// The game looks up components only.
 		internal static IEnumerable<Object> FindActive(Type type)
 		{
-			if (typeof(GameObject).IsAssignableFrom(type))
-			{
-				foreach (GameObject go in objects.ToArray())
-					if (InWorld(go) && go.activeInHierarchy) yield return go;
-				yield break;
-			}
 			foreach (Component c in components.ToArray())
 				if (type.IsInstanceOfType(c) && IsAlive(c)) yield return c;
 		}

@@ -14,15 +14,13 @@ namespace UnityEngine
 		public Transform transform { get { return collider_ == null ? null : collider_.transform; } }
 	}
 
-	public class Collider : Component
+	// Abstract here: the game's colliders are all boxes.
+	public abstract class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
 
-		internal virtual void WorldBounds(out Vector3 min, out Vector3 max)
-		{
-			min = max = transform.position;
-		}
+		internal abstract void WorldBounds(out Vector3 min, out Vector3 max);
 	}
 
 	public sealed class BoxCollider : Collider

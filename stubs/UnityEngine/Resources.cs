@@ -24,11 +24,7 @@ namespace UnityEngine
 				if (asset == null) return null;
 				cache[path] = asset;
 			}
-			if (systemTypeInstance.IsInstanceOfType(asset)) return asset;
-			// A component type asks for that component on the prefab.
-			if (asset is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance))
-				return ((GameObject)asset).GetComponent(systemTypeInstance);
-			return null;
+			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
 		}
 
 		static Object Find(string path)
