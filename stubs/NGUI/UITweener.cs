@@ -15,7 +15,7 @@ public abstract class UITweener : MonoBehaviour
 	// 0 at the start value, 1 at the end value.
 	float mFactor;
 
-	protected virtual void Start() { DoUpdate(); }
+	void Start() { DoUpdate(); }
 
 	void Update() { DoUpdate(); }
 
