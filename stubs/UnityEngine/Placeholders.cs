@@ -89,7 +89,7 @@ namespace UnityEngine
 
 		static bool IsGameSerializable(Type t)
 		{
-			return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(string).Assembly;
+			return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(string).Assembly;
 		}
 
 		static GameObject Blank(string name, Transform parent)
