@@ -31,7 +31,9 @@ public class Device
 			EngineLoop.Frame();
 			break;
 		case "key":
-			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+			KeyCode key;
+			if (!Enum.TryParse(rest, true, out key)) output.WriteLine("no key " + rest + " on this device: " + string.Join(", ", Enum.GetNames(typeof(KeyCode))));
+			else Input.PressKey(key);
 			EngineLoop.Run(2 * EngineLoop.FrameTime);
 			break;
 		case "touch":
