@@ -14,11 +14,13 @@ public class GameRun : IDisposable
 	readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	readonly Device device;
 
+	// The scenes are registered once, as the start does.
+	static GameRun() { Scenes.Register(); }
+
 	public GameRun()
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_PATH", saveFolder);
 		PlayerPrefs.DeleteAll();
-		Scenes.Register();
 		device = new Device(TextWriter.Null);
 	}
 
