@@ -19,8 +19,11 @@ public static partial class Scenes
 			Root<UIRaderManager>();
 			UIRoot();
 		});
+		// The stage table read on its own: TableManager's object would belong to no scene before the start.
+		var stages = new Data_Stage_InfoList();
+		TableManager.LoadTable(TableManager.MEDIA_PATH + "Data_Stage_Info", stages);
 		var maps = new HashSet<string>();
-		foreach (var row in TableManager._DATA_STAGE_INFO.m_Data.Values)
+		foreach (var row in stages.m_Data.Values)
 			if (maps.Add(row.m_SceneName))
 				EngineLoop.RegisterScene(row.m_SceneName, StageMap);
 	}
