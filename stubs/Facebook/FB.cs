@@ -5,7 +5,7 @@ namespace Facebook.Unity
 {
     public delegate void InitDelegate();
 
-    public delegate void HideUnityDelegate(bool isUnityShown);
+    public delegate void HideUnityDelegate(bool shown);
 
     public sealed class FB
     {
@@ -30,9 +30,9 @@ namespace Facebook.Unity
             Debug.Log("[Facebook] LogAppEvent " + logEvent);
         }
 
-        public static void LogPurchase(float logPurchase, string currency)
+        public static void LogPurchase(float amount, string currency)
         {
-            Debug.Log("[Facebook] LogPurchase " + logPurchase + " " + currency);
+            Debug.Log("[Facebook] LogPurchase " + amount + " " + currency);
         }
     }
 }

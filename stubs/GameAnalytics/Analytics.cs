@@ -3,7 +3,7 @@ namespace UnityEngine.Analytics
 {
     public static class Analytics
     {
-        public static void Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
+        public static void Transaction(string productId, decimal amount, string currency, string receipt, string signature)
         {
             Debug.Log("[Unity Analytics] transaction " + productId + " " + amount + " " + currency);
         }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Start = 1, Complete = 2, Fail = 3 }
+    public enum GAProgressionStatus { Start, Complete, Fail }
 
-    public enum GAResourceFlowType { Source = 1, Sink = 2 }
+    public enum GAResourceFlowType { Source, Sink }
 
     public class GameAnalytics
     {

@@ -16,9 +16,9 @@ namespace GooglePlayGames.BasicApi
         public IScore[] Scores { get; private set; }
     }
 
-    public enum LeaderboardStart { PlayerCentered = 2 }
+    public enum LeaderboardStart { PlayerCentered }
 
-    public enum LeaderboardTimeSpan { AllTime = 3 }
+    public enum LeaderboardTimeSpan { AllTime }
 
-    public enum LeaderboardCollection { Public = 1 }
+    public enum LeaderboardCollection { Public }
 }

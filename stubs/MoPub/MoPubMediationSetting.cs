@@ -1,10 +1,9 @@
-// Stand-in for the MoPub SDK's MoPubMediationSetting: the settings for one ad network, keyed by name.
+// Stand-in for the MoPub SDK's MoPubMediationSetting: the settings the game adds for one ad network (no network reads them here).
 using System.Collections.Generic;
 
 public class MoPubMediationSetting : Dictionary<string, object>
 {
     public MoPubMediationSetting(string adVendor)
     {
-        Add("adVendor", adVendor);
     }
 }

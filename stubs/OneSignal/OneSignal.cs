@@ -8,19 +8,19 @@ namespace OneSignalPush
 {
     public static class OneSignal
     {
-        public enum OSInFocusDisplayOption { Notification = 2 }
+        public enum OSInFocusDisplayOption { Notification }
 
         public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-        public delegate void IdsAvailableCallback(string playerID, string pushToken);
+        public delegate void IdsAvailableCallback(string userId, string pushToken);
 
         public class UnityBuilder
         {
             NotificationOpened mOpened;
 
-            public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
+            public UnityBuilder HandleNotificationOpened(NotificationOpened handler)
             {
-                mOpened = inNotificationOpenedDelegate;
+                mOpened = handler;
                 return this;
             }
 
@@ -75,9 +75,9 @@ namespace OneSignalPush
         }
 
         // No push service is reached here: the device gets a local id and no push token.
-        public static void IdsAvailable(IdsAvailableCallback inIdsAvailableDelegate)
+        public static void IdsAvailable(IdsAvailableCallback callback)
         {
-            EngineLoop.Post(() => inIdsAvailableDelegate("local-player", null));
+            EngineLoop.Post(() => callback("local-player", null));
         }
 
         // Stand-in only: the player taps a notification that carries this payload. An unsubscribed device gets none.

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public enum QueueMode
 	{
-		PlayNow = 2,
+		PlayNow,
 	}
 
 	public sealed class AnimationEvent

@@ -6,9 +6,9 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
+		WindowsEditor,
+		IPhonePlayer,
+		Android,
 	}
 
 	public sealed class Application

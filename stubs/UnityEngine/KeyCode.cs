@@ -1,11 +1,11 @@
-// Stand-in for the Unity engine: KeyCode (Unity's values for the keys the game names).
+// Stand-in for the Unity engine: KeyCode (the keys the game names; the start presses them by name).
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		Escape = 27,
-		A = 97, D = 100, E = 101, Q = 113, S = 115, W = 119, X = 120, Z = 122,
-		F5 = 286, F6 = 287, F9 = 290, F10 = 291, F12 = 293,
-		JoystickButton1 = 331,
+		Escape,
+		A, D, E, Q, S, W, X, Z,
+		F5, F6, F9, F10, F12,
+		JoystickButton1,
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Resources. Text assets are read from the Resources folder beside the program; sounds,
-// textures and prefabs are blank placeholders (see DESIGN.md).
+// Stand-in for the Unity engine: Resources. Text assets are read from the Resources folder beside the program; the art is
+// missing, so a sound or texture is a blank object with its name, and a prefab is a blank placeholder object that carries
+// the game's component named by the path's last part.
 using System;
 using System.Collections.Generic;
 using System.IO;

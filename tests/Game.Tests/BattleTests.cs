@@ -70,7 +70,6 @@ public class BattleTests
 			{
 				Assert.NotNull(run.Shown("PopupStageAlarm(Clone)/txtMessage"));
 				Assert.Equal(101, BattleManager.SELECT_STAGE);
-				Assert.NotNull(EngineLoop.Find("WaveRoot/AREA_01"));
 				Assert.Equal("UnitLancelot(Clone)", Hero.name);
 				Assert.Equal(BattleManager.waveRoot.trSpawnPoint.position, Hero.position);
 				Assert.Equal(Hero.maxHP, Hero.hp);

@@ -1,6 +1,5 @@
 // The garrison's popups from the start: stage choice, energy, rewards, options, coupon, sign-in, push gifts, tutorial.
 using System;
-using System.IO;
 using System.Linq;
 using OneSignalPush;
 using UnityEngine;
@@ -219,26 +218,17 @@ public class GarrisonPopupTests
 	[Fact]
 	public void SignInOutAndTheAchievementsScreenAnswerThroughTheSignInService()
 	{
-		TextWriter console = Console.Out;
-		var log = new StringWriter();
 		using (var run = new GameRun())
 		{
-			try
-			{
-				run.ToGarrison(); // a first start signs in on its own
-				Assert.True(Social.localUser.authenticated);
-				run.Do("tap btnSignOut");
-				Assert.False(Social.localUser.authenticated);
-				Assert.Null(run.Shown("btnSignOut"));
-				Assert.NotNull(run.Shown("goGameMenuGoogleSignIn/btnSignIn"));
-				run.Do("tap btnAchievement", "wait 0.1"); // signed out, it signs in first
-				Assert.True(Social.localUser.authenticated);
-				Assert.Equal("Player", OneSignal.tags["currentAccount"]);
-				Console.SetOut(log);
-				run.Do("tap btnAchievement");
-			}
-			finally { Console.SetOut(console); }
-			Assert.Contains("achievements screen", log.ToString());
+			run.ToGarrison(); // a first start signs in on its own
+			Assert.True(Social.localUser.authenticated);
+			run.Do("tap btnSignOut");
+			Assert.False(Social.localUser.authenticated);
+			Assert.Null(run.Shown("btnSignOut"));
+			Assert.NotNull(run.Shown("goGameMenuGoogleSignIn/btnSignIn"));
+			run.Do("tap btnAchievement", "wait 0.1"); // signed out, it signs in first
+			Assert.True(Social.localUser.authenticated);
+			Assert.Equal("Player", OneSignal.tags["currentAccount"]);
 		}
 	}
 

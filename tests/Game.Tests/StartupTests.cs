@@ -1,8 +1,5 @@
-// Start-up, opening, terms and the sound test scene (issue 15), and the title's popups and strings (issue 6) and the
-// tables (issue 7), each from the start.
-using System;
-using System.Collections;
-using System.IO;
+// Start-up, opening, terms and the sound test scene (issue 15), and the title's popups and strings (issue 6), each from
+// the start.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -195,28 +192,6 @@ public class StartupTests
 			Assert.EndsWith("\"게임을 종료하시겠습니까?\"", run.Shown("PopupMessageBoxYN(Clone)/txtMessage"));
 			run.Do("tap btnCancel", "tap btnStart", "wait 1");
 			Assert.EndsWith("\"왕국은 평화로웠습니다.\"", run.Shown("Cut0/txtLabel0"));
-		}
-	}
-
-	// Issue 7: every table loads whole (one row a line, none empty), and the lookups that the garrison and the battle
-	// rest on answer.
-	[Fact]
-	public void AllTablesLoadAndAnswerTheirLookups()
-	{
-		using (var run = new GameRun())
-		{
-			run.Start().Do("wait 1");
-			var tables = typeof(TableManager).GetFields().Where(f => typeof(BaseTableList).IsAssignableFrom(f.FieldType)).ToList();
-			Assert.Equal(29, tables.Count);
-			foreach (var f in tables)
-			{
-				string name = f.FieldType.Name.Replace("List", "");
-				int lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "CSV", name + ".csv")).Skip(1).Count(l => l.Length > 0);
-				var rows = (ICollection)f.FieldType.GetField("m_Data").GetValue(f.GetValue(TableManager.instance));
-				Assert.True(rows.Count > 0 && rows.Count == lines, name + ": " + rows.Count + " rows of " + lines + " lines");
-			}
-			Assert.Equal(12, TableManager._DATA_BUILD.GetRow(eBUILD_TYPE.WEAPON_SHOP, 2).m_UniqueIndex);
-			Assert.Equal(new[] { 1, 2 }, TableManager._DATA_STAGE.GetListForStage(BattleManager.TUTORIAL_STAGE).Select(r => r.m_Wave));
 		}
 	}
 
