@@ -12,10 +12,10 @@ public static partial class Scenes
 	{
 		EngineLoop.RegisterPrefab("PopupStageSelect", go => {
 			var popup = go.GetComponent<PopupStageSelect>();
-			// One entry a stage group of Data_Stage_Info (2), one a difficulty (3 stages a group).
+			// One entry a stage group of Data_Stage_Info (15), one a difficulty (3 stages a group).
 			// Each list's toggles are one radio group.
 			popup.uiStages = new List<PopupStageSelect.UIStage>();
-			for (int i = 0; i < 2; ++i)
+			for (int i = 0; i < 15; ++i)
 				popup.uiStages.Add(new PopupStageSelect.UIStage { btnToggle = Radio(go.transform, "uiStages", i, 1) });
 			popup.uiDifficults = new List<PopupStageSelect.UIDifficult>();
 			for (int i = 0; i < 3; ++i)

@@ -57,7 +57,7 @@ public class BattleModeTests
 			run.Do("key Escape", "wait 1", "tap PopupPause(Clone)/btnExit", "wait 2");
 			Assert.Equal(eGAME_STATE.OVER, BattleManager.gameState);
 			Assert.Contains("[result_defeat]", run.Shown("PopupResult(Clone)/goDefeatMessage"));
-			Assert.Equal(eSTAGE_STATE.DEFEAT, GameManager.STAGE.GetStageState(101));
+			Assert.Equal(eSTAGE_STATE.DEFEAT, GameManager.STAGE.GetStageState(1));
 		}
 	}
 
@@ -88,7 +88,7 @@ public class BattleModeTests
 	[Fact]
 	public void B3_BuffsBoughtWithCashOrAVideoBeforeAClearedStageAreInForceInItsBattle()
 	{
-		using (var run = BattleTests.Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 15); }))
+		using (var run = BattleTests.Stage(() => { GameManager.STAGE.SetStageState(1, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 15); }))
 		{
 			run.Do(Alarm, "wait 1");
 			Assert.Contains("\"Time bonus: more time for the stage.\"", run.Shown("buff1/txtItemComment"));
@@ -103,6 +103,17 @@ public class BattleModeTests
 			Assert.Equal(2, (int)BattleManager.gainMaterial);
 			Assert.Equal(20, (int)BattleManager.gainCoin);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<InGameItem>());
+		}
+	}
+
+	[Fact]
+	public void B3_OnceStage30IsClearedTheBuffsAreOfferedBeforeAnUnclearedStage()
+	{
+		using (var run = BattleTests.Stage(() => GameManager.STAGE.SetStageState(30, eSTAGE_STATE.CLEAR)))
+		{
+			run.Do(Alarm, "wait 1");
+			Assert.False(GameManager.STAGE.IsClearStage(BattleManager.SELECT_STAGE));
+			Assert.NotNull(run.Shown("PopupReadyForBattle(Clone)/btnClose"));
 		}
 	}
 
@@ -220,7 +231,7 @@ public class BattleModeTests
 	[Fact]
 	public void ABuffIsRefusedForTooLittleCashAndBuffsLastOneBattle()
 	{
-		using (var run = BattleTests.Stage(() => { GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 5); }))
+		using (var run = BattleTests.Stage(() => { GameManager.STAGE.SetStageState(1, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 5); }))
 		{
 			run.Do(Alarm, "wait 1", "tap btnEnableCash1", "tap PopupMessageBoxYN(Clone)/btnOK");
 			Assert.Contains("\"Not enough gems. Go to the shop?\"", run.Shown("PopupMessageBoxYN(Clone)/txtMessage"));

@@ -69,7 +69,7 @@ public class BattleTests
 			using (var run = Stage(() => GameManager.CHARACTER.SetUpgrade(11, 2)))
 			{
 				Assert.NotNull(run.Shown("PopupStageAlarm(Clone)/txtMessage"));
-				Assert.Equal(101, BattleManager.SELECT_STAGE);
+				Assert.Equal(1, BattleManager.SELECT_STAGE);
 				Assert.Equal("UnitLancelot(Clone)", Hero.name);
 				Assert.Equal(BattleManager.waveRoot.trSpawnPoint.position, Hero.position);
 				Assert.Equal(Hero.maxHP, Hero.hp);
@@ -101,7 +101,7 @@ public class BattleTests
 	{
 		using (var run = Battle())
 		{
-			// Wave 1 of stage 101: two goblins and an orc of level 1 at AREA_01.
+			// Wave 1 of stage 1: two goblins and an orc of level 1 at AREA_01.
 			Vector3 area = EngineLoop.Find("WaveRoot/AREA_01").transform.position;
 			Assert.Equal(new[] { "101", "101", "102" }, UnitMonster.mMonsterList.Select(m => m.dataRow.m_UniqueIndex).OrderBy(s => s));
 			Assert.All(UnitMonster.mMonsterList, m => Assert.InRange(Vector3.Distance(m.position, area), 0f, 100f));
@@ -118,10 +118,10 @@ public class BattleTests
 	[Fact]
 	public void B4_ABossWaveIsWarnedOfBeforeItsBossComes()
 	{
-		// Stage 103 (the third of the first group, open once 102 is cleared): its wave 2 is an ogre with an alert.
-		using (var run = Battle(() => { GameManager.STAGE.SetStageState(102, eSTAGE_STATE.CLEAR); PlayerPrefs.SetInt("SELECT_STAGE_LEVLE_0", 2); }))
+		// Stage 3 (the third of the first group, open once 2 is cleared): its wave 2 is an ogre with an alert.
+		using (var run = Battle(() => { GameManager.STAGE.SetStageState(2, eSTAGE_STATE.CLEAR); PlayerPrefs.SetInt("SELECT_STAGE_LEVLE_0", 2); }))
 		{
-			Assert.Equal(103, BattleManager.SELECT_STAGE);
+			Assert.Equal(3, BattleManager.SELECT_STAGE);
 			PlayUntil(run, () => run.Shown("warningBoss/txtWarning") != null);
 			Assert.Contains("\"Warning! A boss is coming!\"", run.Shown("warningBoss/txtWarning"));
 			Assert.Null(run.Find<UnitBoss>());
@@ -200,7 +200,7 @@ public class BattleTests
 			Assert.Contains("[result_clear]", run.Shown("PopupResult(Clone)/goClearMessage"));
 			Assert.Null(run.Shown("goClearWave/txtClearWave"));
 			Assert.Contains("\"6\"", run.Shown("PopupResult(Clone)/txtMonsterKill"));
-			Assert.True(GameManager.STAGE.IsClearStage(101));
+			Assert.True(GameManager.STAGE.IsClearStage(1));
 			run.Do("tap goTopRetry/btnExit", "wait 6");
 			Assert.Contains("\"25\"", run.Shown("PanelMain(Clone)/txtCoin"));
 			// Account exp: 50 for the clear and 20 for the waves past the first, of 100 for level 2.
@@ -224,7 +224,7 @@ public class BattleTests
 			Assert.Contains("[result_defeat]", run.Shown("PopupResult(Clone)/goDefeatMessage"));
 			Assert.Contains("\"1 / 2\"", run.Shown("goClearWave/txtClearWave"));
 			Assert.Contains("\"1/3\"", run.Shown("PopupResult(Clone)/txtDefeated"));
-			Assert.Equal(eSTAGE_STATE.DEFEAT, GameManager.STAGE.GetStageState(101));
+			Assert.Equal(eSTAGE_STATE.DEFEAT, GameManager.STAGE.GetStageState(1));
 		}
 	}
 
@@ -310,15 +310,15 @@ public class BattleTests
 			GameManager.BUILD.SetState(2, eBUILD_STATE.COMPLETE);
 			GameManager.BUILD.SetType(3, eBUILD_TYPE.POINT_BANK);
 			GameManager.BUILD.SetState(3, eBUILD_STATE.COMPLETE);
-			GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR);
-			GameManager.STAGE.SetStageState(101, "1", eSTAGE_STATE.CLEAR);
+			GameManager.STAGE.SetStageState(1, eSTAGE_STATE.CLEAR);
+			GameManager.STAGE.SetStageState(1, "1", eSTAGE_STATE.CLEAR);
 			GameManager.ACCOUNT.accountExp = 90;
 		}))
 		{
 			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			PlayUntil(run, () => run.Find<PopupResult>() != null);
 			run.Do("wait 8");
-			// 25 coins picked up, and 10 % (gold bank) + 5 % (Lancelot cleared stage 101) of them: 4.
+			// 25 coins picked up, and 10 % (gold bank) + 5 % (Lancelot cleared stage 1) of them: 4.
 			Assert.Contains("\"+15%\"", run.Shown("goBonusCoin/txtBonusCoin"));
 			Assert.Equal(29, GameManager.ACCOUNT.totalCoin);
 			// 70 exp and 10 % (point bank): 77, over the 100 of level 1.
@@ -330,14 +330,14 @@ public class BattleTests
 	[Fact]
 	public void ADefeatInTheLastWaveGivesTheWavesExpAndLeavesAClearedStageCleared()
 	{
-		using (var run = Battle(() => GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR)))
+		using (var run = Battle(() => GameManager.STAGE.SetStageState(1, eSTAGE_STATE.CLEAR)))
 		{
 			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
 			PlayUntil(run, () => BattleManager.wave == 2);
 			Die(run, "btnExit");
 			run.Do("tap PopupGameOver(Clone)/btnExit", "wait 3");
 			Assert.Equal(20, GameManager.ACCOUNT.accountExp);
-			Assert.Equal(eSTAGE_STATE.CLEAR, GameManager.STAGE.GetStageState(101));
+			Assert.Equal(eSTAGE_STATE.CLEAR, GameManager.STAGE.GetStageState(1));
 		}
 	}
 

@@ -272,9 +272,9 @@ public class BuildingTests
 		using (var run = GameRun.Garrison())
 		{
 			run.Do("tap UIBuildInfo(Clone)/btnLock #0", "wait 0.5");
-			Assert.Contains("Clear stage 101", run.Shown("PopupMessageBox(Clone)/txtMessage"));
+			Assert.Contains("Clear stage 1 ", run.Shown("PopupMessageBox(Clone)/txtMessage"));
 
-			GameManager.STAGE.SetStageState(101, eSTAGE_STATE.CLEAR);
+			GameManager.STAGE.SetStageState(1, eSTAGE_STATE.CLEAR);
 			run.ToGarrison().Do("tap btnUnLock #1", "wait 0.5");
 			Assert.Equal(eBUILD_STATE.BLANK, GameManager.BUILD.GetState(3));
 		}

@@ -27,7 +27,7 @@ public class GarrisonPopupTests
 			run.ToGarrison().Do("tap btnBattle", "tap uiStages/0/btnToggle", "tap uiDifficults/0/btnToggle",
 				"tap PopupStageSelect(Clone)/btnStart", "wait 3");
 			Assert.Equal(GameManager.SCENE_BATTLE, Active());
-			Assert.Equal(101, BattleManager.SELECT_STAGE);
+			Assert.Equal(1, BattleManager.SELECT_STAGE);
 			Assert.Equal(GameManager.MAX_ENERGY - 1, GameManager.GetEnergy());
 		}
 	}
@@ -131,7 +131,7 @@ public class GarrisonPopupTests
 	{
 		using (var run = new GameRun())
 		{
-			GameManager.STAGE.SetStageState(101, "1", eSTAGE_STATE.CLEAR);
+			GameManager.STAGE.SetStageState(1, "1", eSTAGE_STATE.CLEAR);
 			run.ToGarrison().Do("tap btnKingdomBonus");
 			Assert.Equal("5%", run.Text("txtBonusGold"));
 			Assert.Equal("0%", run.Text("txtBonusMat1"));
@@ -320,7 +320,7 @@ public class GarrisonPopupTests
 			Assert.NotNull(run.Shown("PopupCheat(Clone)/btnHide"));
 			Assert.DoesNotContain(run.Screen(), l => l.Contains("goCheatUI"));
 			Assert.Equal(7, GameManager.ACCOUNT.totalCoin);
-			Assert.False(GameManager.STAGE.IsClearStage(101));
+			Assert.False(GameManager.STAGE.IsClearStage(1));
 		}
 	}
 }
