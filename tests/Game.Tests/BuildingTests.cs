@@ -230,7 +230,7 @@ public class BuildingTests
 	[Fact]
 	public void UpgradeIsRefusedBelowItsKingdomLevelOrWithTooFewMaterialsAndNotOfferedAtTheTopLevel()
 	{
-		using (var run = GameRun.Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 1000); Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE); GameManager.BUILD.SetLevel(0, 2); }))
+		using (var run = GameRun.Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 1000); Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE); GameManager.BUILD.SetLevel(0, 10); }))
 		{
 			run.Do(Slot2Menu, "tap menuProduct/btnUpgrades", "wait 0.5");
 			Assert.Contains("Kingdom Lv.2", run.Shown("PopupUpgrade(Clone)/goFailLv/txtMessageLvFail02"));
