@@ -2,7 +2,8 @@ using UnityEngine;
 
 // The battle's touch stick, one finger. Touched and held still, the hero charges, and letting go fires
 // the charge shot (a short tap attacks once instead). Dragged away from where it touched, the hero runs
-// that way and attacks as it runs, aiming at the nearest monster in reach when it has one.
+// that way and attacks as it runs, aiming at the nearest monster in reach when it has one. With no finger
+// down the hero attacks that monster by itself, and stops when none is in reach.
 public class GameController : MonoBehaviour
 {
 	private enum eGESTURE
@@ -89,6 +90,7 @@ public class GameController : MonoBehaviour
 		if (false == down)
 		{
 			Release();
+			AutoAttack();
 			return;
 		}
 
@@ -148,6 +150,24 @@ public class GameController : MonoBehaviour
 		else if (gesture == eGESTURE.MOVE)
 		{
 			mUnit.OnMoveEnd();
+			mUnit.OnAttackEnd(mUnit.forward);
+		}
+	}
+
+	// Standing with no finger down: attacks the nearest monster in reach (the hero plays its idle attack), or ends
+	// the attack (a tap's attack is ended the next frame, once it has played).
+	private void AutoAttack()
+	{
+		if (null != mPlayer && BattleManager.gameState == eGAME_STATE.PALYING && mPlayer.AutoFocus())
+		{
+			if (false == mPlayer.HasFlag(UnitPlayer.eFlAG.ATTACK))
+			{
+				mUnit.OnAttackStart();
+			}
+			mUnit.OnAttack(Aim(mUnit.forward));
+		}
+		else if (false == mTapAttack)
+		{
 			mUnit.OnAttackEnd(mUnit.forward);
 		}
 	}

@@ -64,10 +64,10 @@ public class BattleModeTests
 	[Fact]
 	public void B5_TheLastMinuteIsWarnedAndThenAngryMonstersComeAndTheApocalypseFiresAtTheHero()
 	{
-		// The trial's three minutes, the hero standing among the monsters.
+		// The trial's three minutes, the hero holding a charge among the monsters (it shoots not).
 		using (var run = Trial(GameRun.Garrison()))
 		{
-			run.Do(Alarm, "wait 118");
+			run.Do(Alarm, "touch 640 360", "wait 118");
 			Assert.Null(run.Shown("warningTime/spText"));
 			run.Do("wait 3");
 			Assert.Contains("[warning_apocalypse_1]", run.Shown("warningTime/spText"));

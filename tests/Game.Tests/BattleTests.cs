@@ -21,7 +21,7 @@ public class BattleTests
 	static UnitPlayer Hero { get { return (UnitPlayer)BattleManager.player; } }
 
 	// About a second of play as a player would: pick a level-up card, walk to a dropped item once the wave is
-	// down, or stand and shoot (the finger dragged out and back, so the hero keeps still and aims by itself).
+	// down, or stand with the finger lifted (the hero shoots by itself).
 	static void Step(GameRun run)
 	{
 		if (PopupLevelUpNor.instance.isShow) { run.Do("tap PopupLevelUpNor/listCard/spSelect", "wait 3"); return; }
@@ -33,7 +33,7 @@ public class BattleTests
 			Walk(run, item.transform.position);
 			return;
 		}
-		run.Do("touch 640 360", "drag 680 360", "drag 640 360", "wait 1", "release");
+		run.Do("wait 1");
 	}
 
 	// A short run toward a point of the field (up the screen is away from the camera, +z).
@@ -43,9 +43,11 @@ public class BattleTests
 		run.Do("touch 640 360", string.Format(CultureInfo.InvariantCulture, "drag {0} {1}", 640 + d.x, 360 + d.z), "wait 0.3", "release");
 	}
 
-	// Plays until the condition holds (at most some game minutes), or only waits (the hero left to the monsters).
+	// Plays until the condition holds (at most some game minutes), or only waits with the finger held down, where
+	// it stays (the hero charges and shoots not: it is left to the monsters).
 	internal static void PlayUntil(GameRun run, System.Func<bool> done, bool fight = true)
 	{
+		if (!fight) run.Do("touch 640 360");
 		for (int i = 0; i < 150 && !done(); i++)
 			if (fight) Step(run);
 			else run.Do("wait 1");
@@ -131,7 +133,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B6_TheHeroRunsWhereTheFingerDragsAndAHeldFingerChargesAShot()
+	public void B6_TheHeroRunsWhereTheFingerDragsAHeldFingerChargesAShotAndALiftedOneLeavesItShooting()
 	{
 		using (var run = Battle())
 		{
@@ -143,6 +145,9 @@ public class BattleTests
 			run.Do("release", "wait 0.1");
 			// Lancelot's full charge: a fan of five skill bullets.
 			Assert.Equal(5, Object.FindObjectsOfType<BulletLancelotS>().Length);
+			// The finger lifted, the hero stands and shoots the monsters that come into its reach.
+			Assert.Equal(0, (int)BattleManager.point);
+			PlayUntil(run, () => BattleManager.point > 0);
 		}
 	}
 
@@ -166,8 +171,11 @@ public class BattleTests
 		{
 			UnitMonster orc = UnitMonster.mMonsterList.First(m => m.dataRow.m_UniqueIndex == "102");
 			int orcHp = orc.hp;
-			PlayUntil(run, () => orc.hp < orcHp && Hero.shield < Hero.maxShield);
+			PlayUntil(run, () => Hero.shield < Hero.maxShield, false);
 			Assert.Equal(Hero.maxHP, Hero.hp);
+			// The finger lifted, the hero shoots back.
+			run.Do("release");
+			PlayUntil(run, () => orc.hp < orcHp);
 		}
 	}
 
@@ -276,6 +284,8 @@ public class BattleTests
 				run.Do("tap PopupGameOver(Clone)/btnContinueCoin", "wait 12");
 			}
 			Die(run, "btnContinueCash");
+			// The popup hides the free revival on its first frame.
+			run.Do("wait 0.1");
 			Assert.Null(run.Shown("PopupGameOver(Clone)/btnContinueCoin"));
 			run.Do("tap PopupGameOver(Clone)/btnContinueCash", "wait 1");
 			Assert.Equal(Hero.maxHP, Hero.hp);
