@@ -202,8 +202,10 @@ public class BattleModeTests
 			Assert.Equal(5, Hero.GetLevel(eLEVEL_TYPE.ATTACK));
 			Assert.All(UnitMonster.mMonsterList, m => Assert.Equal(0, m.GetLevel(eLEVEL_TYPE.ATTACK)));
 			BattleTests.PlayUntil(run, () => run.Find<PopupResult>() != null);
-			run.Do("wait 3");
+			run.Do("wait 8");
 			Assert.Contains("[result_clear]", run.Shown("PopupResult(Clone)/goClearMessage"));
+			// The result counts the coins the account received: those left on the ground stay there.
+			Assert.Contains("\"" + GameManager.ACCOUNT.totalCoin + "\"", run.Shown("PopupResult(Clone)/txtGainCoin"));
 			Assert.True(GameManager.STAGE.IsClearStage(BattleManager.EXPERIENCE_STAGE));
 			Assert.Equal(GameManager.MAX_ENERGY, GameManager.GetEnergy());
 			Assert.Equal("1", BattleManager.SELECT_CHARACTER);
