@@ -101,7 +101,7 @@ public class BattleTests
 	[Fact]
 	public void B4_EachWaveSpawnsItsMonstersAtItsArea()
 	{
-		using (var run = Battle())
+		using (var run = Battle(() => BuildingTests.Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.CONSTRUCT)))
 		{
 			// Wave 1 of stage 1: two goblins and an orc of level 1 at AREA_01.
 			Vector3 area = EngineLoop.Find("WaveRoot/AREA_01").transform.position;
@@ -110,6 +110,8 @@ public class BattleTests
 			Assert.All(UnitMonster.mMonsterList, m => Assert.Equal(1, m.GetLevel(eLEVEL_TYPE.ATTACK)));
 			Assert.Equal(1, BattleManager.wave);
 			PlayUntil(run, () => BattleManager.wave == 2);
+			// A building under construction advances a wave with them.
+			Assert.Equal(1, GameManager.BUILD.GetWave(2));
 			// Wave 2 waits for the field to be empty, then brings three goblins.
 			run.Do("wait 1");
 			Assert.Equal(3, UnitMonster.referenceCount);
