@@ -1,6 +1,6 @@
 // The start's prefab contents for the garrison's popups: the stage choice's stage and difficulty entries (radio groups)
 // and energy pips, the cheat popup's controls inside its hidden group, the garrison tutorial's background that closes it,
-// and the option popup's language buttons.
+// and the option popup's Game Center toggle in its group and language buttons.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -15,11 +15,21 @@ public static partial class Scenes
 			// One entry a stage group of Data_Stage_Info (15), one a difficulty (3 stages a group).
 			// Each list's toggles are one radio group.
 			popup.uiStages = new List<PopupStageSelect.UIStage>();
+			// A stage's NEW dot and lock show by their sprites; a difficulty's unlock text sits in its lock.
 			for (int i = 0; i < 15; ++i)
-				popup.uiStages.Add(new PopupStageSelect.UIStage { btnToggle = Radio(go.transform, "uiStages", i, 1) });
+			{
+				var stage = new PopupStageSelect.UIStage { btnToggle = Radio(go.transform, "uiStages", i, 1) };
+				stage.spNew = Sprite(stage.btnToggle.transform.parent, "spNew", "ico_new");
+				stage.spLock = Sprite(stage.btnToggle.transform.parent, "spLock", "ico_lock");
+				popup.uiStages.Add(stage);
+			}
 			popup.uiDifficults = new List<PopupStageSelect.UIDifficult>();
 			for (int i = 0; i < 3; ++i)
-				popup.uiDifficults.Add(new PopupStageSelect.UIDifficult { btnToggle = Radio(go.transform, "uiDifficults", i, 2) });
+			{
+				var difficult = new PopupStageSelect.UIDifficult { btnToggle = Radio(go.transform, "uiDifficults", i, 2) };
+				Nest(difficult, difficult.btnToggle.transform.parent, "goLock", "txtUnlockText");
+				popup.uiDifficults.Add(difficult);
+			}
 			EnergyPips(Field(popup, "goEnergyFill"));
 		});
 		EngineLoop.RegisterPrefab("PopupCheat", go => {
@@ -33,6 +43,7 @@ public static partial class Scenes
 			Child<UIButton>(go.transform, "bgContinue").onClick.Add(new EventDelegate(go.GetComponent<PopupTutorialGarrison>(), "Hide"));
 		});
 		EngineLoop.RegisterPrefab("PopupOption", go => {
+			Nest(go.GetComponent<PopupOption>(), "goGameCenterLogin", "btnGameCenter");
 			var grid = Child<UIGrid>(go.transform, "gridLanguage");
 			go.GetComponent<PopupOption>().gridLanguage = grid;
 			foreach (SHString.eLocalize language in System.Enum.GetValues(typeof(SHString.eLocalize)))

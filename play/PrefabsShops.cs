@@ -1,6 +1,6 @@
-// Prefab contents of the shops (weapon and armour shop and its list item, colosseum medal shop, paid popup): the medal
-// shop's slots, and the groups that the code shows and hides holding the objects placed in them, so hiding a group
-// hides them.
+// Prefab contents of the shops (weapon and armour shop and its list item, colosseum medal shop, cash shop, paid popup):
+// the medal shop's slots, and the groups that the code shows and hides holding the objects placed in them, so hiding a
+// group hides them.
 using UnityEngine;
 
 public static partial class Scenes
@@ -35,6 +35,9 @@ public static partial class Scenes
 				Nest(item, "goProduct", "txtItemName", "txtPrice", "spIcon");
 				shop.mItemList.Add(item);
 			}
+		});
+		EngineLoop.RegisterPrefab("PopupCashShop", go => {
+			Nest(go.GetComponent<PopupCashShop>(), "goNotice", "txtClearAds");
 		});
 		EngineLoop.RegisterPrefab("PopupPaid", go => {
 			var paid = go.GetComponent<PopupPaid>();

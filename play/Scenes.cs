@@ -95,20 +95,25 @@ public static partial class Scenes
 
 	// Puts the objects of the named fields under the object of the group field, each a child named after its field
 	// carrying the field's type.
-	static void Nest(Component c, string group, params string[] fields)
+	static void Nest(Component c, string group, params string[] fields) { Nest(c, c.transform, group, fields); }
+
+	// The same for the fields of a list's entry (a plain class), whose objects sit under at.
+	static void Nest(object c, Transform at, string group, params string[] fields)
 	{
-		Transform g = Field(c, group).transform;
+		Transform g = Field(c, at, group).transform;
 		foreach (string f in fields)
-			Field(c, f).transform.SetParent(g, false);
+			Field(c, at, f).transform.SetParent(g, false);
 	}
 
-	// The object of a field of c: made (a child of c named after the field, carrying its type) if it is still empty.
-	static GameObject Field(Component c, string name)
+	static GameObject Field(Component c, string name) { return Field(c, c.transform, name); }
+
+	// The object of a field of c: made (a child of at named after the field, carrying its type) if it is still empty.
+	static GameObject Field(object c, Transform at, string name)
 	{
 		FieldInfo f = c.GetType().GetField(name);
 		var value = f.GetValue(c) as UnityEngine.Object;
 		if (value != null) return value is GameObject ? (GameObject)value : ((Component)value).gameObject;
-		GameObject go = Group(c.transform, name);
+		GameObject go = Group(at, name);
 		f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)go : go.AddComponent(f.FieldType));
 		return go;
 	}
