@@ -58,7 +58,7 @@ public class Device
 			break;
 		case "type":
 			if (UIInput.selection == null) output.WriteLine("no text field selected: tap one first");
-			else UIInput.selection.value += rest;
+			else UIInput.selection.value = rest;
 			EngineLoop.Frame();
 			break;
 		case "wait":
@@ -125,10 +125,16 @@ public class Device
 			if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) shown += " [" + sprite.spriteName + "]";
 		foreach (UIToggle toggle in go.GetComponents<UIToggle>())
 			shown += toggle.value ? " <on>" : " <off>";
+		// A tap does something where a handler listens and no button of the object is disabled (UIButton.isEnabled).
+		bool tap = false, enabled = true;
 		foreach (UIEventListener listener in go.GetComponents<UIEventListener>())
-			if (listener.onClick != null) shown += " (tap)";
+			tap |= listener.onClick != null;
 		foreach (UIButton button in go.GetComponents<UIButton>())
-			if (button.onClick.Count > 0) shown += " (tap)";
+		{
+			tap |= button.onClick.Count > 0;
+			enabled &= button.isEnabled;
+		}
+		if (tap && enabled) shown += " (tap)";
 		if (shown.Length > 0) lines.Add(EngineLoop.PathOf(go) + shown);
 		foreach (Transform child in go.transform)
 			Collect(child.gameObject, lines);
