@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static void RegisterPrefab(string name, Action<GameObject> build) { Placeholders.prefabBuilders[name] = build; }
 
 		// Resets the whole world (objects, scenes, time, input, frame count, saved values reloaded, the SDK stand-ins' sign-in
-		// and push session) and loads firstScene.
+		// and push session), seeds Random from the clock as the engine draws anew each launch, and loads firstScene.
 		public static void Start(string firstScene)
 		{
 			Lifecycle.ResetWorld();
@@ -38,7 +38,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
-			Random.InitState(0);
+			Random.InitState((int)DateTime.UtcNow.Ticks);
 			posts.Clear();
 			exceptions.Clear();
 			quit = false;

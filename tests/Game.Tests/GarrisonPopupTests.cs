@@ -300,7 +300,8 @@ public class GarrisonPopupTests
 			PopupManager.ActivePopup<PopupRandomCoin>(PopupBase.EMPTY);
 			run.Do("wait 0.2");
 			int shown = int.Parse(run.Text("PopupRandomCoin(Clone)/txtCoin"));
-			Assert.InRange(shown, 100, 9999);
+			// PopupRandomCoin's number is the least of three draws, one a sine of 0..1 times 100..9999: 0 to 9999.
+			Assert.InRange(shown, 0, 9999);
 			run.Do("tap btnStop", "wait 0.2");
 			Assert.Equal(shown, GameManager.ACCOUNT.totalCoin);
 			Assert.NotNull(run.Shown("PopupRandomCoin(Clone)/btnClose"));
