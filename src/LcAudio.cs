@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's sound player: one object kept across scenes, made when first asked for (instance). It logs what it is
-/// asked to play and keeps the name of the BGM playing; the volumes are kept in PlayerPrefs.
+/// asked to play and keeps the name of the BGM playing; the volumes are kept in PlayerPrefs, and a volume set applies
+/// to what is playing.
 /// </summary>
 public class LcAudio : MonoBehaviourSingleton<LcAudio>
 {
@@ -14,13 +15,22 @@ public class LcAudio : MonoBehaviourSingleton<LcAudio>
 	public static float _VolumeBGM
 	{
 		get { return PlayerPrefs.GetFloat("VOLUME_BGM", 1f); }
-		set { PlayerPrefs.SetFloat("VOLUME_BGM", value); }
+		set
+		{
+			PlayerPrefs.SetFloat("VOLUME_BGM", value);
+			LcAudio playing = FindObjectOfType<LcAudio>();
+			if (playing != null && playing.bgmName != null) Debug.Log("[LcAudio] BGM " + playing.bgmName + " volume " + value);
+		}
 	}
 
 	public static float _VolumeFX
 	{
 		get { return PlayerPrefs.GetFloat("VOLUME_FX", 1f); }
-		set { PlayerPrefs.SetFloat("VOLUME_FX", value); }
+		set
+		{
+			PlayerPrefs.SetFloat("VOLUME_FX", value);
+			Debug.Log("[LcAudio] FX volume " + value);
+		}
 	}
 
 	/// <summary>
