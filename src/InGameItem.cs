@@ -1,8 +1,9 @@
 using UnityEngine;
 
 // An item dropped by a monster. The hero picks it up by coming near (anywhere with the ABSORB buff, and
-// once a stage or a holy war is cleared, as their clear waits for it; a trial's result shows at once): it goes
-// to the account at once and counts in the battle's gains. Coins count twice with the GOLD_BONUS buff.
+// once a stage or a holy war is cleared, as their clear waits for it; a trial's result shows at once, so its
+// items stay where they are): it goes to the account at once and counts in the battle's gains. Coins count
+// twice with the GOLD_BONUS buff.
 public class InGameItem : MonoBehaviour
 {
 	private const float PICKUP_RANGE = 30f;
@@ -20,6 +21,11 @@ public class InGameItem : MonoBehaviour
 		}
 
 		bool cleared = BattleManager.gameState == eGAME_STATE.CLEAR && (BattleManager.gameMode == eGAME_MODE.NORMAL || BattleManager.gameMode == eGAME_MODE.HOLYWAR);
+		if (BattleManager.gameState == eGAME_STATE.CLEAR && false == cleared)
+		{
+			return;
+		}
+
 		if (false == BattleManager.HaveBuff(eIN_GAME_BUFF.ABSORB) && false == cleared && Vector3.Distance(player.position, transform.position) > PICKUP_RANGE)
 		{
 			return;
