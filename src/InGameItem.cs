@@ -20,8 +20,8 @@ public class InGameItem : MonoBehaviour
 			return;
 		}
 
-		bool cleared = BattleManager.gameState == eGAME_STATE.CLEAR && (BattleManager.gameMode == eGAME_MODE.NORMAL || BattleManager.gameMode == eGAME_MODE.HOLYWAR);
-		if (BattleManager.gameState == eGAME_STATE.CLEAR && false == cleared)
+		bool cleared = BattleManager.gameState == eGAME_STATE.CLEAR;
+		if (cleared && BattleManager.gameMode != eGAME_MODE.NORMAL && BattleManager.gameMode != eGAME_MODE.HOLYWAR)
 		{
 			return;
 		}
