@@ -12,11 +12,12 @@ public static partial class Scenes
 	{
 		EngineLoop.RegisterPrefab("PopupStageSelect", go => {
 			var popup = go.GetComponent<PopupStageSelect>();
-			// One entry a stage group of Data_Stage_Info (15), one a difficulty (3 stages a group).
+			// One entry a stage group of Data_Stage_Info, one a difficulty (3 stages a group).
 			// Each list's toggles are one radio group.
 			popup.uiStages = new List<PopupStageSelect.UIStage>();
 			// A stage's NEW dot and lock show by their sprites; a difficulty's unlock text sits in its lock.
-			for (int i = 0; i < 15; ++i)
+			int groups = TableManager._DATA_STAGE_INFO.m_Data.Values.Max(row => row.m_StageGroup);
+			for (int i = 0; i < groups; ++i)
 			{
 				var stage = new PopupStageSelect.UIStage { btnToggle = Radio(go.transform, "uiStages", i, 1) };
 				stage.spNew = Sprite(stage.btnToggle.transform.parent, "spNew", "ico_new");
