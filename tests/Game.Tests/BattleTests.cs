@@ -6,13 +6,10 @@ using Xunit;
 // The battle from its loading to its result (jobs B1, B2, B4, B6, B7, B8, B11, B12), from the garrison.
 public class BattleTests
 {
-	// The first stage chosen in the garrison of a seeded save and loaded, up to its alarm. Its draws (where the monsters
-	// come, hits, drops, level-up cards) are fixed, so that each test plays the same battle.
+	// The first stage chosen in the garrison of a seeded save and loaded, up to its alarm.
 	internal static GameRun Stage(System.Action seed = null)
 	{
-		GameRun run = GameRun.Garrison(seed);
-		Random.InitState(0);
-		return run.Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
+		return GameRun.Garrison(seed).Do("tap btnBattle", "wait 1", "tap btnStart", "wait 8");
 	}
 
 	// The same with its alarm closed.

@@ -71,12 +71,15 @@ public class GameRun : IDisposable
 		return this;
 	}
 
-	// A save that seed sets up (on this run's own save folder) before the start, in the garrison.
+	// A save that seed sets up (on this run's own save folder) before the start, in the garrison. Its draws from there
+	// (shop stock, where the monsters come, hits, drops, level-up cards) are fixed, so that each test plays the same game.
 	public static GameRun Garrison(Action seed = null)
 	{
 		var run = new GameRun();
 		if (seed != null) seed();
-		return run.ToGarrison();
+		run.ToGarrison();
+		UnityEngine.Random.InitState(0);
+		return run;
 	}
 
 	public void Dispose()
