@@ -17,6 +17,7 @@ public static class CloudManager
 
 	public static void SaveToCloud()
 	{
+		AnalyticsManager.Save(true);
 		var values = new Dictionary<string, object>();
 		foreach (string entry in EncryptedPlayerPrefs.GetKeys())
 		{
@@ -29,7 +30,12 @@ public static class CloudManager
 		byte[] data = Encoding.UTF8.GetBytes(Json.Serialize(values));
 
 		Open(meta => PlayGamesPlatform.Instance.SavedGame.CommitUpdate(meta, new SavedGameMetadataUpdate.Builder().Build(), data,
-			(status, m) => Debug.Log("[CloudManager] save " + status + ", " + values.Count + " values")));
+			(status, m) =>
+			{
+				Debug.Log("[CloudManager] save " + status + ", " + values.Count + " values");
+				if (status == SavedGameRequestStatus.Success)
+					AnalyticsManager.Save(false);
+			}));
 	}
 
 	/// <summary>
@@ -37,6 +43,7 @@ public static class CloudManager
 	/// </summary>
 	public static void LoadFromCloud()
 	{
+		AnalyticsManager.Load(true);
 		Open(meta => PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(meta, (status, data) =>
 		{
 			var values = status == SavedGameRequestStatus.Success ? Json.Deserialize(Encoding.UTF8.GetString(data)) as Dictionary<string, object> : null;
@@ -54,6 +61,7 @@ public static class CloudManager
 			}
 			GameManager.CHARACTER.upgradeSerialize = EncryptedPlayerPrefs.GetString("UPGRADE_POINT");
 			PlayerPrefs.Save();
+			AnalyticsManager.Load(false);
 			UnityEngine.SceneManagement.SceneManager.LoadScene(GameManager.SCENE_TITLE);
 		}));
 	}

@@ -107,6 +107,10 @@ public class GameController : MonoBehaviour
 		if (mGesture == eGESTURE.CHARGE && distance > DEAD_ZONE * size)
 		{
 			mGesture = eGESTURE.MOVE;
+			if (mUnit.chargeLevel > 0)
+			{
+				BattleManager.ChargeShotCountUp();
+			}
 			mUnit.OnChargeEnd(Aim(dir));
 			mUnit.OnMoveStart();
 			mUnit.OnAttackStart();
@@ -145,6 +149,10 @@ public class GameController : MonoBehaviour
 				mUnit.OnAttackStart();
 				mUnit.OnAttack(Aim(mUnit.forward));
 				mTapAttack = true;
+			}
+			else
+			{
+				BattleManager.ChargeShotCountUp();
 			}
 		}
 		else if (gesture == eGESTURE.MOVE)

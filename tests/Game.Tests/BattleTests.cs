@@ -147,6 +147,7 @@ public class BattleTests
 			run.Do("release", "wait 0.1");
 			// Lancelot's full charge: a fan of five skill bullets.
 			Assert.Equal(5, Object.FindObjectsOfType<BulletLancelotS>().Length);
+			Assert.Equal(1, BattleManager.chargeShotCount);
 			// The finger lifted, the hero stands and shoots the monsters that come into its reach.
 			Assert.Equal(0, (int)BattleManager.point);
 			PlayUntil(run, () => BattleManager.point > 0);
