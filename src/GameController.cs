@@ -107,11 +107,7 @@ public class GameController : MonoBehaviour
 		if (mGesture == eGESTURE.CHARGE && distance > DEAD_ZONE * size)
 		{
 			mGesture = eGESTURE.MOVE;
-			if (mUnit.chargeLevel > 0)
-			{
-				BattleManager.ChargeShotCountUp();
-			}
-			mUnit.OnChargeEnd(Aim(dir));
+			EndCharge(Aim(dir));
 			mUnit.OnMoveStart();
 			mUnit.OnAttackStart();
 		}
@@ -142,17 +138,11 @@ public class GameController : MonoBehaviour
 
 		if (gesture == eGESTURE.CHARGE)
 		{
-			bool tap = mUnit.chargeLevel == 0;
-			mUnit.OnChargeEnd(Aim(mUnit.forward));
-			if (tap)
+			if (false == EndCharge(Aim(mUnit.forward)))
 			{
 				mUnit.OnAttackStart();
 				mUnit.OnAttack(Aim(mUnit.forward));
 				mTapAttack = true;
-			}
-			else
-			{
-				BattleManager.ChargeShotCountUp();
 			}
 		}
 		else if (gesture == eGESTURE.MOVE)
@@ -160,6 +150,19 @@ public class GameController : MonoBehaviour
 			mUnit.OnMoveEnd();
 			mUnit.OnAttackEnd(mUnit.forward);
 		}
+	}
+
+	// Ends the charge: one with a level fires its shot and counts as a charge shot; answers whether it had one (a tap
+	// has none).
+	private bool EndCharge(Vector3 dir)
+	{
+		bool charged = mUnit.chargeLevel > 0;
+		if (charged)
+		{
+			BattleManager.ChargeShotCountUp();
+		}
+		mUnit.OnChargeEnd(dir);
+		return charged;
 	}
 
 	// Standing with no finger down: attacks the nearest monster in reach (the hero plays its idle attack), or ends

@@ -20,8 +20,7 @@ public class UICenterOnChild : MonoBehaviour
 			Vector4 clip = panel.baseClipRegion;
 			Vector2 co = panel.clipOffset;
 			Vector3 offset = pt.InverseTransformPoint(target.position) - new Vector3(clip.x + co.x, clip.y + co.y, 0f);
-			// The scroll view moves sideways only.
-			offset.y = 0f;
+			if (!view.canMoveVertically) offset.y = 0f;
 			offset.z = 0f;
 			pt.localPosition = pt.localPosition - offset;
 			panel.clipOffset = co + new Vector2(offset.x, offset.y);
