@@ -736,6 +736,8 @@ public class BaseUnit : MonoBehaviour
 	public void ClearItemTable()
 	{
 		mItemRow = new Data_Cha_ItemRow();
+		mItemLevelValues.Clear();
+		mItemRankValues.Clear();
 	}
 
 	public void AddItemTable(DataItem item)
@@ -789,8 +791,12 @@ public class BaseUnit : MonoBehaviour
 			return;
 		}
 
-		base.StopCoroutine(coDamagedColor());
-		base.StartCoroutine(coDamagedColor());
+		if (null != mDamagedColor)
+		{
+			base.StopCoroutine(mDamagedColor);
+		}
+		mDamagedColor = coDamagedColor();
+		base.StartCoroutine(mDamagedColor);
 	}
 
 	public virtual void TakeHeal(int value)
@@ -962,7 +968,14 @@ public class BaseUnit : MonoBehaviour
 
 		playAnimationName = key;
 
-		animation.Play(key);
+		if (QueueMode.PlayNow == mode)
+		{
+			animation.Play(key);
+		}
+		else
+		{
+			animation.PlayQueued(key, mode);
+		}
 	}
 
 	// 애니메이션 스피드 조절.
@@ -997,7 +1010,7 @@ public class BaseUnit : MonoBehaviour
 		}
 
 		int frame = (int)(clip.length * clip.frameRate);
-		animation[name].speed = frame / clip.frameRate * sec;
+		animation[name].speed = frame / clip.frameRate / sec;
 	}
 	#endregion
 
@@ -1062,6 +1075,7 @@ public class BaseUnit : MonoBehaviour
 	//--------------------------------------------------------
 	#region 이펙트
 	//--------------------------------------------------------
+	private IEnumerator mDamagedColor = null;
 	private IEnumerator coDamagedColor()
 	{
 		SetColor(Color.white);

@@ -324,7 +324,7 @@ public class BattleScene : MonoBehaviour
 			player.hp = player.maxHP;
 		}
 
-		yield return coCheckForLevelUp();
+		StartCoroutine(coCheckForLevelUp());
 	}
 
 	private IEnumerator coCheckForGameOver()

@@ -39,9 +39,8 @@ public class BulletMordredN : BaseBullet
         // 마킹 대상에 크리티컬시 3배
         if(damageParam.isCritical && owner.specialPointValue > Random.Range(0,100))
         {
-            // Adds three times the current damage, so the total becomes four times it: 168 becomes
-            // 672.
-            damageParam.damage += Mathf.CeilToInt(damageParam.damage * 3);
+            // Three times the current damage: 168 becomes 504.
+            damageParam.damage *= 3;
         }
 
 		target.TakeDamage(damageParam);

@@ -55,7 +55,7 @@ public class BulletMordredS : BaseBullet
 		// 마킹 대상에 크리티컬시 3배
 		if (damageParam.isCritical && owner.specialPointValue > Random.Range(0, 100))
 		{
-			damageParam.damage += Mathf.CeilToInt(damageParam.damage * 3);
+			damageParam.damage *= 3;
 		}
 
 		target.TakeDamage(damageParam);

@@ -734,13 +734,13 @@ public class GameManager {
             
             while(true) {
                 Data_AccountLevelRow row = TableManager._DATA_ACCOUNTLEVEL.GetRow(accountLevel);
-                if(row == null || row.m_AccountEXP == 0) break;
+                if(row == null || row.m_AccountEXP == 0) { accountExp = result; break; }
 
                 if(result >= row.m_AccountEXP) {
-                   result -= row.m_AccountEXP;
-
                     Data_AccountLevelRow nextRow = TableManager._DATA_ACCOUNTLEVEL.GetRow(accountLevel+1);
-                    if(nextRow == null) break;
+                    if(nextRow == null) { accountExp = result; break; }
+
+                   result -= row.m_AccountEXP;
                     accountLevel++;
                     
                     
@@ -764,7 +764,7 @@ public class GameManager {
         /// </summary>
         public static bool HaveAccountReward(int lv) {
             string str = AccountRewradData;
-            return !(str.Contains("/" + lv));
+            return !((str + "/").Contains("/" + lv + "/"));
         }
 
 

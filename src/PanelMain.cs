@@ -159,8 +159,6 @@ public class PanelMain : PanelBase
 			isFreeAdsRefresh = false;
 		});
 
-		btnFreeCoin.SetActive(SDKManager.MOPUB.rewardedVideoState == SDKManager.MOPUB.eSTATE.LOADED);
-
 		btnCash.SetEventOnClick((go)=>
 		{
 			PopupManager.ActivePopup<PopupCashShop>(new PopupCashShop.Params(eCASH_SHOP_TYPE.CASH));
@@ -281,6 +279,10 @@ public class PanelMain : PanelBase
 		UpdateTotalCoin();
 		UpdateEnergy();
 		UpdateSocialMenu();
+
+		// Until the free video is first offered, its button shows whenever one has loaded.
+		if (isFreeAdsRefresh)
+			btnFreeCoin.SetActive(SDKManager.MOPUB.rewardedVideoState == SDKManager.MOPUB.eSTATE.LOADED);
 
 		base.Update();
 	}

@@ -26,6 +26,7 @@ public class PanelTitle : PanelBase
 			}
 		});
 
+		btnStart.SetActive(false);
 		StartCoroutine(coShowOpenningButton());
 
 	}
@@ -53,6 +54,8 @@ public class PanelTitle : PanelBase
 				PopupManager.ActivePopup<PopupAccessTermsGlobal>(PopupBase.EMPTY);
 			break;
 		}
+
+		btnStart.SetActive(true);
 	}
 
 	protected override void OnShow(PanelParam param)

@@ -231,7 +231,7 @@ public class PopupCharacterSelect : PopupBase
 			if (shopA == null ||
 				shopB == null)
 			{
-				return -1;
+				return (shopA == null).CompareTo(shopB == null);
 			}
 
 			return shopA.m_Order.CompareTo(shopB.m_Order);

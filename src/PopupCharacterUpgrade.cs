@@ -225,7 +225,7 @@ public class PopupCharacterUpgrade : PopupBase
         {
             btnUpgrade.isEnabled = false;
             txtResetPrice.text = "0";
-            txtNextLevel.text = "-";
+            txtNextUpgradePoint.text = "-";
 
             goUpgradeEnable.SetActive(false);
             goUpgradeDisable.SetActive(true);

@@ -72,6 +72,7 @@ public class PopupColosseumShop : PopupBase
 			// Stock is redrawn and cash tracked only when the cash charge succeeds; a failed
 			// charge leaves the shop as it was.
 			if( GameManager.UseCash( GameManager.REFRESH_PRICE ) ) {
+				mSelectItem = null;
 				UpdateShopList( true );
 				AnalyticsManager.GemTrackingUse(GameManager.REFRESH_PRICE, eTRACKING_TYPE.shopRefresh, eTRACKING_ID.refreshColosseumShop );
 			}

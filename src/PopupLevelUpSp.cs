@@ -52,7 +52,7 @@ public class PopupLevelUpSp : MonoBehaviour {
             }
 
             if (mQueue.Count <= listCard.Count) {
-                Hide();     // 項目がなかったり少数の場合は表示しない.
+                isShow = false;     // 項目がなかったり少数の場合は表示しない.
                 return;
             }
 

@@ -92,7 +92,7 @@ public class PopupResult : PopupBase
         btnRetry1.SetEventOnClick((go) =>
         {
             int enegry = GameManager.GetEnergy();
-            if (enegry == 0)
+            if (enegry < BattleManager.stageInfoRow.m_Energy)
             {
                 // 광고보기로 에너지 회복.
                 PopupManager.ActivePopup<PopupADEnergyCharge>();
@@ -418,7 +418,7 @@ public class PopupResult : PopupBase
 
         yield return new WaitForEndOfFrame();
 
-        yield return coCountFX();
+        StartCoroutine(coCountFX());
     }
 
     IEnumerator coEffect()

@@ -278,7 +278,7 @@ public class PopupStageSelect : PopupBase
          uiStages[i].txtName.text = STR.To("STAGE_TITLE_", i + 1);
          bool isNew = false;
          var lockCount = 0;
-         var stageCount = mGroupToList[i].Count;
+         var stageCount = mGroupToList.ContainsKey(i) ? mGroupToList[i].Count : 0;
          for (var j = 0; j < stageCount; j++)
          {
             var data = mGroupToList[i][j];

@@ -376,12 +376,11 @@ public class PopupWeaponShop : PopupBase
 					tableData = normalTable;
 				}
 
-				// But, Table is Empty
-				if( tableData._Count == 0 ) {
-					continue;
+				// But, Table is Empty: the slot is left empty (no item has index 0)
+				int index = 0;
+				if( tableData._Count != 0 ) {
+					index = tableData.GetRandom();
 				}
-
-				int index = tableData.GetRandom();
 				int bouns = GetRandomBouns( i );
 
 				dct.Add( "key_itemidx"+i, index );

@@ -338,9 +338,9 @@ public class SDKManager : MonoBehaviour
                 {
                     mEventInterstitial(eADS_RESULT.FAILED);
                 }
-            }
 
-            requestInterstitialAd();
+                requestInterstitialAd();
+            }
         }
 
         public static eSTATE rewardedVideoState
@@ -371,9 +371,9 @@ public class SDKManager : MonoBehaviour
                 {
                     mEventRewardedVideo(eADS_RESULT.FAILED);
                 }
-            }
 
-            requestRewardedVideo();
+                requestRewardedVideo();
+            }
         }
 
         //---------------------------------------------------------
@@ -528,15 +528,18 @@ public class SDKManager : MonoBehaviour
 
             if (sendData != null)
             {
+                if (sendData.ContainsKey("ver") && Convert.ToString(sendData["ver"]) == BuildManager.instance.GAME_VERSION)
+                    return;
+
                 foreach (KeyValuePair<string, object> sendItem in sendData)
                 {
-                    if (sendItem.Key == "ver" && (string)sendItem.Value == BuildManager.instance.GAME_VERSION)
-                        return;
+                    if (sendItem.Key == "ver")
+                        continue;
 
                     PushGift pushGift = new PushGift();
                     pushGift.unique = giftUniqueIndex++;
                     int.TryParse(sendItem.Key, out pushGift.index);
-                    int.TryParse((string)sendItem.Value, out pushGift.count);
+                    int.TryParse(Convert.ToString(sendItem.Value), out pushGift.count);
 
                     SDKManager.giftList.Add(pushGift);
                 }
@@ -610,7 +613,7 @@ public class SDKManager : MonoBehaviour
         }
 
         yield return new WaitForSeconds(10);
-        yield return coUpdateInterstitial();
+        StartCoroutine(coUpdateInterstitial());
     }
     IEnumerator coUpdateRewardedVideo()
     {
@@ -629,7 +632,7 @@ public class SDKManager : MonoBehaviour
         }
 
         yield return new WaitForSeconds(10);
-        yield return coUpdateRewardedVideo();
+        StartCoroutine(coUpdateRewardedVideo());
 
     }
 

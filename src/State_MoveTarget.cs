@@ -25,7 +25,7 @@ public class State_MoveTarget : TFSM< State_MoveTarget >
         public int Compare( RaycastHit a, RaycastHit b )
         {
             if ( false == a.transform || false == b.transform ) {
-                return -1;
+                return ( false == a.transform ).CompareTo( false == b.transform );
             }
 
             float dist_A = Vector3.Distance( mPosition, a.transform.position );

@@ -17,7 +17,7 @@ public class TransformComparer : IComparer<RaycastHit>
     public int Compare(RaycastHit a, RaycastHit b)
     {
         if (!a.transform || !b.transform) {
-            return -1;
+            return (!a.transform).CompareTo(!b.transform);
         }
         
         float dista = Vector3.Distance(mPosition, a.transform.position);

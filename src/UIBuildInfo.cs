@@ -161,7 +161,7 @@ public class UIBuildInfo : MonoBehaviour
                 goRefreshFree.SetActive(isRefresh);
             }
         }
-        yield return coUpdateForSec();
+        StartCoroutine(coUpdateForSec());
     }
     private IEnumerator coWaitForReward(float delay)
     {
@@ -309,10 +309,13 @@ public class UIBuildInfo : MonoBehaviour
 
     // show/hide
     private bool isShowMenu = false;
+    private IEnumerator mHideMenu = null;
     private void ShowMenu()
     {
         if (isShowMenu) { this.HideMenu(); return; }
         isShowMenu = true;
+        // A hide still running would close the menu shown again.
+        if (null != mHideMenu) StopCoroutine(mHideMenu);
 
         if (mState == eBUILD_STATE.CONSTRUCT)
         {
@@ -350,32 +353,32 @@ public class UIBuildInfo : MonoBehaviour
 
         if (mState == eBUILD_STATE.CONSTRUCT)
         {
-            StopCoroutine(menuProgress.coHide());
-            StartCoroutine(menuProgress.coHide());
+            mHideMenu = menuProgress.coHide();
+            StartCoroutine(mHideMenu);
         }
         else
         switch (mType)
         {
             case eBUILD_TYPE.WEAPON_SHOP:
             case eBUILD_TYPE.ARMOR_SHOP:
-                StopCoroutine(menuStore.coHide());
-                StartCoroutine(menuStore.coHide());
+                mHideMenu = menuStore.coHide();
+                StartCoroutine(mHideMenu);
                 break;
             case eBUILD_TYPE.GOLD_BANK:
             case eBUILD_TYPE.POINT_BANK:
-                StopCoroutine(menuBonus.coHide());
-                StartCoroutine(menuBonus.coHide());
+                mHideMenu = menuBonus.coHide();
+                StartCoroutine(mHideMenu);
                 break;
             case eBUILD_TYPE.GRAIN_MILL:
             case eBUILD_TYPE.WOOD_MILL:
             case eBUILD_TYPE.IRON_WORKS:
             case eBUILD_TYPE.GEMSTONE_MINE:
-                StopCoroutine(menuProduct.coHide());
-                StartCoroutine(menuProduct.coHide());
+                mHideMenu = menuProduct.coHide();
+                StartCoroutine(mHideMenu);
                 break;
             case eBUILD_TYPE.COLOSSEUM:
-                StopCoroutine(menuColosseum.coHide());
-                StartCoroutine(menuColosseum.coHide());
+                mHideMenu = menuColosseum.coHide();
+                StartCoroutine(mHideMenu);
                 break;
         }
     }

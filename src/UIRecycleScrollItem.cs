@@ -19,9 +19,7 @@ public class UIRecycleScrollItem : MonoBehaviour
 		{ 
 			if( mIndex != value )
 			{
-				// The bound check reads mIndex before it is overwritten, so it compares the
-				// maximum against the outgoing index.
-				if( ( mMaxCount > mIndex ) && null != _EventIndexChanged )
+				if( ( mMaxCount > value ) && null != _EventIndexChanged )
 				{
 					_EventIndexChanged( gameObject, value );
 				}

@@ -93,11 +93,10 @@ public class UISkillCard : MonoBehaviour {
 		switch( type )
 		{
 		case eLEVEL_TYPE.ATTACK_SPEED: strformat = "{0:F2}"; break;
-		// Each part is capped at 100 on its own before they are added, so a base of 98 and a step
-		// of 5 show 98.0 and 103.0.
+		// Both values are capped at 100, so a base of 98 and a step of 5 show 98.0 and 100.0.
 		case eLEVEL_TYPE.CRI_CHANCE:
 			basevalue = Mathf.Min( basevalue, 100f );
-			v2 = Mathf.Min( v2, 100f );
+			v2 = Mathf.Min( v2, 100f - basevalue );
 			strformat = "{0:F1}"; break;
 		// Both parts are rounded up, so a base of 120.2 and a step of 4.1 show 121 and 126.
 		default:

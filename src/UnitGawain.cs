@@ -242,9 +242,9 @@ public class UnitGawain : UnitPlayer
 				yield return null;
 			}
 		}
-		// After the aura ends it waits a frame and runs itself again as a nested coroutine to
-		// watch for the next charge shot.
+		// After the aura ends it waits a frame and starts itself again to watch for the next
+		// charge shot.
 		yield return new WaitForEndOfFrame();
-		yield return coPlayFX();
+		StartCoroutine( coPlayFX() );
 	}
 }

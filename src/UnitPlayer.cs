@@ -398,7 +398,7 @@ public class UnitPlayer : BaseUnit
 
 		yield return new WaitForSeconds( 0.1f );
 
-		yield return coTextUI();
+		StartCoroutine( coTextUI() );
 	}
 
 	public override void TakeDamage ( DamageParam p )

@@ -406,6 +406,8 @@ public class WaveRoot : MonoBehaviour
 	protected IEnumerator coMakeMonster( int delay, Vector3 pos, Data_ChaRow chaRow, Data_StageRow stageRow, Data_MonGroupRow monRow )
 	{
 		mSpawnCount++;
+		if( monRow.m_Alert != 0 )
+			mBossSpawnCount++;
 		
 		for( int i=0; i<delay; ++i )
 		{
@@ -421,6 +423,8 @@ public class WaveRoot : MonoBehaviour
 		if( null == resource )
 		{
 			mSpawnCount--;
+			if( monRow.m_Alert != 0 )
+				mBossSpawnCount--;
 			Debug.Log( "resource not found : " + chaRow.m_Resource );
 			yield break;
 		}
@@ -430,7 +434,6 @@ public class WaveRoot : MonoBehaviour
             BattleManager.waveAlert = true;
             BattleManager.waveAlertIcon = monRow.m_AlertImage;
 
-			mBossSpawnCount++;
 			yield return new WaitForSeconds( 3.0f );
 			mBossSpawnCount--;
 		}

@@ -93,7 +93,8 @@ public class BattleModeTests
 			run.Do(Alarm, "wait 1");
 			Assert.Contains("\"Time bonus: more time for the stage.\"", run.Shown("buff1/txtItemComment"));
 			Assert.Contains("\"10\"", run.Shown("btnEnableCash1/txtCashCost"));
-			run.Do("tap btnEnableCash1", "tap PopupMessageBoxYN(Clone)/btnOK", "tap btnShowAds0", "tap btnShowAds2", "wait 1");
+			// A second video is there once the first has closed and another has loaded.
+			run.Do("tap btnEnableCash1", "tap PopupMessageBoxYN(Clone)/btnOK", "tap btnShowAds0", "wait 1", "tap btnShowAds2", "wait 1");
 			Assert.Equal(5, GameManager.ACCOUNT.totalCash);
 			Assert.Equal(3, run.Texts("txtEnable").Count);
 			run.Do("tap PopupReadyForBattle(Clone)/btnClose", "wait 1");
@@ -263,6 +264,12 @@ public class BattleModeTests
 			Assert.Equal(2, BattleManager.level);
 			Assert.DoesNotContain(PopupLevelUpSp.instance.listCard, c => c.mRow.m_UniqueIndex == picked.m_UniqueIndex);
 			Assert.False(PopupLevelUpNor.instance.isShow);
+			// With only as many left as there are cards, the next level-up deals none and the play goes on.
+			BattleManager.AddExp(BattleManager.nextExp - BattleManager.exp);
+			run.Do("tap PopupLevelUpSp/listCard/spSelect", "wait 4");
+			Assert.Equal(3, BattleManager.level);
+			Assert.False(PopupLevelUpSp.instance.isShow);
+			Assert.Equal(1f, Time.timeScale);
 		}
 	}
 }

@@ -47,6 +47,21 @@ public class GarrisonPopupTests
 		}
 	}
 
+	// A stage group that the table lacks keeps its entry locked, and the list shows.
+	[Fact]
+	public void AStageGroupTheTableLacksShowsLocked()
+	{
+		using (var run = new GameRun())
+		{
+			run.ToGarrison();
+			foreach (Data_Stage_InfoRow row in TableManager._DATA_STAGE_INFO.m_Data.Values.Where(r => r.m_StageGroup == 2).ToList())
+				TableManager._DATA_STAGE_INFO.m_Data.Remove(row.m_UniqueIndex);
+			run.Do("tap btnBattle");
+			Assert.NotNull(run.Shown("uiStages/1/spLock"));
+			Assert.Null(run.Shown("uiStages/0/spLock"));
+		}
+	}
+
 	// G8
 	[Fact]
 	public void TheHolyWarStartsAHolyWarStageForItsEnergy()

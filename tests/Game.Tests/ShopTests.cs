@@ -71,7 +71,7 @@ public class ShopTests
 	[Fact]
 	public void G18_AMedalItemIsBoughtWithMedalsAndSoldOut()
 	{
-		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); Money(medal: 100); }))
+		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); Money(cash: 10, medal: 100); }))
 		{
 			run.Do(MedalShop).Do("wait 1");
 			var item = run.Find<PopupColosseumShop>().mItemList[1];
@@ -83,6 +83,13 @@ public class ShopTests
 			Assert.Equal(had + item.dataRow.m_Count, GameManager.GetMaterial(got));
 			Assert.True(item.isSoldOut);
 			Assert.Contains("thank you.", run.Shown("PopupMessageBox(Clone)/txtMessage"));
+
+			// A slot chosen before a paid refresh is chosen no more: Buy then buys nothing.
+			int medals = GameManager.ACCOUNT.totalMedal;
+			run.Do("tap PopupMessageBox(Clone)/btnOK", "tap UIMedalListItem02/btnBG", "tap PopupColosseumShop(Clone)/btnRefresh",
+				"tap PopupShopRefresh(Clone)/btnOK", "wait 1", "tap PopupColosseumShop(Clone)/btnBuy", "wait 1");
+			Assert.Equal(10 - GameManager.REFRESH_PRICE, GameManager.ACCOUNT.totalCash);
+			Assert.Equal(medals, GameManager.ACCOUNT.totalMedal);
 		}
 	}
 

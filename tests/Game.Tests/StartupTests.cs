@@ -139,7 +139,10 @@ public class StartupTests
 			PlayerPrefs.Save();
 			try
 			{
-				run.Start().Do("wait 3", "key Escape", "wait 0.1", "tap btnCancel");
+				// A tap on the title before the terms come up starts nothing.
+				run.Start().Do("wait 1", "tap btnStart", "wait 2");
+				Assert.NotNull(run.Find<PanelTitle>());
+				run.Do("key Escape", "wait 0.1", "tap btnCancel");
 				Assert.EndsWith("<off>", run.Shown("PopupAccessTerms(Clone)/tgAccess0"));
 				Assert.Contains("개인정보 처리방침", run.Shown("viewPrivacyPolicy/prefabTextItem(Clone)"));
 				Assert.Contains("이용약관", run.Shown("viewTermsOfService/prefabTextItem(Clone)"));
