@@ -968,14 +968,7 @@ public class BaseUnit : MonoBehaviour
 
 		playAnimationName = key;
 
-		if (QueueMode.PlayNow == mode)
-		{
-			animation.Play(key);
-		}
-		else
-		{
-			animation.PlayQueued(key, mode);
-		}
+		animation.Play(key);
 	}
 
 	// 애니메이션 스피드 조절.

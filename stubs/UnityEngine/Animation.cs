@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Animation, AnimationState, AnimationClip, AnimationEvent and QueueMode. Every clip exists
 // and is blank (1 s at 30 frames a second, or as long as the curves set on it); the playing clip counts as playing until
-// its length over its speed has passed, and its events are sent to the object (SendMessage) as its time passes theirs;
-// a clip queued to complete the others starts when the playing one ends.
+// its length over its speed has passed, and its events are sent to the object (SendMessage) as its time passes theirs.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +8,6 @@ namespace UnityEngine
 {
 	public enum QueueMode
 	{
-		CompleteOthers,
 		PlayNow,
 	}
 
@@ -50,7 +48,6 @@ namespace UnityEngine
 	{
 		List<AnimationState> states = new List<AnimationState>();
 		AnimationState playing;
-		AnimationState queued;  // PlayQueued's clip, played once the one playing ends
 
 		public AnimationState this[string name]
 		{
@@ -76,15 +73,7 @@ namespace UnityEngine
 		{
 			playing = this[animation];
 			playing.time = 0f;
-			queued = null;
 			return true;
-		}
-
-		public AnimationState PlayQueued(string animation, QueueMode queue)
-		{
-			if (queue == QueueMode.PlayNow || playing == null) Play(animation);
-			else queued = this[animation];
-			return this[animation];
 		}
 
 		internal override void EngineTick()
@@ -94,7 +83,6 @@ namespace UnityEngine
 			float from = s.time;
 			s.time += Time.deltaTime * s.speed;
 			if (s.speed > 0f && s.time >= s.clip_.length) playing = null;
-			if (playing == null && queued != null) Play(queued.name);
 			foreach (AnimationEvent e in s.clip_.events.ToArray())
 				if (e.time >= from && e.time < s.time && !destroyed) gameObject.SendMessage(e.functionName, null, SendMessageOptions.RequireReceiver);
 		}

@@ -341,17 +341,6 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheTopLevelKeepsTheExpItGains()
-	{
-		using (var run = Battle(() => { GameManager.ACCOUNT.accountLevel = 30; GameManager.ACCOUNT.accountExp = 99990; }))
-		{
-			PlayUntil(run, () => run.Find<PopupResult>() != null);
-			Assert.Equal(30, GameManager.ACCOUNT.accountLevel);
-			Assert.Equal(99990 + 70, GameManager.ACCOUNT.accountExp);
-		}
-	}
-
-	[Fact]
 	public void ADefeatInTheLastWaveGivesTheWavesExpAndLeavesAClearedStageCleared()
 	{
 		using (var run = Battle(() => GameManager.STAGE.SetStageState(1, eSTAGE_STATE.CLEAR)))

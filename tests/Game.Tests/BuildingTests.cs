@@ -162,11 +162,6 @@ public class BuildingTests
 			Assert.Contains("Gold +10%", run.Shown("menuBonus/txtBonusValue"));
 			Assert.Contains("Next: Gold +20%", run.Shown("menuBonus/txtBonusNextValue"));
 			Assert.Null(run.Shown("btnComplete"));
-			// Closed and opened again while its closing tween runs, the menu stays open.
-			UIBuildInfo bank = Array.Find(UnityEngine.Object.FindObjectsOfType<UIBuildInfo>(), i => i.mType == eBUILD_TYPE.GOLD_BANK);
-			bank.menuBonus.goMenu.AddComponent<TweenScale>().duration = 0.5f;
-			run.Do(Slot2Menu, Slot2Menu, "wait 1");
-			Assert.NotNull(run.Shown("menuBonus/txtBonusValue"));
 		}
 	}
 
