@@ -143,6 +143,10 @@ public class PopupWeaponShop : PopupBase
 		if( null == mSelectItem )
 			yield break;
 
+		// A slot already sold is not sold again.
+		if( GameManager.IsSoldOut( mIndex, mSelectItem.itemSlot ) )
+			yield break;
+
 		var itemData = mSelectItem.itemData;
 		if( false == itemData.hasData )
 			yield break;

@@ -182,6 +182,9 @@ public class UnitGawain : UnitPlayer
 
 	public override void OnActionDead ()
 	{
+		// The aura ends with the hero.
+		RemoveFlag( eFlAG.CHARGE_BUST );
+		RemoveFlag( eFlAG.LOCK_ON );
 		if( null != mSkillEffect){
 			Destroy(mSkillEffect);
 		}

@@ -167,6 +167,29 @@ public class BattleTests
 		}
 	}
 
+	// Gawain's full charge holds an aura that wounds the monsters near him; it ends when he falls.
+	[Fact]
+	public void GawainsAuraEndsWhenHeFalls()
+	{
+		using (var run = Battle(() => BattleManager.SELECT_CHARACTER = "6"))
+		{
+			UnitMonster orc = UnitMonster.mMonsterList.First(m => m.dataRow.m_UniqueIndex == "102");
+			int orcHp = orc.hp;
+			run.Do("touch 640 360", "wait 3", "release");
+			// The orc at his side takes the aura's pulses, until he falls.
+			orc.transform.position = Hero.position + new Vector3(10f, 0f, 0f);
+			run.Do("wait 0.3");
+			Assert.InRange(orc.hp, 1, orcHp - 1);
+			Hero.shield = 0;
+			Hero.TakeDamage(new BaseUnit.DamageParam { damage = 100000 });
+			orc.transform.position = Hero.position + new Vector3(10f, 0f, 0f);
+			orcHp = orc.hp;
+			run.Do("wait 1");
+			Assert.False(Hero.isAlive);
+			Assert.Equal(orcHp, orc.hp);
+		}
+	}
+
 	[Fact]
 	public void B7_BulletsWoundMonstersAndMonstersStrikeTheHerosShieldFirst()
 	{

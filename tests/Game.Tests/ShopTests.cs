@@ -181,6 +181,12 @@ public class ShopTests
 			Assert.Equal(stock, ShopStock(run));
 			Assert.True(run.Find<PopupWeaponShop>().transform.Find("girdList/" + item).GetComponent<UIWeaponListItem>().goSoldOut.activeSelf);
 			Assert.Null(run.Shown("PopupWeaponShop(Clone)/btnRefresh"));
+			// The sold slot chosen again sells nothing.
+			int coins = GameManager.ACCOUNT.totalCoin;
+			run.Do("tap " + item + "/btnBG", "tap PopupWeaponShop(Clone)/btnBuy", "wait 1");
+			Assert.Null(run.Find<PopupMessageBoxYN>());
+			Assert.Null(run.Find<PopupPaid>());
+			Assert.Equal(coins, GameManager.ACCOUNT.totalCoin);
 
 			run.Do("tap PopupWeaponShop(Clone)/btnRefresh_Free", "wait 1");
 			Assert.NotEqual(stock, ShopStock(run));
