@@ -436,7 +436,7 @@ public class BaseUnit : MonoBehaviour
 			}
 
 			float v = Mathf.Min(1f, chargeElapsed / chargeMax);
-			if (v >= 1f)
+			if (v >= CHARGE_LEVEL_3)
 			{
 				return 3;
 			}

@@ -106,7 +106,7 @@ public class BattleManager
         {
 			if( gameMode == eGAME_MODE.HOLYWAR )
 				return 1;
-            return 3;
+            return MAX_REVIVE_COUNT;
         }
     }
 	
