@@ -24,8 +24,7 @@ public class Apocalypse : BaseUnit
         {
             if (BattleManager.isAngryMode)
             {
-                var p = bulletMain.Get();
-                p.Shot(GetBulletParam());
+                bulletMain.Get().Shot(GetBulletParam());
             }
             yield return new WaitForSeconds(0.3f);
         }

@@ -70,8 +70,7 @@ public class BaseUnit : MonoBehaviour
 			BaseBullet bullet = queue.Find(a => !a.isActive);
 			if (null == bullet)
 			{
-				GameObject v = GameObject.Instantiate(prefab);
-				bullet = v.GetComponent<BaseBullet>();
+				bullet = GameObject.Instantiate(prefab).GetComponent<BaseBullet>();
 				queue.Add(bullet);
 			}
 
@@ -80,8 +79,7 @@ public class BaseUnit : MonoBehaviour
 
 		public void Clear()
 		{
-			BaseBullet[] v = queue.ToArray();
-			foreach (BaseBullet b in v)
+			foreach (BaseBullet b in queue.ToArray())
 			{
 				b.Desroy();
 			}
@@ -909,9 +907,7 @@ public class BaseUnit : MonoBehaviour
 		//---------------------
 
 		Quaternion to = Quaternion.LookRotation(new Vector3(look.x, 0f, look.z));
-		Quaternion lerp = Quaternion.RotateTowards(cachedTransform.rotation, to, speed * Time.deltaTime);
-
-		cachedTransform.rotation = lerp;
+		cachedTransform.rotation = Quaternion.RotateTowards(cachedTransform.rotation, to, speed * Time.deltaTime);
 
 		return true;
 	}
