@@ -13,8 +13,7 @@ public class BulletGuinevereN : BaseBullet {
         {
             // Random.Range with int bounds returns 0 to 99, so specialPointValue 25 stuns on 25 of
             // every 100 rolls.
-            int random = owner.specialPointValue > Random.Range(0, 100) ? 1 : 0;
-            if (random > 0)
+            if (owner.specialPointValue > Random.Range(0, 100))
             {
                 target.fsm.OnStun(2.0f);
             }

@@ -15,8 +15,7 @@ public class BulletGuinevereS : BaseBullet {
 
         if (target.isAlive)
         {
-            int random = owner.specialPointValue > Random.Range(0, 100) ? 1 : 0;
-            if (random > 0)
+            if (owner.specialPointValue > Random.Range(0, 100))
             {
                 target.fsm.OnStun(2.0f);
             }
