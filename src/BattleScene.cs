@@ -406,13 +406,13 @@ public class BattleScene : MonoBehaviour
 
 		//높은 스펙의 부활 연출의 배려.
 		//플레이어를 중심으로 밀어내기.
-		foreach(BaseUnit o in UnitMonster.mMonsterList)
+		foreach(BaseUnit monster in UnitMonster.mMonsterList)
 		{
-			float distance = Vector3.Distance(o.position, player.position);
+			float distance = Vector3.Distance(monster.position, player.position);
 			if(distance < 200.0f)
 			{
-				Vector3 direction = (player.position - o.position).normalized;
-				o.fsm.OnKnockback(direction, (200.0f - distance), 200.0f);
+				Vector3 direction = (player.position - monster.position).normalized;
+				monster.fsm.OnKnockback(direction, (200.0f - distance), 200.0f);
 			}
 		}
 
