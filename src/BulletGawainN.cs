@@ -26,10 +26,10 @@ public class BulletGawainN : BaseBullet {
         {
             // Cloning leaves the first hit's parameters unchanged; a 100-damage hit gives a second
             // hit of 30.
-            BaseUnit.DamageParam sp = damageParam.Clone() as BaseUnit.DamageParam;
-            sp.damage = Mathf.CeilToInt(sp.damage * 0.3f);
+            BaseUnit.DamageParam secondHit = damageParam.Clone() as BaseUnit.DamageParam;
+            secondHit.damage = Mathf.CeilToInt(secondHit.damage * 0.3f);
 
-            target.TakeDamage(sp);
+            target.TakeDamage(secondHit);
         }
     }
 }
