@@ -382,7 +382,7 @@ public class GameManager {
     /// </summary>
     static public void Restock(int index) {
         string key = "SHOP_SOLD_OUT_" + index + "_";
-        for(int i = 0; i < 8; i++) {
+        for(int i = 0; i < SHOP_LIST_MAX; i++) {
             PlayerPrefs.SetInt(key + i, 0);
         }
     }
@@ -435,8 +435,7 @@ public class GameManager {
     /// 마지막 에너지 사용내역의 시간을 반환합니다
     /// </summary>
     public static TimeSpan GetEnergyTime() {
-        TimeSpan time = System.DateTime.Now - energyTime;
-        return time;
+        return System.DateTime.Now - energyTime;
     }
 
     /// <summary>
@@ -763,8 +762,7 @@ public class GameManager {
         /// 계정 레벨 보상 가능 여부
         /// </summary>
         public static bool HaveAccountReward(int lv) {
-            string str = AccountRewradData;
-            return !((str + "/").Contains("/" + lv + "/"));
+            return !((AccountRewradData + "/").Contains("/" + lv + "/"));
         }
 
 
@@ -772,8 +770,7 @@ public class GameManager {
         /// 계정 레벨 보상 수령 처리
         /// </summary>
         public static void ReciveAccountReward(int lv) {
-            string str = AccountRewradData;
-            AccountRewradData = str + "/" + lv;
+            AccountRewradData = AccountRewradData + "/" + lv;
         }
     }
 

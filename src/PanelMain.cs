@@ -120,7 +120,7 @@ public class PanelMain : PanelBase
 
 		btnEnergy.SetEventOnClick((go)=>
 		{
-			if (GameManager.GetEnergy() != 8)
+			if (GameManager.GetEnergy() != GameManager.MAX_ENERGY)
 			{
 				PopupManager.ActivePopup<PopupADEnergyCharge>(PopupBase.EMPTY);
 			}
@@ -301,7 +301,7 @@ public class PanelMain : PanelBase
 	{
 		for (int i = 0; i < txtMaterial.Length; i++)
 		{
-			txtMaterial[i].text = GameManager.GetMaterial((eITEM_INDEX)eITEM_INDEX.MAT_202 + i).ToString();
+			txtMaterial[i].text = GameManager.GetMaterial(eITEM_INDEX.MAT_202 + i).ToString();
 		}
 	}
 
@@ -320,7 +320,7 @@ public class PanelMain : PanelBase
 
 		if (energy == 0)
 		{
-			System.DateTime charge = GameManager.energyTime.AddSeconds(900);
+			System.DateTime charge = GameManager.energyTime.AddSeconds(GameManager.ENERGY_RECOVERY);
 			System.TimeSpan span = charge - System.DateTime.Now;
 
 			txtEnergyEmtpy.text = span.Minutes.ToString("d2") + ":" + span.Seconds.ToString("d2");

@@ -88,7 +88,7 @@ public class PopupCashShop : PopupBase
 	void UpdatePosition(eCASH_SHOP_TYPE type)
 	{
 		float fStep = barScroll.numberOfSteps - 1;
-		float fCount = (float)mListItem.FindAll((a) => { return a.dataRow.m_Type == 3 || a.dataRow.m_Type == 4; }).Count;
+		float fCount = (float)mListItem.FindAll((a) => { return a.dataRow.m_Type == (int)eCASH_SHOP_TYPE.NOR_PACKAGE || a.dataRow.m_Type == (int)eCASH_SHOP_TYPE.HERO_PACKAGE; }).Count;
 
 		switch (type)
 		{
