@@ -282,8 +282,8 @@ public class BulletMorgan : BaseBullet
 		// S_SHOT_UP_1 selects the second trap prefab.
 		Vector3 v = base.transform.position;
 
-		bool botSp = owner.HaveSp(eSPECIAL_TYPE.S_SHOT_UP_1);
-		if (botSp)
+		bool webSp = owner.HaveSp(eSPECIAL_TYPE.S_SHOT_UP_1);
+		if (webSp)
 		{
 			GameObject.Instantiate(this.prefabWebTrap[1], v, Quaternion.identity);
 		}

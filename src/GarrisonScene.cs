@@ -13,7 +13,7 @@ public class GarrisonScene : MonoBehaviour
     public Transform trBuildInfos;
     public Transform trCharacterInfo;
 
-    string lastMainObject = string.Empty;
+    string lastMainCharacter = string.Empty;
     List<GameObject> mainObjectList = new List<GameObject>();
 
     protected List<UIBuildInfo> uiBuildInfo = new List<UIBuildInfo>();
@@ -124,7 +124,7 @@ public class GarrisonScene : MonoBehaviour
         {
             BattleManager.SELECT_CHARACTER = "1";
         }
-        if (lastMainObject == BattleManager.SELECT_CHARACTER)
+        if (lastMainCharacter == BattleManager.SELECT_CHARACTER)
             return;
 
         for (int i = 0; i < mainObjectList.Count; ++i)
@@ -134,12 +134,12 @@ public class GarrisonScene : MonoBehaviour
         }
         mainObjectList.Clear();
 
-        lastMainObject = BattleManager.SELECT_CHARACTER;
-        Data_ChaRow cha = TableManager._DATA_CHA.GetRow(lastMainObject);
-        var obj = Resources.Load("Prefabs/Camp/character/" + cha.m_Face);
-        if (null == obj)
+        lastMainCharacter = BattleManager.SELECT_CHARACTER;
+        Data_ChaRow cha = TableManager._DATA_CHA.GetRow(lastMainCharacter);
+        var prefab = Resources.Load("Prefabs/Camp/character/" + cha.m_Face);
+        if (null == prefab)
             return;
-        mainObjectList.Add(Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject);
+        mainObjectList.Add(Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject);
         goMainCharacter.transform.localPosition = new Vector3(0f, 0f, -30f);
     }
 
@@ -151,7 +151,7 @@ public class GarrisonScene : MonoBehaviour
         for (int i = 0; i < mTableList.Count; ++i)
         {
             string key = mTableList[i].m_UniqueIndex;
-            if (key == lastMainObject)
+            if (key == lastMainCharacter)
                 continue;
 
             Data_Shop_CharacterRow shopCharacterRow = TableManager._DATA_SHOP_CHARACTER.GetRow(key);
@@ -161,8 +161,8 @@ public class GarrisonScene : MonoBehaviour
             eCHARACTER_STATE state = GameManager.CHARACTER.GetCharacterState(key);
             if (eCHARACTER_STATE.UNLOCK == state)
             {
-                var obj = Resources.Load("Prefabs/Camp/character/" + mTableList[i].m_Face);
-                if (null == obj)
+                var prefab = Resources.Load("Prefabs/Camp/character/" + mTableList[i].m_Face);
+                if (null == prefab)
                     continue;
 
                 if (mainObjectList.Count % 2 == 1)
@@ -174,7 +174,7 @@ public class GarrisonScene : MonoBehaviour
                     localPos.x *= -1f;
                 }
 
-                var instanceObject = Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+                var instanceObject = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
                 instanceObject.transform.localPosition = localPos;
                 instanceObject.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
                 mainObjectList.Add(instanceObject);
@@ -235,11 +235,11 @@ public class GarrisonScene : MonoBehaviour
         if (goMainCharacter != null && (bool)CampCamera.mainCamera)
         {
             // character info
-            var trGoCharacter = goMainCharacter.transform.position;
-            var trGoCharacterUIPos = CampToUIPosition(trGoCharacter);
-            trGoCharacterUIPos.y = 0f;
+            var characterPos = goMainCharacter.transform.position;
+            var characterUIPos = CampToUIPosition(characterPos);
+            characterUIPos.y = 0f;
 
-            trCharacterInfo.position = trGoCharacterUIPos;
+            trCharacterInfo.position = characterUIPos;
         }
 
         // build info

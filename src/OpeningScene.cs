@@ -12,8 +12,7 @@ public class OpeningScene : MonoBehaviour
         }
         set
         {
-            var v = value ? 1 : 0;
-            PlayerPrefs.SetInt("FIRST_OPENNING", v);
+            PlayerPrefs.SetInt("FIRST_OPENNING", value ? 1 : 0);
         }
     }
 
