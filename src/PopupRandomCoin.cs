@@ -49,12 +49,12 @@ public class PopupRandomCoin : PopupBase {
 	/// </summary>
 	void Update() {
 		if (isEnd) return;
-		var min = 10000;
-		List<int> t = new List<int>();
-		t.Add(UnityEngine.Random.Range(100, min));
-		t.Add(Mathf.CeilToInt(Mathf.Sin(UnityEngine.Random.Range(0, 1.0f)) * UnityEngine.Random.Range(100,min)));
-		t.Add(UnityEngine.Random.Range(1000, min));
-		mValue = Mathf.Min(t.ToArray());
+		var max = 10000;
+		List<int> candidates = new List<int>();
+		candidates.Add(UnityEngine.Random.Range(100, max));
+		candidates.Add(Mathf.CeilToInt(Mathf.Sin(UnityEngine.Random.Range(0, 1.0f)) * UnityEngine.Random.Range(100,max)));
+		candidates.Add(UnityEngine.Random.Range(1000, max));
+		mValue = Mathf.Min(candidates.ToArray());
 		txtCoin.text = mValue.ToString();
 	}
 }
