@@ -110,7 +110,7 @@ public class PopupCheat : PopupBase
             });
     }
 
-    protected override void OnShow(IParam obj)
+    protected override void OnShow(IParam param)
     {
         // Inputs must be filled here because Update writes them back every frame; stale text would
         // otherwise overwrite the account.

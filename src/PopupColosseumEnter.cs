@@ -72,9 +72,9 @@ public class PopupColosseumEnter : PopupBase
             });
     }
 
-    protected override void OnShow(IParam obj)
+    protected override void OnShow(IParam param)
     {
-        mParams = CAST_PARAM<Params>(obj);
+        mParams = CAST_PARAM<Params>(param);
 
         txtComment.text = STR.SYS_COLOSSEUM_COMMENT;
         txtMonsterLevel.text = "SYS_COLOSSEUM_MONSTER_LEVEL_".To(mParams.mLevel);

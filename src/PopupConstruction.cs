@@ -47,9 +47,9 @@ public class PopupConstruction : PopupBase
 		txtCaution.text = STR.SYS_UI_POPUP_CONSTRUCT_MAT_FAIL;
 	}
 
-	protected override void OnShow( PopupBase.IParam obj )
+	protected override void OnShow( PopupBase.IParam param )
 	{
-		mParams = CAST_PARAM<Params>( obj );
+		mParams = CAST_PARAM<Params>( param );
 
 		spIcon.spriteName = mRow.m_Icon;
 		uiPrice.SetData( mRow );

@@ -44,9 +44,9 @@ public class PopupDistroy : PopupBase
 		txtNotice.text = STR.SYS_UI_POPUP_DISTROY_NOTICE;
 	}
 
-	protected override void OnShow( PopupBase.IParam obj )
+	protected override void OnShow( PopupBase.IParam param )
 	{
-		mParams = CAST_PARAM<Params>( obj );
+		mParams = CAST_PARAM<Params>( param );
 		mType = GameManager.BUILD.GetType( mIndex );
 		mLevel = GameManager.BUILD.GetLevel( mIndex );
 		mRow = TableManager._DATA_BUILD.GetRow( mType, mLevel );

@@ -20,7 +20,7 @@ public class PopupEnterCoupon : PopupBase {
 		txtTitle.text = STR.SYS_POPUP_COUPON_CONTENT;
 	}
 
-	protected override void OnShow( IParam obj )
+	protected override void OnShow( IParam param )
 	{
 	}
 

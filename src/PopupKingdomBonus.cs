@@ -27,7 +27,7 @@ public class PopupKingdomBonus : PopupBase {
 		txtNotice.text = STR.SYS_UI_KINGDOM_BONUS_INFO;
 	}
 
-	protected override void OnShow( IParam obj )
+	protected override void OnShow( IParam param )
 	{
 		InitializeList();
 		RefreshData();

@@ -32,7 +32,7 @@ public class PopupKingdomInfo : PopupBase {
 		});
 	}
 
-	protected override void OnShow( IParam obj )
+	protected override void OnShow( IParam param )
 	{
 		InitializeList();
 		Data_ChaRow cha = TableManager._DATA_CHA.GetRow( BattleManager.SELECT_CHARACTER );

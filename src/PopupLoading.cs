@@ -12,9 +12,8 @@ public class PopupLoading : PopupBase {
 		public Params(string msg) { message = msg; }
 	}
 
-	protected override void OnShow(IParam obj) {
-		var param = CAST_PARAM<Params>(obj);
-		txtMessage.text = param.message;
+	protected override void OnShow(IParam param) {
+		txtMessage.text = CAST_PARAM<Params>(param).message;
 	}
 
 	protected override void OnHide() {

@@ -53,7 +53,7 @@ public class PopupOption : PopupBase
 		InitInfo();
 	}
 
-	protected override void OnShow(IParam obj) {
+	protected override void OnShow(IParam param) {
 		UpdateLanguageButtons();
 	}
 

@@ -55,7 +55,7 @@ public class PopupReadyForBattle : PopupBase
         btnShowAds2.SetEventOnClick(EventTabAds);
     }
 
-    protected override void OnShow(IParam obj) 
+    protected override void OnShow(IParam param) 
     {
         UpdateButton();
     }
