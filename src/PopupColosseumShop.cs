@@ -207,7 +207,7 @@ public class PopupColosseumShop : PopupBase
 			mItemList[i].EventTab = ( UIMedalListItem a ) => {
                 this.mSelectItem = a;
                 foreach (UIMedalListItem item in this.mItemList) {
-                    item.Select( (UnityEngine.Object) item == (UnityEngine.Object) a);
+                    item.Select( item == a);
 			    }
                 
 			};

@@ -42,7 +42,7 @@ public class PopupKingdomBonus : PopupBase {
 		if( mItemList.Count > 0 ) return;
 
 		foreach( Data_KingdomBonusRow row in TableManager._DATA_KINGDOMBONUS.m_Data.Values ) {
-			GameObject newObj = (GameObject)Instantiate( prefabItem );
+			GameObject newObj = Instantiate( prefabItem );
 			newObj.transform.parent = gridList.transform;
 
 			UIKingdomBonusListItem item = newObj.GetComponent<UIKingdomBonusListItem>();

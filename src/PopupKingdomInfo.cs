@@ -53,7 +53,7 @@ public class PopupKingdomInfo : PopupBase {
 		if( mItemList.Count > 0 ) return;
 
 		foreach( Data_AccountBonusRow row in TableManager._DATA_ACCOUNTBONUS.m_Data.Values ) {
-			GameObject newObj = (GameObject)Instantiate( prefabItem );
+			GameObject newObj = Instantiate( prefabItem );
 			newObj.transform.parent = gridList.transform;
 
 			UIKingdomInfoListItem item = newObj.GetComponent<UIKingdomInfoListItem>();
