@@ -161,7 +161,7 @@ public class PopupCharacterUpgrade : PopupBase
     private void HideUpgradeCard()
     {
         isUpgrade = false;
-        TweenAlpha tw = TweenAlpha.Begin(goCardList, 0.0f, 0); ;
+        TweenAlpha.Begin(goCardList, 0.0f, 0);
         goCardList.SetActive(false);
         // Stopping coroutines cancels a card pick in progress, so closing the list early never
         // reaches the upgrade and point deduction at the end of coSelectCard.
@@ -238,7 +238,7 @@ public class PopupCharacterUpgrade : PopupBase
         // The next cost is the NeedPoint of the following level's row: at level 4 that is row 5;
         // if that row is missing, the cost shows "-" and the upgrade is disabled.
         var pointrownext = TableManager._DATA_UPGRADEPOINT.GetRow(upgradeLevel + 1);
-        bool isUpgrade = (pointrownext != null) ? (pointrownext.m_NeedPoint <= GameManager.ACCOUNT.totalUpPoint) : false;
+        bool canUpgrade = (pointrownext != null) ? (pointrownext.m_NeedPoint <= GameManager.ACCOUNT.totalUpPoint) : false;
 
         if (pointrownext != null)
         {
@@ -251,10 +251,10 @@ public class PopupCharacterUpgrade : PopupBase
             txtNextUpgradePoint.text = "-";
         }
 
-        btnUpgrade.isEnabled = isUpgrade;
+        btnUpgrade.isEnabled = canUpgrade;
 
-        goUpgradeEnable.SetActive(isUpgrade);
-        goUpgradeDisable.SetActive(!isUpgrade);
+        goUpgradeEnable.SetActive(canUpgrade);
+        goUpgradeDisable.SetActive(!canUpgrade);
     }
 
     private void UpdateHeroInfo()
