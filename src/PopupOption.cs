@@ -147,16 +147,16 @@ public class PopupOption : PopupBase
 	void InitLanguage()
 	{
 		if( mLanguageList.Count == 0 ) {
-			var com = gridLanguage.GetComponentsInChildren<UIToggle>();
+			var toggles = gridLanguage.GetComponentsInChildren<UIToggle>();
 			var lang = (int)SHString._Localize;
-			for( int i = 0; i < com.Length; ++i ) {
-				var a = new UILanguageButton();
-				a.txt = com[i].GetComponentInChildren<UILabel>();
-				a.txt.text = STR.To("SYS_UI_LANGUAGE_", i);
-				a.btn = com[i];
-				a.btn.SetActive(SHString.SuppotedLanguageCount > i);
-				a.btn.value = lang == i;
-				a.btn.SetEventOnClick(go => {
+			for( int i = 0; i < toggles.Length; ++i ) {
+				var button = new UILanguageButton();
+				button.txt = toggles[i].GetComponentInChildren<UILabel>();
+				button.txt.text = STR.To("SYS_UI_LANGUAGE_", i);
+				button.btn = toggles[i];
+				button.btn.SetActive(SHString.SuppotedLanguageCount > i);
+				button.btn.value = lang == i;
+				button.btn.SetEventOnClick(go => {
 					int idx = mLanguageList.FindIndex(r => r.btn.gameObject == go);
 					if( idx != -1 && SHString._Localize != (SHString.eLocalize)idx ) {
 						// 言語切替え.
@@ -170,7 +170,7 @@ public class PopupOption : PopupBase
 						});
 					}
 				});
-				mLanguageList.Add(a);
+				mLanguageList.Add(button);
 			}
 			gridLanguage.Reposition();
 		}
