@@ -81,19 +81,19 @@ public class PopupLevelUpNor : MonoBehaviour
 			
 			// Finds the first queue entry whose name has not been dealt in this Show. With a queue
 			// of A, A, B, the first card takes A and the second skips A to take B.
-			int z = 0;
+			int pick = 0;
 			for( int i = 0; i < mQueue.Count; i++ ) {
-				if( !nameList.Contains( mQueue[z].m_Name ) ) break;
-				z++;
+				if( !nameList.Contains( mQueue[pick].m_Name ) ) break;
+				pick++;
 			}
 
-			nameList.Add( mQueue[z].m_Name );
-			card.SetData( mQueue[z], BattleManager.player );
+			nameList.Add( mQueue[pick].m_Name );
+			card.SetData( mQueue[pick], BattleManager.player );
 			card.ResetAnimation(1);
 			card._EventTabSelect = new Action<UISkillCard>( SelectCard );
 
 			// The dealt entry is removed, so it cannot come up again until the queue refills.
-			mQueue.RemoveAt( z );
+			mQueue.RemoveAt( pick );
 		}
 
 		this.twMain.value = 0f;
@@ -123,7 +123,7 @@ public class PopupLevelUpNor : MonoBehaviour
 		Hide();
 
         foreach (UISkillCard card in this.listCard) {
-            card.SelectionAnimation((UnityEngine.Object) card == (UnityEngine.Object) selectCard);
+            card.SelectionAnimation(card == selectCard);
 		}
     }
 
@@ -201,7 +201,7 @@ public class PopupLevelUpNor : MonoBehaviour
 		Hide();
 
 		foreach (UISkillCard card in this.listCard) {
-			card.SelectionAnimation((UnityEngine.Object) card == (UnityEngine.Object) a);
+			card.SelectionAnimation(card == a);
 		}
     }
 }

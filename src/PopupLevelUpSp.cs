@@ -107,19 +107,19 @@ public class PopupLevelUpSp : MonoBehaviour {
     /// </summary>
     private void Select(int index) {
         if (isSelect) return;
-        var t = listCard[index];
+        var selectCard = listCard[index];
         isSelect = true;
-        BattleManager.player.LevelUpSp(t.mRow.LevelType());
+        BattleManager.player.LevelUpSp(selectCard.mRow.LevelType());
         GameManager.PlayFX("fx_levelup");
         Hide();
     
         // カードアニメ.
         foreach (var a in listCard) {
-            a.SelectionAnimation(a == t);
+            a.SelectionAnimation(a == selectCard);
         }
         
         // 選択したものは除去する.
-        mQueue.RemoveAll(a => { return a.m_UniqueIndex == t.mRow.m_UniqueIndex; });
+        mQueue.RemoveAll(a => { return a.m_UniqueIndex == selectCard.mRow.m_UniqueIndex; });
     }
 
     /// <summary>
