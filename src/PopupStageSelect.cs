@@ -129,7 +129,7 @@ public class PopupStageSelect : PopupBase
       btnClose.SetEventOnClick((GameObject a) => { Hide(); });
       btnEnergy.SetEventOnClick((GameObject go) =>
       {
-         if (GameManager.GetEnergy() != 8)
+         if (GameManager.GetEnergy() != GameManager.MAX_ENERGY)
             PopupManager.ActivePopup<PopupADEnergyCharge>();
       });
 
@@ -249,7 +249,7 @@ public class PopupStageSelect : PopupBase
       goEnergyEmpty.SetActive(cur == 0);
       if (cur == 0)
       {
-         var next = GameManager.energyTime.AddSeconds(900);
+         var next = GameManager.energyTime.AddSeconds(GameManager.ENERGY_RECOVERY);
          var remain = next - DateTime.Now;
          txtEnergyEmtpy.text = remain.Minutes.ToString("d2") + ":" + remain.Seconds.ToString("d2");
       }
