@@ -310,7 +310,7 @@ public class PopupWeaponShop : PopupBase
 		if( 0 == mIconList.Count ) {
 			for ( int i=0 ; i<SHOP_LIST_MAX ; ++i )
 			{
-				var unit = (GameObject)Instantiate( prefabItem );
+				var unit = Instantiate( prefabItem );
 				unit.transform.parent = this.girdList.transform;
 				unit.name = typeof(UIWeaponListItem).Name + i.ToString("d2");
 				mIconList.Add( unit.GetComponent<UIWeaponListItem>() );

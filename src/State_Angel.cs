@@ -8,7 +8,7 @@ public class State_Angel : TFSM<State_Angel>
 
 	public override void Enter ()
 	{
-		goEffect = GameObject.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconAngelWing ) as GameObject;
+		goEffect = GameObject.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconAngelWing );
 		mTrans = goEffect.transform;
 		mTrans.parent = mOwner.GetTransformByName( "ui_point" );
 		mTrans.localPosition = Vector3.zero;

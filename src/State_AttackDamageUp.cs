@@ -17,7 +17,7 @@ public class State_AttackDamageUp : TFSM< State_AttackDamageUp >
     
     public override void Enter()
     {
-        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconAttackDamageUp ) as GameObject;
+        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconAttackDamageUp );
         mTrans          = goEffect.transform;
         mTrans.parent   = mOwner.GetTransformByName( "ui_point" );
         mTrans.localPosition    = Vector3.zero;

@@ -17,7 +17,7 @@ public class State_AttackSpeedUp : TFSM< State_AttackSpeedUp >
     
     public override void Enter()
     {
-        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconAttackSpeedUp ) as GameObject;
+        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconAttackSpeedUp );
         mTrans          = goEffect.transform;
         mTrans.parent   = mOwner.GetTransformByName( "ui_point" );
         mTrans.localPosition    = Vector3.zero;

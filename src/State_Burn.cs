@@ -22,7 +22,7 @@ public class State_Burn : TFSM< State_Burn >
     public override void Enter()
     {
         // 즉시 사용.
-        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconBurn ) as GameObject;
+        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconBurn );
         mTrans          = goEffect.transform;
         mTrans.parent   = mOwner.GetTransformByName( "ui_point" );
         mTrans.localPosition    = Vector3.zero;

@@ -27,7 +27,7 @@ public class State_Marker : TFSM< State_Marker >
     
     public override void Enter()
     {
-        goEffect = ( Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconMarker ) as GameObject ).GetComponent< CurseStack >();
+        goEffect = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconMarker ).GetComponent< CurseStack >();
         goEffect.transform.parent           = mOwner.transform;
         goEffect.transform.localPosition    = Vector3.zero;
         // Scaled to the nav agent's diameter, so a radius of 0.5 gives a scale of 1 and the marker

@@ -17,7 +17,7 @@ public class State_MoveSpeedUp : TFSM< State_MoveSpeedUp >
     
     public override void Enter()
     {
-        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconMoveSpeedUp ) as GameObject;
+        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconMoveSpeedUp );
         mTrans          = goEffect.transform;
         mTrans.parent   = mOwner.GetTransformByName( "ui_point" );
         mTrans.localPosition    = Vector3.zero;
