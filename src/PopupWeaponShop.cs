@@ -321,14 +321,14 @@ public class PopupWeaponShop : PopupBase
 		var dct = new Dictionary<string, object> ();
 		List<DataItem>	list = new List<DataItem>();
 		var saveString = EncryptedPlayerPrefs.GetString( SAVE_KEY );
-		var dd = saveString.jsonDeserialize ();
-		if( null != dd ) {
+		var saved = saveString.jsonDeserialize ();
+		if( null != saved ) {
 			for( int i=0 ; i<SHOP_LIST_MAX ; ++i ) {
 				const string IDX = "key_itemidx";
 				const string BOU = "key_bouns";
-				if( dd.ContainsKey( IDX + i ) && dd.ContainsKey( BOU + i ) ) {
-					int itemIdx = dd.GetInt( IDX+i );
-					int bounus = dd.GetInt( BOU+i );
+				if( saved.ContainsKey( IDX + i ) && saved.ContainsKey( BOU + i ) ) {
+					int itemIdx = saved.GetInt( IDX+i );
+					int bounus = saved.GetInt( BOU+i );
 					list.Add( new DataItem( itemIdx, bounus ) );
 				}
 			}
@@ -448,8 +448,8 @@ public class PopupWeaponShop : PopupBase
 			float r1 =  Mathf.Sin( Mathf.Deg2Rad * Random.Range( 0, 91)) * 90 - 20;
 			float r2 =  Random.Range( -20f, 51.0f );
 			float r3 =  Random.Range( -10f, 71.0f );
-			float max = Mathf.Min( maxBonus, r1, r2, r3 );
-			return Mathf.Max ( minBonus, Mathf.CeilToInt( max ) );
+			float lowest = Mathf.Min( maxBonus, r1, r2, r3 );
+			return Mathf.Max ( minBonus, Mathf.CeilToInt( lowest ) );
 		}
 	}
 
@@ -495,11 +495,11 @@ public class PopupWeaponShop : PopupBase
 	void UpdateEquipInfo( DataItem item )
 	{
 		// A null item and an item with no data both show the empty equip panel.
-		bool br = null != item && item.hasData;
-		goEquipOn.SetActive( br );
-		goEquipOff.SetActive( false == br );
+		bool hasItem = null != item && item.hasData;
+		goEquipOn.SetActive( hasItem );
+		goEquipOff.SetActive( false == hasItem );
 
-		if( false == br ) {
+		if( false == hasItem ) {
 			iconEquip.SetEmpty();
 			txtEquipStat.text = string.Empty;
 			txtEquipRank.text = string.Empty;
@@ -563,7 +563,7 @@ public class PopupWeaponShop : PopupBase
 	/// </summary>
 	List<CChanceData<int>> GetChanceData( bool premium = false )
 	{
-		string mChaKey = BattleManager.SELECT_CHARACTER;
+		string chaKey = BattleManager.SELECT_CHARACTER;
 		List<CChanceData<int>> chanceData = new List<CChanceData<int>>();
 		chanceData.Add(new CChanceData<int>());
 		chanceData.Add(new CChanceData<int>());
@@ -581,7 +581,7 @@ public class PopupWeaponShop : PopupBase
 					if (item == null)
 						continue;
 					chanceData[0].AddData(row.m_ItemIndex, row.m_Chance);
-					if (item.m_UnitStyle == mChaKey)
+					if (item.m_UnitStyle == chaKey)
 						chanceData[1].AddData(row.m_ItemIndex, row.m_Chance);
 				}
 			}
@@ -595,7 +595,7 @@ public class PopupWeaponShop : PopupBase
 					if (item == null)
 						continue;
 					chanceData[0].AddData(row.m_ItemIndex, row.m_Chance);
-					if (item.m_UnitStyle == mChaKey)
+					if (item.m_UnitStyle == chaKey)
 						chanceData[1].AddData(row.m_ItemIndex, row.m_Chance);
 				}
 			}
@@ -612,7 +612,7 @@ public class PopupWeaponShop : PopupBase
 					if (item == null)
 						continue;
 					chanceData[0].AddData(row.m_ItemIndex, row.m_Chance);
-					if (item.m_UnitStyle == mChaKey)
+					if (item.m_UnitStyle == chaKey)
 						chanceData[1].AddData(row.m_ItemIndex, row.m_Chance);
 				}
 			}
@@ -626,7 +626,7 @@ public class PopupWeaponShop : PopupBase
 					if (item == null)
 						continue;
 					chanceData[0].AddData(row.m_ItemIndex, row.m_Chance);
-					if (item.m_UnitStyle == mChaKey)
+					if (item.m_UnitStyle == chaKey)
 						chanceData[1].AddData(row.m_ItemIndex, row.m_Chance);
 				}
 			}
