@@ -41,23 +41,23 @@ public class SoundTestScene : MonoBehaviour
 
     void CreateCharacterList()
     {
-        HashSet<string> set = new HashSet<string>();
-        foreach (Data_ChaRow itemRow in TableManager._DATA_CHA.m_Data.Values)
+        HashSet<string> listedResources = new HashSet<string>();
+        foreach (Data_ChaRow chaRow in TableManager._DATA_CHA.m_Data.Values)
         {
-            if (!itemRow.IsPlayerble())
+            if (!chaRow.IsPlayerble())
                 continue;
 
-            if (set.Contains(itemRow.m_Resource))
+            if (listedResources.Contains(chaRow.m_Resource))
                 continue;
-            set.Add(itemRow.m_Resource);
-            GameObject tglGameObject = Instantiate<GameObject>(prefabCharacterListItem);
-            tglGameObject.name = itemRow.m_UniqueIndex;
-            tglGameObject.transform.parent = grCharacter.transform;
-            tglGameObject.GetComponentInChildren<UIButton>().SetEventOnClick((r) =>
+            listedResources.Add(chaRow.m_Resource);
+            GameObject listItem = Instantiate<GameObject>(prefabCharacterListItem);
+            listItem.name = chaRow.m_UniqueIndex;
+            listItem.transform.parent = grCharacter.transform;
+            listItem.GetComponentInChildren<UIButton>().SetEventOnClick((r) =>
             {
                 this.MakeCharacter(r.name);
             });
-            tglGameObject.GetComponentInChildren<UILabel>().text = string.Concat(itemRow.m_HeroName, "\n(", itemRow.m_UniqueIndex, ")");
+            listItem.GetComponentInChildren<UILabel>().text = string.Concat(chaRow.m_HeroName, "\n(", chaRow.m_UniqueIndex, ")");
         }
 
         grCharacter.Reposition();
@@ -103,14 +103,14 @@ public class SoundTestScene : MonoBehaviour
             return;
         }
 
-        var s = goMainCharacter.GetComponent<BaseUnit>();
-        if (null == s)
+        var unit = goMainCharacter.GetComponent<BaseUnit>();
+        if (null == unit)
         {
             return;
         }
 
-        s.OnAttackStart();
-        s.OnAttack(s.forward);
+        unit.OnAttackStart();
+        unit.OnAttack(unit.forward);
     }
 
     void PlaySkill()
@@ -120,13 +120,13 @@ public class SoundTestScene : MonoBehaviour
             return;
         }
 
-        var s = goMainCharacter.GetComponent<UnitBoss>();
-        if (null == s)
+        var boss = goMainCharacter.GetComponent<UnitBoss>();
+        if (null == boss)
         {
             return;
         }
 
-        s.OnSkill();
+        boss.OnSkill();
     }
 
     float moveSpeed = 30f;
