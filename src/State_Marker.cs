@@ -19,7 +19,7 @@ public class State_Marker : TFSM< State_Marker >
         }
     };
     
-    CurseStack goEffect	    = null;
+    CurseStack marker	    = null;
     
     public State_Marker()
     {
@@ -27,18 +27,18 @@ public class State_Marker : TFSM< State_Marker >
     
     public override void Enter()
     {
-        goEffect = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconMarker ).GetComponent< CurseStack >();
-        goEffect.transform.parent           = mOwner.transform;
-        goEffect.transform.localPosition    = Vector3.zero;
+        marker = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconMarker ).GetComponent< CurseStack >();
+        marker.transform.parent           = mOwner.transform;
+        marker.transform.localPosition    = Vector3.zero;
         // Scaled to the nav agent's diameter, so a radius of 0.5 gives a scale of 1 and the marker
         // matches the unit's footprint.
-        goEffect.transform.localScale       = Vector3.one * mOwner.agent.radius * 2.0f;
+        marker.transform.localScale       = Vector3.one * mOwner.agent.radius * 2.0f;
     }
     
     public override bool Execute()
     {
-        if ( null != goEffect ) {
-            goEffect.SetStack( mOwner.fsm.markerStack );
+        if ( null != marker ) {
+            marker.SetStack( mOwner.fsm.markerStack );
         }
         
         if ( false == mOwner.fsm.HaveCondition( eCONDITION.MARKER ) ) {
@@ -51,8 +51,8 @@ public class State_Marker : TFSM< State_Marker >
     public override void Exit()
     {
         // 이펙트 정리.
-        if ( goEffect ) {
-            Object.DestroyImmediate( goEffect.gameObject );
+        if ( marker ) {
+            Object.DestroyImmediate( marker.gameObject );
         }
     }
 }
