@@ -60,9 +60,9 @@ public class PopupUpgrade : PopupBase
       txtMessageMatFail.text = STR.SYS_UI_POPUP_UPGRADE_MAT_FAIL;
    }
 
-   protected override void OnShow(IParam obj)
+   protected override void OnShow(IParam param)
    {
-      mParams = CAST_PARAM<Params>(obj);
+      mParams = CAST_PARAM<Params>(param);
       mType = GameManager.BUILD.GetType(mIndex);
       mLevel = GameManager.BUILD.GetLevel(mIndex);
 

@@ -513,8 +513,8 @@ public class SDKManager : MonoBehaviour
 
         public static void SetNotification()
         {
-            string tempName = Social.localUser.authenticated ? Social.localUser.userName : string.Empty;
-            OneSignal.SendTag("currentAccount", tempName);
+            string accountName = Social.localUser.authenticated ? Social.localUser.userName : string.Empty;
+            OneSignal.SendTag("currentAccount", accountName);
 
 
             OneSignal.IdsAvailable((userId, pushToken) => {
