@@ -87,8 +87,7 @@ public class UIBuildInfo : MonoBehaviour
                         case eBUILD_TYPE.WOOD_MILL:
                         case eBUILD_TYPE.IRON_WORKS:
                         case eBUILD_TYPE.GEMSTONE_MINE:
-                            bool btest = mRow.HaveReward();
-                            if (btest)
+                            if (mRow.HaveReward())
                             {
                                 eITEM_INDEX itemIndex = (eITEM_INDEX)mRow.m_RewardIndex;
                                 int itemCount = mRow.m_RewardCount;
@@ -198,10 +197,10 @@ public class UIBuildInfo : MonoBehaviour
 
         txtLevel.text = mLevel.ToString();
 
-        bool block = lockstage != 0 && !GameManager.STAGE.IsClearStage(lockstage);
-        NGUIExtensions.SetActive(btnLock, block);
-        NGUIExtensions.SetActive(btnUnLock, mState == default(eBUILD_STATE) && !block);
-        goBtnAdd.SetActive(mState == eBUILD_STATE.BLANK && isEmtpy && !block);
+        bool locked = lockstage != 0 && !GameManager.STAGE.IsClearStage(lockstage);
+        NGUIExtensions.SetActive(btnLock, locked);
+        NGUIExtensions.SetActive(btnUnLock, mState == default(eBUILD_STATE) && !locked);
+        goBtnAdd.SetActive(mState == eBUILD_STATE.BLANK && isEmtpy && !locked);
 
 
         goBuildInfo.SetActive(mState == eBUILD_STATE.COMPLETE && !isComplete && !isRefresh);
@@ -212,10 +211,10 @@ public class UIBuildInfo : MonoBehaviour
         NGUIExtensions.SetActive(btnMenu, !isEmtpy && !isComplete);
 
         menuStore.Hide();
-        Data_BuildRow _row = TableManager._DATA_BUILD.GetRow(mType, mLevel + 1);
-        bool isphase = _row == null ? false : true;
+        Data_BuildRow nextRow = TableManager._DATA_BUILD.GetRow(mType, mLevel + 1);
+        bool hasNextLevel = nextRow == null ? false : true;
         foreach (UIButton btn in btnUpgrades)
-            NGUIExtensions.SetActive(btn, isphase);
+            NGUIExtensions.SetActive(btn, hasNextLevel);
             
         UpdateProgress();
         UpdateBonusValue();
@@ -243,8 +242,7 @@ public class UIBuildInfo : MonoBehaviour
                 }
                 else
                 {
-                    bool btest = mRow.HaveReward();
-                    if (btest)
+                    if (mRow.HaveReward())
                     {
                         sb.Append(mWave);
                         sb.Append("/");
@@ -261,10 +259,10 @@ public class UIBuildInfo : MonoBehaviour
         if (isEmtpy) return;
 
         txtBonusValue.text = STR.To("BUILD_VALUE_", mRow.m_Type).Replace("[#VALUE]", mRow.m_RewardCount.ToString());
-        Data_BuildRow _row = TableManager._DATA_BUILD.GetRow(mType, mLevel + 1);
-        if (_row != null)
+        Data_BuildRow nextRow = TableManager._DATA_BUILD.GetRow(mType, mLevel + 1);
+        if (nextRow != null)
         {
-            txtBonusNextValue.text = STR.To("BUILD_NEXTVALUE_", mRow.m_Type).Replace("[#VALUE]", _row.m_RewardCount.ToString());
+            txtBonusNextValue.text = STR.To("BUILD_NEXTVALUE_", mRow.m_Type).Replace("[#VALUE]", nextRow.m_RewardCount.ToString());
         }
         else
         {
