@@ -91,8 +91,8 @@ public class UIMonsterIcon : MonoBehaviour {
 		Vector2 screenpos = (Vector2)uicam.WorldToScreenPoint( mTarget.position );
 		// Only a point strictly inside the screen counts as visible; a point exactly on an edge is
 		// treated as off screen.
-		bool onoff = screenpos.x > 0 && screenpos.x < Screen.width && screenpos.y > 0 && screenpos.y < Screen.height;
-		if( onoff )
+		bool onScreen = screenpos.x > 0 && screenpos.x < Screen.width && screenpos.y > 0 && screenpos.y < Screen.height;
+		if( onScreen )
 		{
 			if( goOnOff.activeInHierarchy )
 			{
@@ -118,10 +118,9 @@ public class UIMonsterIcon : MonoBehaviour {
 
 			// 해당 각도로 이미지를 보여주는 영역...
 
-			Camera ren = UICamera.mainCamera;
 			// The clamped pixel point is converted through the NGUI camera, and its world result
 			// is used directly as localPosition.
-			screenpos = (Vector2)ren.ScreenToWorldPoint( screenpos );
+			screenpos = (Vector2)UICamera.mainCamera.ScreenToWorldPoint( screenpos );
 
 			cachedTransform.localPosition = screenpos;
 
@@ -129,17 +128,17 @@ public class UIMonsterIcon : MonoBehaviour {
 			// just its y, from -1 to 1. On the left half the angle is -90·y, and on the right half
 			// it is 180 + 90·y. So (-1,0) gives 0°, (1,0) gives 180°, and straight up with x of 0
 			// gives 270°.
-			Vector3 normalize = (screenpos - Vector2.zero).normalized;
+			Vector3 dir = (screenpos - Vector2.zero).normalized;
 
 			arrowRotate.localRotation = Quaternion.identity;
 
-			if( normalize.x < 0 )
+			if( dir.x < 0 )
 			{
-				arrowRotate.Rotate(0,0, Vector3.Dot( Vector3.up, normalize) * -90f);
+				arrowRotate.Rotate(0,0, Vector3.Dot( Vector3.up, dir) * -90f);
 			}
 			else
 			{
-				arrowRotate.Rotate(0,0, 180f + Vector3.Dot( Vector3.up, normalize) * 90f);
+				arrowRotate.Rotate(0,0, 180f + Vector3.Dot( Vector3.up, dir) * 90f);
 			}
 		}
 	}
