@@ -48,12 +48,12 @@ public class UIKingdomInfoListItem : MonoBehaviour {
 		// held, and goTouch shows when it is enabled and the reward is already held. A locked row
 		// shows neither.
 		bool enable = dataRow.m_UniqueIndex <= GameManager.ACCOUNT.accountLevel;
-		bool able = !GameManager.ACCOUNT.HaveAccountReward( dataRow.m_UniqueIndex );
+		bool notReceived = !GameManager.ACCOUNT.HaveAccountReward( dataRow.m_UniqueIndex );
 
 		spIcon.spriteName = row.m_Icon;
 		btnMain.isEnabled = enable;
-		goComplete.SetActive( enable  && able );
-		goTouch.SetActive( enable && !able );
+		goComplete.SetActive( enable  && notReceived );
+		goTouch.SetActive( enable && !notReceived );
 
 		txtTitle.text = STR.To( row.m_Title );
 		txtContent.text = STR.To( row.m_Reward );
