@@ -44,8 +44,8 @@ public class UIMaterialDrop : MonoBehaviour {
 	/// </summary>
 	public void Hide()
 	{
-		TweenAlpha ta = TweenAlpha.Begin( spIcon.gameObject, 0.5f, 0 );
-		TweenScale ts = TweenScale.Begin( spIcon.gameObject, 0.5f, new Vector3(1.5f,1.5f,1.5f) );
+		TweenAlpha.Begin( spIcon.gameObject, 0.5f, 0 );
+		TweenScale.Begin( spIcon.gameObject, 0.5f, new Vector3(1.5f,1.5f,1.5f) );
 
 		StartCoroutine(coWaitForHide(0.5f));
 	}

@@ -68,9 +68,9 @@ public class UISkillCard : MonoBehaviour {
 
 		float basevalue = 0;
 
-		// v2 is what GetLevelValue returns for one level of this type; it is added to the current
+		// step is what GetLevelValue returns for one level of this type; it is added to the current
 		// value to give the next value.
-		float v2 = target.GetLevelValue( type, 1 );
+		float step = target.GetLevelValue( type, 1 );
 
 		// The base is the unit's current value of the stat; a type that is not listed keeps 0.
 		switch( type )
@@ -96,19 +96,19 @@ public class UISkillCard : MonoBehaviour {
 		// Both values are capped at 100, so a base of 98 and a step of 5 show 98.0 and 100.0.
 		case eLEVEL_TYPE.CRI_CHANCE:
 			basevalue = Mathf.Min( basevalue, 100f );
-			v2 = Mathf.Min( v2, 100f - basevalue );
+			step = Mathf.Min( step, 100f - basevalue );
 			strformat = "{0:F1}"; break;
 		// Both parts are rounded up, so a base of 120.2 and a step of 4.1 show 121 and 126.
 		default:
 			basevalue = Mathf.Ceil(basevalue);
-			v2 = Mathf.Ceil( v2 );
+			step = Mathf.Ceil( step );
 			break;
 		}
 
 		// Both labels use the row's template with [#VALUE] replaced; a template of +[#VALUE] gives
 		// +121 and +126.
 		txtPrevValue.text = row.m_StatValue.Replace("[#VALUE]", string.Format(strformat, basevalue) );
-		txtNextValue.text = row.m_StatValue.Replace("[#VALUE]", string.Format(strformat, basevalue + v2 ) );
+		txtNextValue.text = row.m_StatValue.Replace("[#VALUE]", string.Format(strformat, basevalue + step ) );
 	}
 
 	/// <summary>
@@ -128,7 +128,7 @@ public class UISkillCard : MonoBehaviour {
 		tp2.from = Vector3.zero;
 		tp2.delay = delay;
 		
-		TweenAlpha ta = TweenAlpha.Begin( goFront, 0.1f, 0 );
+		TweenAlpha.Begin( goFront, 0.1f, 0 );
 	}
 
 	/// <summary>
@@ -174,17 +174,17 @@ public class UISkillCard : MonoBehaviour {
 	{
 		if( tf )
 		{
-			Vector3 offset = transform.position + new Vector3(0,30,0);
+			Vector3 liftedPos = transform.position + new Vector3(0,30,0);
 
 			GameObject goeffect = Instantiate( prefabTurnEffect, transform.position, Quaternion.identity ) as GameObject;
 
-			TweenPosition tp1 = TweenPosition.Begin( goBack, 0.1f, offset, true );
+			TweenPosition tp1 = TweenPosition.Begin( goBack, 0.1f, liftedPos, true );
 			tp1.delay = 0.1f;
 			
-			TweenPosition tp2 = TweenPosition.Begin( goFront, 0.1f, offset, true );
+			TweenPosition tp2 = TweenPosition.Begin( goFront, 0.1f, liftedPos, true );
 			tp2.delay = 0.1f;
 
-			TweenPosition tp3 = TweenPosition.Begin( goeffect, 0.1f, offset, true );
+			TweenPosition tp3 = TweenPosition.Begin( goeffect, 0.1f, liftedPos, true );
 			tp3.delay = 0.1f;
 		}
 		else
