@@ -161,7 +161,7 @@ public class UIMaterialManager : MonoBehaviour {
 	/// The default delay equals ANIMATION_SPEED, so with default values the count appears about
 	/// when a drop started at the same moment reaches its counter.
 	/// </summary>
-	public static void ShowText( eITEM_INDEX idx, int count, float delay = 1.5f )
+	public static void ShowText( eITEM_INDEX idx, int count, float delay = ANIMATION_SPEED )
 	{
 		if( null == instance ) return;
 		
