@@ -27,9 +27,9 @@ public class UIRewardText : MonoBehaviour {
 	/// <summary>
 	/// The integer form adds a plus sign in front, so 25 shows as +25.
 	/// </summary>
-	public void Show( Vector3 pos, int text, Color cr )
+	public void Show( Vector3 pos, int count, Color cr )
 	{
-		Show( pos, "+" + text.ToString(), cr );
+		Show( pos, "+" + count.ToString(), cr );
 	}
 
 	public void Show( Vector3 pos, string text, Color cr )
