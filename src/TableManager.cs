@@ -121,7 +121,7 @@ void OnApplicationQuit()
 
 void CreateTable<T>(out T table) where T : new()
 {
-	table = default(T) == null ? (T)System.Activator.CreateInstance<T>() : default(T);
+	table = default(T) == null ? System.Activator.CreateInstance<T>() : default(T);
 	LoadTable(MEDIA_PATH + typeof(T).FullName.Replace("List", string.Empty), table as BaseTableList);
 }
 
@@ -191,20 +191,20 @@ public void LoadTableFromText(string text, BaseTableList tableList)
 public void AllLoadTable(AssetBundle bundle)
 {
 	Dictionary<string, string> cache = new Dictionary<string, string>();
-	Object[] textArray = bundle.LoadAllAssets();
-	foreach (Object obj in textArray)
+	Object[] assets = bundle.LoadAllAssets();
+	foreach (Object asset in assets)
 	{
-		if (obj.GetType() != typeof(TextAsset))
+		if (asset.GetType() != typeof(TextAsset))
 		{
 			continue;
 		}
 
-		TextAsset text = (TextAsset)obj;
+		TextAsset text = (TextAsset)asset;
 		if (null == text)
 		{
 			continue;
 		}
-		cache.Add(obj.name, text.text);
+		cache.Add(asset.name, text.text);
 		
 	}
 	bundle.Unload(false);

@@ -10,7 +10,7 @@ public class TitleScene : MonoBehaviour
 
 #pragma warning disable 0618
         //! disable screen saver!!
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 #pragma warning restore 0618
     }
 
