@@ -110,7 +110,7 @@ public class UnitMordred : UnitPlayer
 			if( i < 0 || i >= prefabChargeEffect.Count )
 				continue;
 			
-			GameObject go = (GameObject)Instantiate( prefabChargeEffect[i] );
+			GameObject go = Instantiate( prefabChargeEffect[i] );
 			go.transform.position = pointToShot;
 			effects.Add( go );
 		}
@@ -158,7 +158,7 @@ public class UnitMordred : UnitPlayer
 		// it.
 		if( chargeLevel > 0 && null == mSkillDirection)
 		{
-			mSkillDirection = (GameObject)Instantiate( prefabDirection );
+			mSkillDirection = Instantiate( prefabDirection );
 			mSkillDirection.transform.parent = cachedTransform;
 			mSkillDirection.transform.localPosition = Vector3.zero;
 			mSkillDirection.transform.localRotation = Quaternion.identity;

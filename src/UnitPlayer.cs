@@ -112,7 +112,7 @@ public class UnitPlayer : BaseUnit
 		{
 			if( null == mRunEffect && MonoBehaviourSingleton<InGameObjectManager>.instance.prefabRunDust )
 			{
-				mRunEffect						= GameObject.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.prefabRunDust ) as GameObject;
+				mRunEffect						= GameObject.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.prefabRunDust );
 				mRunEffect.transform.parent		= cachedTransform;
 				mRunEffect.transform.localPosition= Vector3.zero;
 			}
@@ -126,7 +126,7 @@ public class UnitPlayer : BaseUnit
 		{
 			if( null == mShieldEffect && MonoBehaviourSingleton<InGameObjectManager>.instance.prefabShield )
 			{
-				mShieldEffect						= GameObject.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.prefabShield ) as GameObject;
+				mShieldEffect						= GameObject.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.prefabShield );
 				mShieldEffect.transform.parent		= GetDamagePoint();
 				mShieldEffect.transform.localPosition= Vector3.zero;
 			}
@@ -558,7 +558,7 @@ public class UnitPlayer : BaseUnit
 				if( i < 0 || i >= prefabChargeEffect.Count )
 					continue;
 
-				var tmp				=  GameObject.Instantiate( prefabChargeEffect[ i ] ) as GameObject;
+				var tmp				=  GameObject.Instantiate( prefabChargeEffect[ i ] );
 				tmp.transform.parent= parent;
 				tmp.transform.localPosition = Vector3.zero;
 

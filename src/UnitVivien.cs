@@ -45,7 +45,7 @@ public class UnitVivien : UnitPlayer
 		{
 			if( null == mSkillAreaEffect )
 			{
-				mSkillAreaEffect			= GameObject.Instantiate( prefabSkillArea ) as GameObject;
+				mSkillAreaEffect			= GameObject.Instantiate( prefabSkillArea );
 				mSkillAreaEffect.transform.parent = GetTransformByName( "skill_point" );
 				mSkillAreaEffect.transform.localPosition = Vector3.zero;
 			}
