@@ -138,10 +138,10 @@ public class UnitPlayer : BaseUnit
 	{
 		get
 		{
-			float tmp = base.AttackDamage;
+			float damage = base.AttackDamage;
 			if( shotLevel < mShotPower.Length )
-				tmp *= mShotPower[ shotLevel ];
-			return Mathf.CeilToInt( tmp );
+				damage *= mShotPower[ shotLevel ];
+			return Mathf.CeilToInt( damage );
 		}
 	}
 
@@ -536,8 +536,8 @@ public class UnitPlayer : BaseUnit
 		{
 			if( mChargeEffect.Count > 0 )
 			{
-				foreach( GameObject obj in mChargeEffect )
-					DestroyImmediate( obj );
+				foreach( GameObject effect in mChargeEffect )
+					DestroyImmediate( effect );
 				mChargeEffect.Clear();
 			}
 			return;
@@ -558,11 +558,11 @@ public class UnitPlayer : BaseUnit
 				if( i < 0 || i >= prefabChargeEffect.Count )
 					continue;
 
-				var tmp				=  GameObject.Instantiate( prefabChargeEffect[ i ] );
-				tmp.transform.parent= parent;
-				tmp.transform.localPosition = Vector3.zero;
+				var effect				=  GameObject.Instantiate( prefabChargeEffect[ i ] );
+				effect.transform.parent= parent;
+				effect.transform.localPosition = Vector3.zero;
 
-				mChargeEffect.Add( tmp );
+				mChargeEffect.Add( effect );
 			}
 		}
 	}
@@ -590,18 +590,18 @@ public class UnitPlayer : BaseUnit
 	{
 		if( isAutoFocus ) return true;
 
-		var mCloseMonsterList = new List<BaseUnit>( UnitMonster.mMonsterList.ToArray() );
-		mCloseMonsterList.RemoveAll( r => !r.isAlive );
+		var closeMonsters = new List<BaseUnit>( UnitMonster.mMonsterList.ToArray() );
+		closeMonsters.RemoveAll( r => !r.isAlive );
 
-		if( mCloseMonsterList.Count > 0 )
+		if( closeMonsters.Count > 0 )
 		{
-			mCloseMonsterList.Sort( ( a, b ) => {
+			closeMonsters.Sort( ( a, b ) => {
 				var aDist = Vector3.Distance( a.position, position );
 				var bDist = Vector3.Distance( b.position, position );
 				return aDist.CompareTo( bDist );
 			} );
 
-			mFocusTarget  = mCloseMonsterList[ 0 ];
+			mFocusTarget  = closeMonsters[ 0 ];
 		}
 		else
 			mFocusTarget = null;
