@@ -131,11 +131,11 @@ public class WaveRoot : MonoBehaviour
 		
 		while(true)
 		{
-			var temp = GameObject.FindObjectsOfType<InGameItem>();
-			if( temp.Length == 0 )
+			var items = GameObject.FindObjectsOfType<InGameItem>();
+			if( items.Length == 0 )
 				break;
 			
-			if( Array.FindAll( temp, IsMustGetItem ).Length == 0 )
+			if( Array.FindAll( items, IsMustGetItem ).Length == 0 )
 				break;
 			
 			yield return null;
@@ -270,16 +270,16 @@ public class WaveRoot : MonoBehaviour
 		
 		if( trigger.Contains( eTRIGGER_START.TIME.ToString() ) )
 		{
-			float findValue = 0.0f;
-			float.TryParse( value, out findValue );
+			float triggerTime = 0.0f;
+			float.TryParse( value, out triggerTime );
 			
 			if( gameMode == eGAME_MODE.INFINITE )
 			{
-				findValue -= findValue * Mathf.Min( 90, playWave ) * 0.01f;
+				triggerTime -= triggerTime * Mathf.Min( 90, playWave ) * 0.01f;
 			}
 			
 			
-			if( findValue <= waveElapsedTime )
+			if( triggerTime <= waveElapsedTime )
 				return true;
 		}
 		if( trigger.Contains( eTRIGGER_START.EMPTY.ToString() ) )
