@@ -178,10 +178,10 @@ public class UIStateToggle : UIBasicSprite
 				// Left plus right border, scaled, plus horizontal padding, rounded up to an even
 				// number: borders 5 and 6 at pixelSize 1 with no padding give 11, which is
 				// returned as 12. Only sliced and advanced types apply this minimum.
-				int padLeft = Mathf.RoundToInt(b.x + b.z);
+				int min = Mathf.RoundToInt(b.x + b.z);
 				UISpriteData sp = GetAtlasSprite();
-				if (sp != null) padLeft += sp.paddingLeft + sp.paddingRight;
-				return Mathf.Max(base.minWidth, ((padLeft & 1) == 1) ? padLeft + 1 : padLeft);
+				if (sp != null) min += sp.paddingLeft + sp.paddingRight;
+				return Mathf.Max(base.minWidth, ((min & 1) == 1) ? min + 1 : min);
 			}
 			return base.minWidth;
 		}
@@ -200,10 +200,10 @@ public class UIStateToggle : UIBasicSprite
 				Vector4 b = border * pixelSize;
 				// The same rule vertically, using the bottom and top borders plus vertical
 				// padding.
-				int padTop = Mathf.RoundToInt(b.y + b.w);
+				int min = Mathf.RoundToInt(b.y + b.w);
 				UISpriteData sp = GetAtlasSprite();
-				if (sp != null) padTop += sp.paddingTop + sp.paddingBottom;
-				return Mathf.Max(base.minHeight, ((padTop & 1) == 1) ? padTop + 1 : padTop);
+				if (sp != null) min += sp.paddingTop + sp.paddingBottom;
+				return Mathf.Max(base.minHeight, ((min & 1) == 1) ? min + 1 : min);
 			}
 			return base.minHeight;
 		}
@@ -574,8 +574,7 @@ public class UIStateToggle : UIBasicSprite
 
 	public bool Has( string spritename )
 	{
-		int index = StateNames.FindIndex(rhs => { return rhs == spritename; });
-		return index != -1;
+		return StateNames.FindIndex(rhs => { return rhs == spritename; }) != -1;
 	}
 
 	/// <summary>
