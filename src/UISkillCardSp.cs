@@ -44,7 +44,7 @@ public class UISkillCardSp : MonoBehaviour {
         t2.from = Vector3.zero;
         t2.delay = delay;
 
-        var t3 = TweenAlpha.Begin(goFront, 0.1f, 0);
+        TweenAlpha.Begin(goFront, 0.1f, 0);
     }
 
     public void SelectionAnimation(bool tf)
