@@ -32,10 +32,10 @@ public class UIWarning : MonoBehaviour
 
         // 動作開始.
         mTweener = GetComponentsInChildren<UITweener>();
-        foreach (var animation in mTweener)
+        foreach (var tweener in mTweener)
         {
-            animation.ResetToBeginning();
-            animation.PlayForward();
+            tweener.ResetToBeginning();
+            tweener.PlayForward();
         }
 
         StopAllCoroutines();

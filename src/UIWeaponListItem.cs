@@ -87,8 +87,8 @@ public class UIWeaponListItem : MonoBehaviour
             return;
         }
 
-        var data = DataItem.GetItem(itemData.mRow.m_UnitStyle, (ePART_TYPE)itemData.mRow.m_Part);
-        if (data.hasData && data.coinPrice >= itemData.coinPrice)
+        var equipped = DataItem.GetItem(itemData.mRow.m_UnitStyle, (ePART_TYPE)itemData.mRow.m_Part);
+        if (equipped.hasData && equipped.coinPrice >= itemData.coinPrice)
         {
             spCharacterIcon.spriteName = selectedChara.m_Face.To(UIFace.eFACE.NORMAL);
         }
