@@ -61,11 +61,11 @@ public class BuildRoot : MonoBehaviour
         if (null == row)
             return;
 
-        var obj = Resources.Load("Prefabs/Camp/build/" + row.m_Icon);
-        if (null == obj)
+        var prefab = Resources.Load("Prefabs/Camp/build/" + row.m_Icon);
+        if (null == prefab)
             return;
 
-        GameObject go = Instantiate(obj) as GameObject;
+        GameObject go = Instantiate(prefab) as GameObject;
         go.transform.parent = area.transform;
         go.transform.localPosition = Vector3.zero;
         mModels[idx] = go;
