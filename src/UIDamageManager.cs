@@ -21,14 +21,14 @@ public class UIDamageManager : MonoBehaviour
 			return;
 		}
 
-		GameObject go = Instantiate(instance.prefabText) as GameObject;
+		GameObject go = Instantiate(instance.prefabText);
 		go.transform.parent = instance.transform;
 
 		if (null != GameCamera.uiCamera && null != UICamera.mainCamera)
 		{
-			Vector3 tp = GameCamera.uiCamera.WorldToScreenPoint(pos);
-			tp.z = 0f;
-			go.transform.position = UICamera.mainCamera.ScreenToWorldPoint(tp);
+			Vector3 screenPos = GameCamera.uiCamera.WorldToScreenPoint(pos);
+			screenPos.z = 0f;
+			go.transform.position = UICamera.mainCamera.ScreenToWorldPoint(screenPos);
 		}
 
 		UILabel label = go.GetComponent<UILabel>();
