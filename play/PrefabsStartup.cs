@@ -1,4 +1,4 @@
-// Prefab contents for the start-up part (issue 15): the fixed texts of the Korean terms popup, each agreement's label
+// Prefab contents for the start-up part: the fixed texts of the Korean terms popup, each agreement's label
 // under its toggle (the two required ones and the push one).
 using UnityEngine;
 

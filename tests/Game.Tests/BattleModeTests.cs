@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The battle's buffs, time limit, level-ups, pause and its other modes (jobs B3, B5, B9, B10, B13-B17), from the start.
+// The battle's buffs, time limit, level-ups, pause and its other modes, from the start.
 public class BattleModeTests
 {
 	const string Alarm = "tap PopupStageAlarm(Clone)/btnStart";
@@ -229,7 +229,7 @@ public class BattleModeTests
 		}
 	}
 
-	// The rules the jobs rest on.
+	// The rules the tests above rest on.
 
 	[Fact]
 	public void ABuffIsRefusedForTooLittleCashAndBuffsLastOneBattle()

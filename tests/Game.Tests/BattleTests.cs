@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The battle from its loading to its result (jobs B1, B2, B4, B6, B7, B8, B11, B12), from the garrison.
+// The battle from its loading to its result, from the garrison.
 public class BattleTests
 {
 	// The first stage chosen in the garrison of a seeded save and loaded, up to its alarm.
@@ -262,7 +262,7 @@ public class BattleTests
 		}
 	}
 
-	// ---- the rules these jobs rest on ----
+	// ---- the rules these tests rest on ----
 
 	[Fact]
 	public void DamageIsTheAttackWithinAFifthLessDefenceAndACriticalMultipliesIt()

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// The garrison's camp, HUD, energy and buildings (G1, G3, G4, G9-G15). A new save has the armour shop on slot 0 and the
+// The garrison's camp, HUD, energy and buildings. A new save has the armour shop on slot 0 and the
 // weapon shop on slot 1, slot 2 can be unlocked, slots 3-7 wait for stages; battle waves are GameManager.BUILD.WaveUp,
 // which WaveRoot runs at each new wave.
 public class BuildingTests

@@ -18,7 +18,6 @@ public class GarrisonPopupTests
 		return sum;
 	}
 
-	// G7
 	[Fact]
 	public void AStageIsChosenAndItsBattleLoadsWithTheEnergyPaid()
 	{
@@ -62,7 +61,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G8
 	[Fact]
 	public void TheHolyWarStartsAHolyWarStageForItsEnergy()
 	{
@@ -79,7 +77,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G5
 	[Fact]
 	public void EnergyIsRechargedByTheAdAndByCash()
 	{
@@ -108,7 +105,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G6
 	[Fact]
 	public void TheFreeRewardVideoPaysItsRewardAndHidesItsButton()
 	{
@@ -123,7 +119,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G26
 	[Fact]
 	public void AKingdomRewardIsClaimedOnceAndNotTwice()
 	{
@@ -140,7 +135,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G27, G28
 	[Fact]
 	public void TheKingdomBonusShowsAHerosClearedStagesAndTheGoodsGuideItsText()
 	{
@@ -155,7 +149,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G29
 	static bool[] Toggles(PopupOption o)
 	{
 		return new[] { o.tgTutorial.value, o.tgBGM.value, o.tgFX.value, o.tgVibrate.value, o.tgLowMode.value, o.tgPushAlarm.value, o.tgController.value };
@@ -214,7 +207,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G30
 	[Fact]
 	public void AGoodCouponPaysOnceAndASecondUseOrAnEmptyCodeIsRefused()
 	{
@@ -229,7 +221,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G31
 	[Fact]
 	public void SignInOutAndTheAchievementsScreenAnswerThroughTheSignInService()
 	{
@@ -247,7 +238,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// A4
 	[Fact]
 	public void AchievementsAreReportedOnceSignedInInTheGarrison()
 	{
@@ -262,7 +252,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G2
 	[Fact]
 	public void APushGiftIsShownAndAddedInTheGarrison()
 	{
@@ -288,7 +277,6 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G32
 	[Fact]
 	public void TheGarrisonTutorialShowsUntilItIsToldNotTo()
 	{
@@ -305,7 +293,7 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G33 (nothing opens it)
+	// Nothing opens it.
 	[Fact]
 	public void TheRandomCoinRollsAndStopAddsTheNumberShown()
 	{
@@ -323,7 +311,7 @@ public class GarrisonPopupTests
 		}
 	}
 
-	// G34 (nothing opens it)
+	// Nothing opens it.
 	[Fact]
 	public void TheCheatPopupKeepsItsControlsHiddenWithoutItsKey()
 	{

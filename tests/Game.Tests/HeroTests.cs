@@ -1,4 +1,4 @@
-// Heroes (jobs G21-G25): buying and selecting, the info, the trial battle, point upgrades and their reset.
+// Heroes: buying and selecting, the info, the trial battle, point upgrades and their reset.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

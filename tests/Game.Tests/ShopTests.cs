@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The weapon and armour shops, the colosseum entry and medal shop, the cash shop and the restore of purchases (G16-G20).
+// The weapon and armour shops, the colosseum entry and medal shop, the cash shop and the restore of purchases.
 // A new save has the armour shop on slot 0 and the weapon shop on slot 1; the colosseum is seeded on slot 2.
 public class ShopTests
 {

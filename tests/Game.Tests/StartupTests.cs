@@ -1,4 +1,4 @@
-// Start-up, opening, terms and the sound test scene (issue 15), and the title's popups and strings (issue 6), each from
+// Start-up, opening, terms and the sound test scene, and the title's popups and strings, each from
 // the start.
 using System.Linq;
 using UnityEngine;
@@ -11,7 +11,7 @@ public class StartupTests
 
 	static string Text(string key) { return TableManager._STRING_SYSTEM.GetRow(key).m_Eng; }
 
-	// S1, S3, issue 6: the title over scene 0, its music and panel; the back key stacks the quit box on the global
+	// The title over scene 0, its music and panel; the back key stacks the quit box on the global
 	// terms, which it cannot close; No closes the box alone, Yes quits.
 	[Fact]
 	public void TheTitleComesUpAndItsBackKeyAsksToQuit()
@@ -31,7 +31,7 @@ public class StartupTests
 		}
 	}
 
-	// S2: the products of the cash shop are queried from billing, and an opened push notification queues its gift.
+	// The products of the cash shop are queried from billing, and an opened push notification queues its gift.
 	[Fact]
 	public void TheStartSetsUpBillingAndPush()
 	{
@@ -50,7 +50,7 @@ public class StartupTests
 		}
 	}
 
-	// S3's first-play support: a new account gets the two shops built on slots 0 and 1 where they are empty; a slot in
+	// The first-play support: a new account gets the two shops built on slots 0 and 1 where they are empty; a slot in
 	// use keeps its building, and an account with experience gets none.
 	[Fact]
 	public void AFirstPlayGetsTheTwoShopsOnEmptySlotsOnly()
@@ -73,7 +73,7 @@ public class StartupTests
 		}
 	}
 
-	// S4: the first start button leads to the opening, the start button of a later run to the garrison.
+	// The first start button leads to the opening, the start button of a later run to the garrison.
 	[Fact]
 	public void TheStartButtonShowsTheOpeningOnceThenGoesToTheGarrison()
 	{
@@ -86,7 +86,7 @@ public class StartupTests
 		}
 	}
 
-	// S7: the cuts show their texts one after another, then a first run goes to the tutorial battle, on a stage map
+	// The cuts show their texts one after another, then a first run goes to the tutorial battle, on a stage map
 	// whose editor-only capture camera has turned itself off.
 	[Fact]
 	public void TheOpeningPlaysItsCutsThenAFirstRunFightsTheTutorial()
@@ -128,7 +128,7 @@ public class StartupTests
 		}
 	}
 
-	// S5: in Korean the terms come up over the title; the back key does not close them, OK works only once both
+	// In Korean the terms come up over the title; the back key does not close them, OK works only once both
 	// required agreements are checked; the push choice and the agreement are kept, and a later run is not asked.
 	[Fact]
 	public void KoreanTermsNeedBothRequiredAgreementsAndAreKept()
@@ -161,7 +161,7 @@ public class StartupTests
 		}
 	}
 
-	// S6: outside Korea the title asks once whether to receive push notifications; the answer is kept.
+	// Outside Korea the title asks once whether to receive push notifications; the answer is kept.
 	[Fact]
 	public void GlobalTermsAskForPushOnce()
 	{
@@ -181,7 +181,7 @@ public class StartupTests
 		}
 	}
 
-	// Issue 6: the texts, by a fixed key and by a key built from parts, come from the strings table in the saved
+	// The texts, by a fixed key and by a key built from parts, come from the strings table in the saved
 	// language.
 	[Fact]
 	public void TextsFollowTheSavedLanguage()
@@ -205,7 +205,7 @@ public class StartupTests
 		run.Do("wait 1");
 	}
 
-	// T1: the heroes are listed (no monsters), a tap spawns one at level 1 and its attack plays; another tap
+	// The sound test: the heroes are listed (no monsters), a tap spawns one at level 1 and its attack plays; another tap
 	// replaces it; the exit goes to the garrison.
 	[Fact]
 	public void TheSoundTestListsHeroesSpawnsOneAttacksAndExits()
@@ -228,7 +228,7 @@ public class StartupTests
 		}
 	}
 
-	// T1's keys: W moves the hero, Q turns it, F9 hides the interface and shows it again.
+	// The sound test's keys: W moves the hero, Q turns it, F9 hides the interface and shows it again.
 	[Fact]
 	public void TheSoundTestKeysMoveTurnAndHideTheInterface()
 	{
