@@ -23,7 +23,7 @@ public class BattleModeTests
 	static UnitPlayer Hero { get { return (UnitPlayer)BattleManager.player; } }
 
 	[Fact]
-	public void B16_TheBattleTutorialShowsBeforeTheFirstBattleUntilItIsTurnedOff()
+	public void TheBattleTutorialShowsBeforeTheFirstBattleUntilItIsTurnedOff()
 	{
 		using (var run = new GameRun().Start())
 		{
@@ -41,7 +41,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B10_BackPausesTheBattleWhichResumesOrQuitsToADefeat()
+	public void BackPausesTheBattleWhichResumesOrQuitsToADefeat()
 	{
 		using (var run = BattleTests.Stage())
 		{
@@ -62,7 +62,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B5_TheLastMinuteIsWarnedAndThenAngryMonstersComeAndTheApocalypseFiresAtTheHero()
+	public void TheLastMinuteIsWarnedAndThenAngryMonstersComeAndTheApocalypseFiresAtTheHero()
 	{
 		// The trial's three minutes, the hero holding a charge among the monsters (it shoots not).
 		using (var run = Trial(GameRun.Garrison()))
@@ -86,7 +86,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B3_BuffsBoughtWithCashOrAVideoBeforeAClearedStageAreInForceInItsBattle()
+	public void BuffsBoughtWithCashOrAVideoBeforeAClearedStageAreInForceInItsBattle()
 	{
 		using (var run = BattleTests.Stage(() => { GameManager.STAGE.SetStageState(1, eSTAGE_STATE.CLEAR); GameManager.AddMaterial(eITEM_INDEX.CASH, 15); }))
 		{
@@ -108,7 +108,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B3_OnceStage30IsClearedTheBuffsAreOfferedBeforeAnUnclearedStage()
+	public void OnceStage30IsClearedTheBuffsAreOfferedBeforeAnUnclearedStage()
 	{
 		using (var run = BattleTests.Stage(() => GameManager.STAGE.SetStageState(30, eSTAGE_STATE.CLEAR)))
 		{
@@ -119,7 +119,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B9_KillsLevelTheHeroUpAPickedCardRaisesItsStatAndTheFourthLevelDealsSpecialCards()
+	public void KillsLevelTheHeroUpAPickedCardRaisesItsStatAndTheFourthLevelDealsSpecialCards()
 	{
 		using (var run = Colosseum())
 		{
@@ -148,7 +148,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B13_AHolyWarOffersBuffsAlwaysAndOneRevivalByCashAndNoRetry()
+	public void AHolyWarOffersBuffsAlwaysAndOneRevivalByCashAndNoRetry()
 	{
 		using (var run = GameRun.Garrison(() => GameManager.AddMaterial(eITEM_INDEX.CASH, 20)))
 		{
@@ -169,7 +169,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B14_TheColosseumsWavesGoOnUntilTheHeroFallsAndItsPointsGoToTheLeaderboard()
+	public void TheColosseumsWavesGoOnUntilTheHeroFallsAndItsPointsGoToTheLeaderboard()
 	{
 		using (var run = Colosseum())
 		{
@@ -192,7 +192,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B15_ATrialPlaysTheHeroAtLevel5AgainstLevel0MonstersToAClearForNoEnergy()
+	public void ATrialPlaysTheHeroAtLevel5AgainstLevel0MonstersToAClearForNoEnergy()
 	{
 		using (var run = Trial(GameRun.Garrison()))
 		{
@@ -214,7 +214,7 @@ public class BattleModeTests
 	}
 
 	[Fact]
-	public void B17_TheAbsorbPopupTellsTheBuffAndOnlyCancelClosesIt()
+	public void TheAbsorbPopupTellsTheBuffAndOnlyCancelClosesIt()
 	{
 		using (var run = GameRun.Garrison())
 		{

@@ -63,7 +63,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B1_TheStageChosenInTheGarrisonLoadsItsMapAndTheHeroAtTheSpawnPoint()
+	public void TheStageChosenInTheGarrisonLoadsItsMapAndTheHeroAtTheSpawnPoint()
 	{
 		// Lancelot's HP point upgrade (row 11, 20 a level) at level 2, reset afterwards (the game keeps it in a static).
 		try
@@ -85,7 +85,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B2_TheStageAlarmTellsTheWavesAndTheTimeAndItsStartBeginsThePlay()
+	public void TheStageAlarmTellsTheWavesAndTheTimeAndItsStartBeginsThePlay()
 	{
 		using (var run = Stage())
 		{
@@ -99,7 +99,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B4_EachWaveSpawnsItsMonstersAtItsArea()
+	public void EachWaveSpawnsItsMonstersAtItsArea()
 	{
 		using (var run = Battle(() => BuildingTests.Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.CONSTRUCT)))
 		{
@@ -120,7 +120,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B4_ABossWaveIsWarnedOfBeforeItsBossComes()
+	public void ABossWaveIsWarnedOfBeforeItsBossComes()
 	{
 		// Stage 3 (the third of the first group, open once 2 is cleared): its wave 2 is an ogre with an alert.
 		using (var run = Battle(() => { GameManager.STAGE.SetStageState(2, eSTAGE_STATE.CLEAR); PlayerPrefs.SetInt("SELECT_STAGE_LEVLE_0", 2); }))
@@ -135,7 +135,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B6_TheHeroRunsWhereTheFingerDragsAHeldFingerChargesAShotAndALiftedOneLeavesItShooting()
+	public void TheHeroRunsWhereTheFingerDragsAHeldFingerChargesAShotAndALiftedOneLeavesItShooting()
 	{
 		using (var run = Battle())
 		{
@@ -191,7 +191,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B7_BulletsWoundMonstersAndMonstersStrikeTheHerosShieldFirst()
+	public void BulletsWoundMonstersAndMonstersStrikeTheHerosShieldFirst()
 	{
 		using (var run = Battle())
 		{
@@ -206,7 +206,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B8_KillsGivePointsExpAndDropsThatTheHeroPicksUp()
+	public void KillsGivePointsExpAndDropsThatTheHeroPicksUp()
 	{
 		using (var run = Battle())
 		{
@@ -225,7 +225,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B11_AClearedStageEndsInItsResultAndItsRewardsShowInTheGarrison()
+	public void AClearedStageEndsInItsResultAndItsRewardsShowInTheGarrison()
 	{
 		using (var run = Battle())
 		{
@@ -243,7 +243,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void B12_AHeroKilledIsOfferedARevivalAndThenEndsInDefeat()
+	public void AHeroKilledIsOfferedARevivalAndThenEndsInDefeat()
 	{
 		using (var run = Battle())
 		{

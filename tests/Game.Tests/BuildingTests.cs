@@ -18,7 +18,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G1_TheGarrisonLoadsTheCampWithALabelPerSlotTheirBuildingsTheHeroAndTheMainPanel()
+	public void TheGarrisonLoadsTheCampWithALabelPerSlotTheirBuildingsTheHeroAndTheMainPanel()
 	{
 		using (var run = GameRun.Garrison())
 		{
@@ -31,7 +31,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G3_TheHudShowsCoinsCashMaterialsLevelExpEnergyAndTheNewDots()
+	public void TheHudShowsCoinsCashMaterialsLevelExpEnergyAndTheNewDots()
 	{
 		using (var run = GameRun.Garrison(() => {
 			GameManager.AddMaterial(eITEM_INDEX.COIN, 1234);
@@ -53,7 +53,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G4_AtZeroEnergyTheCountdownShowsAndEnergyGainedFillsThePips()
+	public void AtZeroEnergyTheCountdownShowsAndEnergyGainedFillsThePips()
 	{
 		using (var run = GameRun.Garrison(() => GameManager.energyTime = DateTime.Now.AddSeconds(-60)))
 		{
@@ -68,7 +68,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G9_AnOpenSlotIsUnlockedAndOffersABuilding()
+	public void AnOpenSlotIsUnlockedAndOffersABuilding()
 	{
 		using (var run = GameRun.Garrison())
 		{
@@ -81,7 +81,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G10_ABuildingIsConstructedAndItsMaterialsLeaveTheHud()
+	public void ABuildingIsConstructedAndItsMaterialsLeaveTheHud()
 	{
 		using (var run = GameRun.Garrison(() => { GameManager.AddMaterial(eITEM_INDEX.COIN, 500); GameManager.AddMaterial(eITEM_INDEX.MAT_202, 5); GameManager.BUILD.SetState(2, eBUILD_STATE.BLANK); }))
 		{
@@ -96,7 +96,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G11_ABuildingUnderConstructionIsBuiltAfterItsBattleWaves()
+	public void ABuildingUnderConstructionIsBuiltAfterItsBattleWaves()
 	{
 		using (var run = GameRun.Garrison(() => { Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.CONSTRUCT); GameManager.BUILD.WaveUp(); }))
 		{
@@ -108,7 +108,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G12_AFullMillsProductionIsCollectedIntoTheHud()
+	public void AFullMillsProductionIsCollectedIntoTheHud()
 	{
 		using (var run = GameRun.Garrison(() => { Slot2(eBUILD_TYPE.GRAIN_MILL, eBUILD_STATE.COMPLETE, wave: 1); GameManager.BUILD.WaveUp(); }))
 		{
@@ -121,7 +121,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G13_ABuildingIsUpgradedForItsNextLevelsPriceAndBuiltAgain()
+	public void ABuildingIsUpgradedForItsNextLevelsPriceAndBuiltAgain()
 	{
 		using (var run = GameRun.Garrison(() => {
 			GameManager.AddMaterial(eITEM_INDEX.COIN, 200);
@@ -140,7 +140,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G14_ABuildingIsDestroyedWithoutRefundAndItsSlotIsBlankAgain()
+	public void ABuildingIsDestroyedWithoutRefundAndItsSlotIsBlankAgain()
 	{
 		using (var run = GameRun.Garrison())
 		{
@@ -154,7 +154,7 @@ public class BuildingTests
 	}
 
 	[Fact]
-	public void G15_AGoldBanksMenuShowsItsBonusAndTheNextLevels()
+	public void AGoldBanksMenuShowsItsBonusAndTheNextLevels()
 	{
 		using (var run = GameRun.Garrison(() => Slot2(eBUILD_TYPE.GOLD_BANK, eBUILD_STATE.COMPLETE)))
 		{

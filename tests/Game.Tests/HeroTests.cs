@@ -25,7 +25,7 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void G21_ASecondHeroIsBoughtWithCashSelectedAndStandsInTheCamp()
+	public void ASecondHeroIsBoughtWithCashSelectedAndStandsInTheCamp()
 	{
 		InGarrison(run =>
 		{
@@ -43,7 +43,7 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void G22_TheInfoShowsTheHerosStatsWithTheItemItWearsOnItsPart()
+	public void TheInfoShowsTheHerosStatsWithTheItemItWearsOnItsPart()
 	{
 		InGarrison(run =>
 		{
@@ -60,7 +60,7 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void G23_TheTrialPlaysALockedHeroOnStage999AndSpendsNoEnergy()
+	public void TheTrialPlaysALockedHeroOnStage999AndSpendsNoEnergy()
 	{
 		InGarrison(run =>
 		{
@@ -74,7 +74,7 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void G24_APickedCardRaisesItsRowForTheNextLevelsPointsAndTheInfoShowsIt()
+	public void APickedCardRaisesItsRowForTheNextLevelsPointsAndTheInfoShowsIt()
 	{
 		InGarrison(run =>
 		{
@@ -98,7 +98,7 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void G25_AResetTakesItsCashZeroesTheRowsAndReturnsThePoints()
+	public void AResetTakesItsCashZeroesTheRowsAndReturnsThePoints()
 	{
 		InGarrison(run =>
 		{

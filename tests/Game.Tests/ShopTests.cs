@@ -35,7 +35,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G16_AnItemBoughtWithCoinsInTheWeaponShopIsWornByTheHero()
+	public void AnItemBoughtWithCoinsInTheWeaponShopIsWornByTheHero()
 	{
 		using (var run = GameRun.Garrison(() => Money(coin: 1000)))
 		{
@@ -52,7 +52,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G17_TheColosseumEntryShowsMedalsAndCostAndStartsItsBattleForEnergy()
+	public void TheColosseumEntryShowsMedalsAndCostAndStartsItsBattleForEnergy()
 	{
 		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); Money(medal: 7); }))
 		{
@@ -69,7 +69,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G18_AMedalItemIsBoughtWithMedalsAndSoldOut()
+	public void AMedalItemIsBoughtWithMedalsAndSoldOut()
 	{
 		using (var run = GameRun.Garrison(() => { ColosseumOnSlot2(); Money(cash: 10, medal: 100); }))
 		{
@@ -94,7 +94,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G19_APurchaseFailsUnpaidAndTheGoldExchangePaysCashForCoins()
+	public void APurchaseFailsUnpaidAndTheGoldExchangePaysCashForCoins()
 	{
 		using (var run = GameRun.Garrison(() => Money(cash: 100)))
 		{
@@ -114,7 +114,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G19_APaidPurchaseGrantsItsGoodsOnceAndEndsFreeModeAds()
+	public void APaidPurchaseGrantsItsGoodsOnceAndEndsFreeModeAds()
 	{
 		GoogleIAB.testPayment = sku => new GooglePurchase { productId = sku, type = "inapp" };
 		try
@@ -132,7 +132,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void G20_APurchasePaidButNotDeliveredIsGrantedAtTheNextStartOnce()
+	public void APurchasePaidButNotDeliveredIsGrantedAtTheNextStartOnce()
 	{
 		using (var run = GameRun.Garrison())
 		{
