@@ -16,7 +16,7 @@ public class State_PointUp : TFSM< State_PointUp >
     
     public override void Enter()
     {
-        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconPointUp ) as GameObject;
+        goEffect        = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconPointUp );
         mTrans          = goEffect.transform;
         mTrans.parent   = mOwner.GetTransformByName( "ui_point" );
         mTrans.localPosition    = Vector3.zero;

@@ -21,7 +21,7 @@ public class State_Slow : TFSM< State_Slow >
     
     public override void Enter()
     {
-        goEffect = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconFrost ) as GameObject;
+        goEffect = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconFrost );
         goEffect.transform.parent           = mOwner.GetTransformByName( "ui_point" );
         goEffect.transform.localPosition    = Vector3.zero;
         

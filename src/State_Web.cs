@@ -23,7 +23,7 @@ public class State_Web : TFSM< State_Web >
     public override void Enter()
     {
         // 즉시 사용.
-        goEffect = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconWeb ) as GameObject;
+        goEffect = Object.Instantiate( MonoBehaviourSingleton<InGameObjectManager>.instance.iconWeb );
         mTrans          = goEffect.transform;
         mTrans.parent   = mOwner.GetTransformByName( "ui_point" );
         mTrans.localPosition    = Vector3.zero;

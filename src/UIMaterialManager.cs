@@ -74,7 +74,7 @@ public class UIMaterialManager : MonoBehaviour {
 
 		if( null == ui )
 		{
-			GameObject go = GameObject.Instantiate( prefabObject ) as GameObject;
+			GameObject go = GameObject.Instantiate( prefabObject );
 			go.transform.parent = transform;
 			ui = go.GetComponent<UIMaterialDrop>();
 			mQueue.Add(ui);
@@ -185,7 +185,7 @@ public class UIMaterialManager : MonoBehaviour {
 		UIRewardText ui = mQueueText.Find( a=> !a.isActive );
 		if( null == ui )
 		{
-			GameObject go = GameObject.Instantiate( prefabObjectText ) as GameObject;
+			GameObject go = GameObject.Instantiate( prefabObjectText );
 			go.transform.parent = transform;
 			ui = go.GetComponent<UIRewardText>();
 			mQueueText.Add(ui);

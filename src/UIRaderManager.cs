@@ -36,7 +36,7 @@ public class UIRaderManager : MonoBehaviour {
 		UIMonsterIcon ui = mQueue.Find( a=> !a.isActive );
 		if( null == ui )
 		{
-			GameObject go = GameObject.Instantiate( prefabObject ) as GameObject;
+			GameObject go = GameObject.Instantiate( prefabObject );
 			go.transform.parent = transform;
 			ui = go.GetComponent<UIMonsterIcon>();
 			mQueue.Add(ui);

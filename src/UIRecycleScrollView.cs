@@ -130,7 +130,7 @@ public class UIRecycleScrollView : MonoBehaviour
 		// this scroll view.
 		for( int i = mObjectPool.Count ; i < mItemSize ; ++i )
 		{
-			GameObject o 		= GameObject.Instantiate( prefab ) as GameObject;
+			GameObject o 		= GameObject.Instantiate( prefab );
 			o.transform.parent 	= mGrid.transform;
 
 			UIDragScrollView uiDrag = o.GetComponent<UIDragScrollView>();
