@@ -55,7 +55,7 @@ public class PopupADEnergyCharge : PopupBase {
 		txtPrice.text = GameManager.ENERGY_PRICE.ToString();
 	}
 
-	protected override void OnShow(IParam obj)
+	protected override void OnShow(IParam param)
 	{
 
 	}

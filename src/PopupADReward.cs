@@ -19,9 +19,9 @@ public class PopupADReward : PopupBase {
 	{
 	}
 	
-	protected override void OnShow(IParam obj)
+	protected override void OnShow(IParam param)
 	{
-		eAD_REWARD_TYPE type = CAST_PARAM<Params>(obj).type;
+		eAD_REWARD_TYPE type = CAST_PARAM<Params>(param).type;
 
 		txtCount.text = "+" + GameManager.GetAdsRewardCount(type);
 		spIconS.spriteName = STR.To("POPUP_AD_REWARD_ICON_S_", (int)type);

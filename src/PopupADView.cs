@@ -51,9 +51,9 @@ public class PopupADView : PopupBase {
 		txtShow.text = STR.SYS_UI_BNT_SHOW_ADS;
 	}
 
-	protected override void OnShow(IParam obj)
+	protected override void OnShow(IParam param)
 	{
-		mParams = CAST_PARAM<Params>(obj);
+		mParams = CAST_PARAM<Params>(param);
 		if (mParams.isRefresh)
 		{
 			mType = GetRandom();

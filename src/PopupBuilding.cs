@@ -27,9 +27,9 @@ public class PopupBuilding : PopupBase
 		});
 	}
 
-	protected override void OnShow(IParam obj)
+	protected override void OnShow(IParam param)
 	{
-		mParams = CAST_PARAM<Params>(obj);
+		mParams = CAST_PARAM<Params>(param);
 		CreateTable();
 		CreateList();
 	}

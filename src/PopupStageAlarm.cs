@@ -23,7 +23,7 @@ public class PopupStageAlarm : PopupBase
         });
     }
 
-    protected override void OnShow(IParam obj)
+    protected override void OnShow(IParam param)
     {
         int time = BattleManager.stageInfoRow.m_LimitTime;
         int min = time / 60;

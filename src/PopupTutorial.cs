@@ -5,7 +5,7 @@ public class PopupTutorial : PopupBase
 	//------------------------------------------------------------
 	// method
 	//------------------------------------------------------------
-	protected override void OnShow(IParam obj)
+	protected override void OnShow(IParam param)
 	{
 
 	}

@@ -24,7 +24,7 @@ public class PopupTutorialBattle : PopupBase
       txtContinueToTab.text = STR.SYS_TEXT_CONTINUE_TO_TAB;
    }
 
-   protected override void OnShow(IParam obj)
+   protected override void OnShow(IParam param)
    {
 
    }

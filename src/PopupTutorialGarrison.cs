@@ -22,7 +22,7 @@ public class PopupTutorialGarrison : PopupBase
       txtContinueToTab.text = STR.SYS_TEXT_CONTINUE_TO_TAB;
    }
 
-   protected override void OnShow(IParam obj)
+   protected override void OnShow(IParam param)
    {
 
    }
